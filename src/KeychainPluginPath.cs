@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// No fields, so an asset of this type stores no data.
+/// </summary>
+public class KeychainPluginPath : ScriptableObject {
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Class <c>UIBlurActive</c> 
+/// Blur Image Function Class.
+/// </summary>
+public class UIBlurActive : MonoBehaviour
+{
+}
