@@ -334,7 +334,7 @@ public class ActiveSkillButton : MonoBehaviour {
 
 	void SetDes()
 	{
-		int skillEffect = SingletonGeneric<PlayerDataManager>.Instance.PlayerGetCurrentSkillEffect(SkillUID, SkillCategory);
+		int skillEffect = SingletonGeneric<PlayerDataManager>.Instance.PlayerGetCurrentSkillEffect(SkillUID, SkillCategory, false);
 		skilldesStr.Clear();
 
 		// For the default SkillOption the description uses the total heart generation times the

@@ -545,8 +545,8 @@ public sealed class CakeEdit : SingletonGeneric<CakeEdit>
     {
         if (CurrentSelectObj != null)
         {
-            CameraHandler.Instance.CameraViewCallback(CurrentSelectObj.transform.position, 0.35f, isLookAtRot:false,
-                onComplete: () => { isControlMove = true; });
+            CameraHandler.Instance.CameraViewCallback(CurrentSelectObj.transform.position, 0.35f, resetPos:false,
+                callback: () => { isControlMove = true; });
 
             var prevObj = CurrentSelectObj.transform.position;
             var prevRot = CurrentSelectObj.transform.rotation;
@@ -662,7 +662,7 @@ public sealed class CakeEdit : SingletonGeneric<CakeEdit>
                                 {
                                     SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.HeartLevelUp);
                                     GameManager.Instance.tutorialPop.gameObject.SetActive(true);
-                                    GameManager.Instance.tutorialPop.FadeEvent(1f);
+                                    GameManager.Instance.tutorialPop.FadeEvent(1f, 0.35f);
                                     PlayerPrefs.SetInt("ItemTutorial", 1);
                                 }
                             }
@@ -825,7 +825,7 @@ public sealed class CakeEdit : SingletonGeneric<CakeEdit>
         selectBuild.anim.Stop();
         selectBuild.anim.Play(selectBuildAnim);
 
-        CameraHandler.Instance.CameraViewCallback(selectBuild.transform.position, 0.3f, isLookAtRot:false);
+        CameraHandler.Instance.CameraViewCallback(selectBuild.transform.position, 0.3f, resetPos:false);
 
         GameManager.Instance.IsOnMenu = true;
         GameManager.Instance.skinUI.GenSkinUIObj(selectBuild.CreateType, selectBuild.BuildSkinCategory);
@@ -848,7 +848,7 @@ public sealed class CakeEdit : SingletonGeneric<CakeEdit>
         {
             if (GameManager.Instance.IsOpenBaseMenu)
             {
-                SingletonGeneric<UIManager>.Instance.UISetAnimationCallback("CloseBaseMenu", false, onComplete: () =>
+                SingletonGeneric<UIManager>.Instance.UISetAnimationCallback("CloseBaseMenu", false, callback: () =>
                 {
                     GameManager.Instance.IsOpenBaseMenu = false;
                     SingletonGeneric<UIManager>.Instance.UISetAnimation("OpenSkinMenu", false);

@@ -80,7 +80,7 @@ public class CakePanelUIManager : MonoBehaviour
 	{
 		if (SingletonGeneric<GameManager>.Instance.IsOpenUIAnim || pressCheck)
 		{
-			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_CLOSE, safeMode: true);
+			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_CLOSE, true);
 			pressCheck = false;
 			return;
 		}
@@ -102,7 +102,7 @@ public class CakePanelUIManager : MonoBehaviour
 		}
 		if (mainCakeLevel >= SingletonGeneric<GameDataBase>.Instance.Data.MainCakeLevelDB.Count)
 		{
-			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_CLOSE, safeMode: true);
+			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_CLOSE, true);
 			return;
 		}
 			string price = SingletonGeneric<GameDataBase>.Instance.Data.MainCakeLevelDB[mainCakeLevel].price;
@@ -136,7 +136,7 @@ public class CakePanelUIManager : MonoBehaviour
 		}
 		else
 		{
-			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_CLOSE, safeMode: true);
+			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_CLOSE, true);
 		}
 		pressCheck = false;
 	}
@@ -222,7 +222,7 @@ public class CakePanelUIManager : MonoBehaviour
 				// advancing.
 				if (SingletonGeneric<GameManager>.Instance.tutorialManager.GetComplete)
 				{
-					SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE, safeMode: true);
+					SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE, true);
 					SingletonGeneric<GameManager>.Instance.tutorialManager.SetMessageBoxText(LocalizationManager.Localize("Tutorial_16"));
 					SingletonGeneric<GameManager>.Instance.tutorialManager.charImage.sprite = SingletonGeneric<GameManager>.Instance.tutorialManager.charSprite[1];
 					phaseStep = 1;
@@ -240,15 +240,15 @@ public class CakePanelUIManager : MonoBehaviour
 			{
 				if (SingletonGeneric<GameManager>.Instance.tutorialManager.GetComplete)
 				{
-					SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE, safeMode: true);
+					SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE, true);
 					SingletonGeneric<GameManager>.Instance.tutorialManager.tutoObj[7].SetActive(true);
 					Button tempButton = SingletonGeneric<GameManager>.Instance.tutorialManager.tutoObj[7].GetComponentInChildren<Button>();
 					// The one-time listener removes itself, so tutoObj[7]'s button is left with no
 					// listeners after use.
 					tempButton.onClick.AddListener(delegate
 					{
-						SingletonGeneric<PlayerDataManager>.Instance.AlertCheck.Dispatch(AlertType.Mini);
-						SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE, safeMode: true);
+						SingletonGeneric<PlayerDataManager>.Instance.AlertCheck.Dispatch(AlertType.Mini, true);
+						SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE, true);
 						SingletonGeneric<GameManager>.Instance.tutorialManager.tutoObj[7].SetActive(false);
 						phaseStep = 2;
 						tempButton.onClick.RemoveAllListeners();
@@ -273,7 +273,7 @@ public class CakePanelUIManager : MonoBehaviour
 					Button tempButton = SingletonGeneric<GameManager>.Instance.tutorialManager.tutoObj[8].GetComponentInChildren<Button>();
 					tempButton.onClick.AddListener(delegate
 					{
-						SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE, safeMode: true);
+						SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE, true);
 						SingletonGeneric<GameManager>.Instance.tutorialManager.tutoObj[8].SetActive(false);
 						phaseStep = 3;
 						SingletonGeneric<GameManager>.Instance.MissionCakeMini();

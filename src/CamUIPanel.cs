@@ -56,7 +56,7 @@ public class CamUIPanel : MonoBehaviour
             // isClose blocks repeat closes until the close animation's callback ends.
             isClose = true;
             SingletonGeneric<CameraHandler>.Instance.StopLookAt();
-            SingletonGeneric<UIManager>.Instance.UISetAnimationCallback("CloseCameraMode", () =>
+            SingletonGeneric<UIManager>.Instance.UISetAnimationCallback("CloseCameraMode", false, () =>
             {
                 if(SingletonGeneric<GameManager>.Instance.CurrentMissionCake == null)
                 {

@@ -128,13 +128,13 @@ public class CashShopItemUIObj : MonoBehaviour
 	{
 		if (SingletonGeneric<PlayerDataManager>.Instance.PlayerGetShopItemCoolTime(itemUID) <= 0f)
 		{
-			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE, safeMode: true);
+			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE, true);
 			SingletonGeneric<UnityAdsManager>.Instance.adCallBack.AddListener(rewardCallBack);
 			SingletonGeneric<UnityAdsManager>.Instance.RewardShowAD();
 		}
 		else
 		{
-			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_CLOSE, safeMode: true);
+			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_CLOSE, true);
 			SingletonGeneric<UIManager>.Instance.ShowPopup(LocalizationManager.Localize("Pop_CoolTime"));
 		}
 	}
@@ -189,7 +189,7 @@ public class CashShopItemUIObj : MonoBehaviour
 		}
 		else
 		{
-			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_CLOSE, safeMode: true);
+			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_CLOSE, true);
 			SingletonGeneric<UIManager>.Instance.ShowPopup(LocalizationManager.Localize("Pop_CoolTime"));
 		}
 	}
@@ -199,13 +199,13 @@ public class CashShopItemUIObj : MonoBehaviour
 		SingletonGeneric<IapManager>.Instance.resultCallback.RemoveListener(buyResult);
 		if (result)
         {
-			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE, safeMode: true);
+			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE, true);
 			GetReward();
 			SingletonGeneric<UIManager>.Instance.ShowPopup(LocalizationManager.Localize("Pop_BuyCheck"));
 		}
 		else
         {
-			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_CLOSE, safeMode: true);
+			SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_CLOSE, true);
 			SingletonGeneric<UIManager>.Instance.ShowPopup(LocalizationManager.Localize("Pop_BuyFail"));
 		}
 		SingletonGeneric<FirebaseManager>.Instance.EnableIndicator(false);

@@ -4,7 +4,6 @@ using System.IO;
 using MEC;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.SocialPlatforms.GameCenter;
 using Sigtrap.Relays;
 using Lean.Pool;
 using BayatGames.Serialization;
@@ -13,7 +12,6 @@ using SimpleJSON;
 using System;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
-using CodeStage.AntiCheat.Storage;
 
 public enum AlertType
 {
@@ -22,11 +20,14 @@ public enum AlertType
     Achive,
     Mission,
     Message,
-    Setting
+    Setting,
+    GemAd
 }
 
 public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 {
+    public enum BuildState { NOW }
+
     [Space]
     [Header("Save Option")]
     public ObscuredString saveFileName;

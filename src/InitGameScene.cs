@@ -2,10 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 using Assets.SimpleLocalization;
-using Boomlagoon.JSON;
 using UnityEngine;
 using System.IO;
-using UnityEngine.SocialPlatforms.GameCenter;
 using MEC;
 
 using GooglePlayGames.BasicApi;

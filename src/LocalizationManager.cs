@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public class LocalizationManager : SingletonGeneric<LocalizationManager>
+public class GameLocalizationManager : SingletonGeneric<GameLocalizationManager>
 {
     public TextAsset LocalizationDB;
     public MultiKeyDictionary<string, string, string> LocalizationManagerDic;

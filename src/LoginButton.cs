@@ -7,7 +7,8 @@ public enum LoginType
 {
     Google,
     Facebook,
-    Apple
+    Apple,
+    Guest
 }
 
 /// <summary>

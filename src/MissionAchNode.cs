@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Lean.Pool;
 using Assets.SimpleLocalization;
-using TorneRo.Fader;
 using MEC;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using Assets.SimpleLocalization;
-using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
 

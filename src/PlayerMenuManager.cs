@@ -1,10 +1,6 @@
 using UnityEngine.UI;
-using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Networking;
-using UnityEngine.Profiling;
 using Assets.SimpleLocalization;
-using static QuestManager;
 
 /// <summary>
 /// Menu manager with empty Start and Update.

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using GameEvent;
 using Lean.Pool;
 using MEC;
 using UnityEngine;
-using CookingBattle.Push;
-using Cysharp.Threading.Tasks;
-using DG.Tweening;
 
 /// <summary>
 /// Building that yields currency on a timer; upgrade level, yield, upgrade cost and cycle length

@@ -1,11 +1,8 @@
 using Firebase.Database;
 using System.Collections.Generic;
-using System.Security.Policy;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using ModestTree;
-using DG.Tweening;
 using static PlayerDataManager;
 using Assets.SimpleLocalization;
 
@@ -281,7 +278,7 @@ public class StorageItemUI : BaseButton
 
         if (StorageType == StorageItemType.Cake)
         {
-            SingletonGeneric<PlayerDataManager>.Instance.PlayerSetBuildData(SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeUID, UID, ID, buildObj, (int)BuildState.NOW);
+            SingletonGeneric<PlayerDataManager>.Instance.PlayerSetBuildData(SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeUID, UID, ID, buildObj, (int)BuildState.NOW, buildObj.CreateType);
         }
     }
 

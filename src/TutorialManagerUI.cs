@@ -1,11 +1,9 @@
 using System.Linq;
 using System.Collections.Generic;
 using RedBlueGames.Tools.TextTyper;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Class <c>TutorialManagerUI</c>

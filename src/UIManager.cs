@@ -5,7 +5,6 @@ using MEC;
 using UnityEngine;
 using UnityEngine.Events;
 using Malee;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Class UIManager

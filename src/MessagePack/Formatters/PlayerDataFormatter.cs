@@ -10,7 +10,7 @@ namespace MessagePack.Formatters
     /// Reads and writes PlayerData as a MessagePack map keyed by field-name strings. The reader
     /// matches values by name, not position, so saves may list keys in any order.
     /// </summary>
-    public sealed class PlayerDataFormatter : global::MessagePack.IMessagePackFormatter<global::PlayerData>
+    public sealed class PlayerDataFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::PlayerData>
     {
         /// <summary>
         /// Maps each key name to the switch case in Deserialize that reads it. The number must

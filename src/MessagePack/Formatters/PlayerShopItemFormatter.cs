@@ -10,7 +10,7 @@ namespace MessagePack.Formatters
     /// Stores a shop item's CoolTime and coolTimeCallBack as a two-entry MessagePack map keyed by
     /// name.
     /// </summary>
-    public sealed class PlayerShopItemFormatter : global::MessagePack.IMessagePackFormatter<global::PlayerShopItem>
+    public sealed class PlayerShopItemFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::PlayerShopItem>
     {
         readonly global::MessagePack.Internal.AutomataDictionary ____keyMapping = new global::MessagePack.Internal.AutomataDictionary
         {
