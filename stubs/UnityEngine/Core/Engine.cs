@@ -3,7 +3,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Collections.Concurrent;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading.Tasks;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
@@ -22,7 +25,28 @@ namespace UnityEngine {
 
         class Invocation { public MonoBehaviour owner; public string name; public float due; public int frame; }
 
+        // Task continuations made during a frame (ContinueWith, await) run on the frame thread at the start of the
+        // next frame, so service callbacks don't race the scripts.
+        sealed class FrameScheduler : TaskScheduler {
+            readonly ConcurrentQueue<Task> queue = new ConcurrentQueue<Task>();
+            [ThreadStatic] internal static bool onFrame;
+            protected override void QueueTask(Task task) { queue.Enqueue(task); }
+            protected override bool TryExecuteTaskInline(Task task, bool queued) { return onFrame && TryExecuteTask(task); }
+            protected override IEnumerable<Task> GetScheduledTasks() { return queue.ToArray(); }
+            internal void RunQueued() {
+                for (int n = queue.Count; n > 0 && queue.TryDequeue(out var t); n--) TryExecuteTask(t);
+            }
+        }
+        static readonly FrameScheduler scheduler = new FrameScheduler();
+
         public static void Step(float deltaTime) {
+            var frame = new Task(() => { scheduler.RunQueued(); StepFrame(deltaTime); });
+            FrameScheduler.onFrame = true;
+            try { frame.RunSynchronously(scheduler); } finally { FrameScheduler.onFrame = false; }
+            if (frame.IsFaulted) ExceptionDispatchInfo.Capture(frame.Exception.InnerException).Throw();
+        }
+
+        static void StepFrame(float deltaTime) {
             Time.Advance(deltaTime);
             int frame = Time.frameCount;
             FrameStarted?.Invoke();
