@@ -2,6 +2,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -19,11 +20,26 @@ public static class Host
     public static void Boot(string dataPath, bool skipIntro = true)
     {
         Engine.Reset();
+        NewProcess();
         Application.persistentDataPath = dataPath;
         System.IO.Directory.CreateDirectory(dataPath);
         Scenes.Register(skipIntro);
         SceneManager.LoadScene(Scenes.Permission);
         Frame();
+    }
+
+    // A start is a new process: the game's static state (singletons, the store connection) begins empty.
+    static void NewProcess()
+    {
+        var flags = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+        foreach (var type in typeof(GameManager).Assembly.GetTypes()) {
+            var b = type.BaseType;
+            if (type.IsGenericTypeDefinition || b == null || !b.IsGenericType || b.GetGenericTypeDefinition() != typeof(SingletonGeneric<>)) continue;
+            b.GetField("instance", flags).SetValue(null, null);
+            b.GetField("isDestroyer", flags).SetValue(null, false);
+        }
+        typeof(IapManager).GetField("storeController", flags).SetValue(null, null);
+        typeof(IapManager).GetField("storeExtensionProvider", flags).SetValue(null, null);
     }
 
     public static void Frame()
@@ -85,6 +101,9 @@ public static class Host
                     return "";
                 case "drag":
                     Drag(new Vector3(Num(args[1]), Num(args[2]), 0f), new Vector3(Num(args[3]), Num(args[4]), 0f));
+                    return "";
+                case "pinch":
+                    Pinch(new Vector2(Num(args[1]), Num(args[2])), Num(args[3]), Num(args[4]));
                     return "";
                 case "key": {
                     var key = (KeyCode)Enum.Parse(typeof(KeyCode), args[1]);
@@ -162,6 +181,18 @@ public static class Host
             Frame();
         }
         Input.SetMouseButton(0, false);
+        Frame();
+    }
+
+    // Two fingers either side of the centre, their distance going from one width to the other.
+    static void Pinch(Vector2 centre, float from, float to)
+    {
+        for (int i = 0; i <= 10; i++) {
+            var half = new Vector2(Mathf.Lerp(from, to, i / 10f) / 2f, 0f);
+            Input.SetTouches(new Touch { fingerId = 0, position = centre - half }, new Touch { fingerId = 1, position = centre + half });
+            Frame();
+        }
+        Input.SetTouches();
         Frame();
     }
 

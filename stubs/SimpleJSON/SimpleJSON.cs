@@ -70,15 +70,10 @@ namespace SimpleJSON {
             return node;
         }
 
-        // Exact key first; failing that, the same key in another letter case (the loading code
-        // asks for "UID" and "titleDic" where the saved classes name them "Uid" and "TitleDic").
         int IndexOfKey(string key) {
             if (keys == null || key == null)
                 return -1;
-            int i = keys.IndexOf(key);
-            if (i < 0)
-                i = keys.FindIndex(k => string.Equals(k, key, StringComparison.OrdinalIgnoreCase));
-            return i;
+            return keys.IndexOf(key);
         }
 
         bool IsEmpty {

@@ -47,11 +47,12 @@ namespace UnityEngine {
         }
 
         static void StepFrame(float deltaTime) {
+            // Scene loads come first, so what they build starts and updates in this frame, as in Unity.
+            foreach (var op in pendingOps.ToArray()) op.Advance();
+            pendingOps.RemoveAll(op => op.isDone);
             Time.Advance(deltaTime);
             int frame = Time.frameCount;
             FrameStarted?.Invoke();
-            foreach (var op in pendingOps.ToArray()) op.Advance();
-            pendingOps.RemoveAll(op => op.isDone);
 
             var snapshot = all.Where(c => c.addedFrame < frame).ToArray();
             foreach (var c in snapshot) TryStart(c);
