@@ -62,35 +62,38 @@ public static class Host
             switch (args[0]) {
                 case "click": {
                     var b = Find<Button>(Rest(args, 1), x => x.IsInteractable());
-                    if (b == null || !b.Click()) return "no button " + Rest(args, 1);
+                    bool clicked = false;
+                    if (b != null) Engine.Run(() => clicked = b.Click());
+                    if (!clicked) return "no button " + Rest(args, 1);
                     Frame();
                     return "";
                 }
                 case "press": {
                     var go = Find<Transform>(Rest(args, 1)).gameObject;
-                    foreach (var h in go.GetComponentsInChildren<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData(EventSystem.current));
+                    Engine.Run(() => { foreach (var h in go.GetComponentsInChildren<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData(EventSystem.current)); });
                     Frame();
                     return "";
                 }
                 case "release": {
                     var go = Find<Transform>(Rest(args, 1)).gameObject;
-                    foreach (var h in go.GetComponentsInChildren<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData(EventSystem.current));
+                    Engine.Run(() => { foreach (var h in go.GetComponentsInChildren<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData(EventSystem.current)); });
                     Frame();
                     return "";
                 }
                 case "type": {
                     var field = Find<InputField>(args[1]);
-                    field.SetText(Rest(args, 2));
-                    field.Submit();
+                    Engine.Run(() => { field.SetText(Rest(args, 2)); field.Submit(); });
                     Frame();
                     return "";
                 }
                 case "toggle":
-                    Find<Toggle>(args[1]).isOn = args[2] == "on";
+                    var toggle = Find<Toggle>(args[1]);
+                    Engine.Run(() => toggle.isOn = args[2] == "on");
                     Frame();
                     return "";
                 case "slide":
-                    Find<Slider>(args[1]).value = Num(args[2]);
+                    var slider = Find<Slider>(args[1]);
+                    Engine.Run(() => slider.value = Num(args[2]));
                     Frame();
                     return "";
                 case "tap":
@@ -114,10 +117,7 @@ public static class Host
                     return "";
                 }
                 case "focus": {
-                    bool back = args[1] == "back";
-                    Engine.SendApplicationPause(!back);
-                    Engine.SendApplicationFocus(back);
-                    Frame();
+                    Focus(args[1] == "back");
                     return "";
                 }
                 case "wait":
@@ -126,12 +126,12 @@ public static class Host
                 case "print":
                     return Screen();
                 case "quit":
-                    Application.Quit();
+                    Engine.Run(Application.Quit);
                     return "";
                 default:
                     return "unknown command " + args[0];
             }
-        } catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is NullReferenceException) {
+        } catch (Exception e) {
             return "can't do '" + line.Trim() + "': " + e.Message;
         }
     }
@@ -159,6 +159,15 @@ public static class Host
             if (match && (ok == null || ok(c))) return c;
         }
         return null;
+    }
+
+    static void Focus(bool back)
+    {
+        Engine.Run(() => {
+            Engine.SendApplicationPause(!back);
+            Engine.SendApplicationFocus(back);
+        });
+        Frame();
     }
 
     static void Hold(Vector3 pos, float seconds)

@@ -30,7 +30,7 @@ public static partial class Scenes
         ui.uiPanelList = new UIManager.UIPanelLIST();
         ui.menuActiveColor = Color.white;
         ui.menuDeActiveColor = Color.black;
-        ui.gameObject.AddComponent<UITagManager>().UITag = new UITagManager.UITagList { "Main", "Build", "Pet" };
+        ui.gameObject.AddComponent<UITagManager>().UITag = new UITagManager.UITagList { "Main", "NickName" };
         ui.gameObject.AddComponent<ClipSwitch>().root = canvas;
         ui.animationControl = Build.Animation(ui.gameObject,
             Show("InitTitle", "HUD"), Show("EnableMenuAll", "HUD"), Hide("DisableMenuAll", "HUD", "BaseMenu"),
@@ -43,7 +43,7 @@ public static partial class Scenes
             Hide("CloseMissionCake", "MissionCakeUI"), Hide("CloseMainCake", "MissionCakeUI"), Hide("CloseMainCakeUse", "MissionCakeUI"),
             Show("OpenMission", "MissionAchPanel"), Hide("CloseMission", "MissionAchPanel"),
             Show("OpenMessage", "MessagePanel"), Hide("CloseMessage", "MessagePanel"),
-            Show("OpenOption", "OptionPanel"), Hide("CloseOption", "OptionPanel"), Build.Clip("Empty", 0.1f));
+            Show("OpenOption", "OptionPanel"), Hide("CloseOption", "OptionPanel"), Hide("CloseDaily", "DailyReward"), Build.Clip("Empty", 0.1f));
         var cake = Make<CakeEdit>(managers.transform, "CakeEdit");
         cake.storageButton.gameObject.SetActive(false);
         // Buildings and pets are picked on the default layer, the ground on its own.
@@ -54,7 +54,7 @@ public static partial class Scenes
         fade.AddComponent<CanvasGroup>();
         fade.AddComponent<Fade>();
         Make<FirebaseManager>(managers.transform, "FirebaseManager");
-        Make<GooglePlayGameManager>(managers.transform, "GooglePlayGameManager");
+        Field(Make<GooglePlayGameManager>(managers.transform, "GooglePlayGameManager"), "savefileName", "CakeSave");
         Make<IapManager>(managers.transform, "IapManager");
         Make<UnityAdsManager>(managers.transform, "UnityAdsManager").gameId = "0";
         Make<FloatingTextManager>(managers.transform, "FloatingTextManager").canvas = canvas.gameObject;
@@ -188,6 +188,19 @@ public static partial class Scenes
         Build.Button(hud, "EditModeButton").onClick.AddListener(cake.SetEditMode);
         Build.Button(hud, "CancelEditButton").onClick.AddListener(cake.CancelEditButtonEvent);
         Build.Button(hud, "CloseEditButton").onClick.AddListener(cake.CloseEdit);
+        // The pet package offer: its button opens the offer, whose buttons buy through the store or close it.
+        var package = Make<PackageItem>(hud, "PackageItem", p => {
+            Field(p, "itemID", "초심자 패키지");
+            Field(p, "petUID", 3);
+            Field(p, "addGem", 300);
+            p.gameObject.AddComponent<Image>();
+            p.gameObject.AddComponent<Button>().onClick.AddListener(p.OpenPackageItem);
+        });
+        package.fadeUI.transform.SetParent(canvas, false);
+        package.fadeUI.GetComponent<CanvasGroup>().alpha = 0f;
+        package.fadeUI.gameObject.SetActive(false);
+        Build.Button(package.fadeUI.transform, "PackageBuyButton").onClick.AddListener(package.BuyOK);
+        Build.Button(package.fadeUI.transform, "PackageQuitButton").onClick.AddListener(package.BuyQuit);
 
         // The base menu: a tab per category, each showing its panel.
         var menu = Build.UI("BaseMenu", canvas, false).transform;
@@ -268,6 +281,7 @@ public static partial class Scenes
         tuto.gameObject.SetActive(false);
         gm.tutorialManager = tuto;
         gm.tutorialPop = Make<CanvasGropuFadeEvent>(canvas, "ItemTutorialPopUp", p => p.gameObject.AddComponent<CanvasGroup>());
+        Build.Button(gm.tutorialPop.transform, "ItemTutorialClose").onClick.AddListener(gm.CloseItemTutorialMenu);
         gm.tutorialPop.gameObject.SetActive(false);
         gm.rewardPanel = Make<CanvasGropuFadeEvent>(canvas, "RewardPanel", p => p.gameObject.AddComponent<CanvasGroup>());
         gm.rewardText = Build.Text(gm.rewardPanel.transform, "RewardText");
@@ -290,19 +304,43 @@ public static partial class Scenes
         gm.screenShotImage.gameObject.SetActive(false);
         var option = Make<UIOptionManager>(canvas, "OptionPanel").transform;
         ControlButton(option, "CloseOptionButton", "CloseOption");
+        // The exit popup's answers, wired in the inspector.
+        var options = option.GetComponent<UIOptionManager>();
+        Build.Button(options.exitPop.transform, "ExitYes").onClick.AddListener(options.GameExitY);
+        Build.Button(options.exitPop.transform, "ExitNo").onClick.AddListener(options.GameExitN);
+        options.exitPop.gameObject.SetActive(false);
         Build.Slider(option, "BGMSlider").gameObject.AddComponent<BGMSlider>();
         Build.Slider(option, "SESlider").gameObject.AddComponent<SESlider>();
         foreach (LanguageList l in Enum.GetValues(typeof(LanguageList)))
             Make<LanguageChangeButton>(option, l + "Button", b => { b.gameObject.AddComponent<Image>(); b.gameObject.AddComponent<Button>(); b.languageList = l; b.isDisableEventRemove = false; });
         Build.Button(option, "ShowAchievementsButton").gameObject.AddComponent<GooglePlayShowAchive>();
-        Make<NickNameUI>(option, "NickName");
+        // UIManager's panels, by UI tag: 0 "Main" (the main screen's layer, shown alone on leaving a mini cake) and 1 the
+        // nickname panel, faded in from the main one, closed by the previous button (or Escape) or by a good name's OK.
+        var nick = Make<NickNameUI>(option, "NickName");
+        var nickOpen = ControlButton(option, "NickNameButton", "");
+        nickOpen.uiType = UIType.Fade;
+        nickOpen.uiName = "NickName";
+        nick.openUI.uiType = UIType.UISetActive;
+        nick.openUI.uiName = "Main";
+        nick.openUI.isActive = true;
+        var back = Build.Button(nick.transform, "NickNameBack").gameObject.AddComponent<PreviousUIButton>();
+        back.isFade = back.isPopUp = true;
+        foreach (var panel in new[] { Build.UI("Main", canvas), nick.gameObject }) {
+            var cg = panel.AddComponent<CanvasGroup>();
+            var fader = panel.AddComponent<CanvasGropuFadeEvent>();
+            Field(fader, "cg", cg);
+            ui.uiPanelList.Add(new UIManager.UIInfo { obj = panel, fadeEvent = fader, Id = ui.uiPanelList.Count });
+        }
+        nick.gameObject.SetActive(false);
         Make<PlayerDebugHeart>(option, "DebugHeart");
         Make<PlayerDebugCakeLevel>(option, "DebugCakeLevel");
         option.gameObject.SetActive(false);
+        // The daily reward popup is up at every start; OK pays the day and closes it.
         Make<DailyManager>(canvas, "DailyReward", d => {
             d.rewardList = new List<DailyUIInfo>();
             for (int i = 0; i < 7; i++) d.rewardList.Add(Make<DailyUIInfo>(d.transform, "Day" + (i + 1)));
-        }).gameObject.SetActive(false);
+            d.uiEvent = ControlButton(d.transform, "CloseDaily", "CloseDaily", true);
+        });
 
         Fill(gm);
         Fill(ui);

@@ -30,7 +30,7 @@ public static class Program
                 var output = Host.Do(line);
                 if (output.Length > 0) Console.Write(output.EndsWith("\n") ? output : output + "\n");
             } else if (lines.IsCompleted) {
-                Application.Quit();
+                Host.Do("quit");
             } else {
                 Host.Frame();
             }

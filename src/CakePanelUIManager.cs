@@ -69,12 +69,13 @@ public class CakePanelUIManager : MonoBehaviour
 		{
 			string num = SingletonGeneric<GameDataBase>.Instance.Data.MainCakeLevelDB[level].price;
 			nextLevelUpPrice.text = SingletonGeneric<GameManager>.Instance.MoneyUnit(num);
+			nextLevelText.text = (level + 1).ToString();
 		}
 	}
 
 	/// <summary>
-	/// pressCheck blocks a second tap while the first is still processing. A blocked tap clears the
-	/// flag, so the tap after that goes through again.
+	/// pressCheck blocks a second tap while the first is still processing. It is set only once the
+	/// level-up goes ahead, so a tap refused with a notice leaves the next tap free.
 	/// </summary>
 	public void MainCakeLevelUp()
 	{
@@ -84,7 +85,6 @@ public class CakePanelUIManager : MonoBehaviour
 			pressCheck = false;
 			return;
 		}
-		pressCheck = true;
 		int mainCakeLevel = SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeLevel();
 		// If the current cake and the cake from NextCakeUID(0) have different UnlockLevel values,
 		// the player must change cake before levelling. Only a popup is shown in that case.
@@ -95,8 +95,6 @@ public class CakePanelUIManager : MonoBehaviour
 			if (unlockLevel != unlockLevel2)
 			{
 				SingletonGeneric<UIManager>.Instance.ShowPopup(LocalizationManager.Localize("Pop_LevelUp"));
-				// This return leaves pressCheck set to true, so the next tap is swallowed and
-				// clears it.
 				return;
 			}
 		}
@@ -115,6 +113,7 @@ public class CakePanelUIManager : MonoBehaviour
 				SingletonGeneric<UIManager>.Instance.ShowPopup(LocalizationManager.Localize("LevelUpStop"));
 				return;
 			}
+			pressCheck = true;
 			// The button is disabled before the gold is spent. The ChangeMoneyRefresh call below
 			// turns it back on only if the player can afford the new price.
 			levelUpButton.interactable = false;

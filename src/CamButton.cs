@@ -38,7 +38,7 @@ public class CamButton : MonoBehaviour
         // Marked busy before the animation starts so other UI buttons refuse clicks meanwhile.
         SingletonGeneric<GameManager>.Instance.IsOpenUIAnim = true;
         SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE);
-        SingletonGeneric<UIManager>.Instance.UISetAnimation("OpenCameraMode");
+        SingletonGeneric<UIManager>.Instance.UISetAnimationCallback("OpenCameraMode", false, () => SingletonGeneric<GameManager>.Instance.IsOpenUIAnim = false);
 
         SingletonGeneric<CameraHandler>.Instance.EnableLookAt();
         // isScreenMode blocks a second entry until CamUIPanel clears it on close.

@@ -85,7 +85,7 @@ public class CameraHandler : SingletonGeneric<CameraHandler>
         screenOffsetY = Screen.height / 8;
         TargetZoom = GameManager.Instance.mainCamera.orthographicSize;
         // Killed by OnDestroy through the game object tag.
-        Timing.RunCoroutine(cameraUpdate(), Segment.SlowUpdate, this.gameObject);
+        Timing.RunCoroutine(cameraUpdate(), Segment.Update, this.gameObject);
     }
 
     protected override void OnDestroy()

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using BayatGames.Serialization.Formatters.Json;
 using MEC;
 using SimpleJSON;
 using UnityEngine;
@@ -46,13 +47,13 @@ public sealed class DailyManager : MonoBehaviour
         var dailyLoad = SingletonGeneric<PlayerDataManager>.Instance.LoadDaily();
 
         DailyBouns bounsInfo = new DailyBouns();
+        bool isTimeLoad = false;
 
         if (dailyLoad != null)
         {
             DateTime prevTime = Convert.ToDateTime(dailyLoad["dayTime"].Value);
             
-            // The server time arrives in a callback, which may run after the loop below has
-            // already used dayNum.
+            // The server time arrives in a callback; the loop below waits for it before using dayNum.
             SingletonGeneric<FirebaseManager>.Instance.GetServerTime(time =>
             {
                 DateTime dayTime = time;
@@ -69,7 +70,13 @@ public sealed class DailyManager : MonoBehaviour
                     bounsInfo.dayTime = dailyLoad["dayTime"].Value;
                     Debug.Log("Load Time" + bounsInfo.dayNum);
                 }
-            });   
+                isTimeLoad = true;
+            });
+
+            while (!isTimeLoad)
+            {
+                yield return Timing.WaitForOneFrame;
+            }
         }
         else
         {
@@ -128,16 +135,23 @@ public sealed class DailyManager : MonoBehaviour
         if (isClick) return;
         SingletonGeneric<FirebaseManager>.Instance.GetServerTime(time =>
         {
-            // Only the first reward entry is paid, and only hearts add money; other types grant
-            // nothing here.
+            // Only the first reward entry is paid: hearts or gems.
             if (rewardItem.RewardList[0].reward_Type == 6) //heart
             {
                 SingletonGeneric<PlayerDataManager>.Instance.PlayerAddMoney(rewardItem.RewardList[0].reward_Amount.ToString());
             }
-            else
+            else if (rewardItem.RewardList[0].reward_Type == 7)
             {
+                SingletonGeneric<PlayerDataManager>.Instance.PlayerAddGem(int.Parse(rewardItem.RewardList[0].reward_Amount));
             }
             //선정된 아이템 지급 카드는 0번임
+
+            // The next day's entry is kept (SP_D) for the next start.
+            SingletonGeneric<PlayerDataManager>.Instance.Savefile.Save(CommonSaveString.Daily, JsonFormatter.SerializeObject(new DailyBouns
+            {
+                dayNum = SingletonGeneric<GameDataBase>.Instance.Data.DaliyRewardDB.IndexOf(rewardItem) + 1,
+                dayTime = time.ToString()
+            }));
 
             uiEvent.Event();
             isClick = true;

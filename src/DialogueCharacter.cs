@@ -109,9 +109,9 @@ public class DialogueCharacter : MonoBehaviour
                 if (SingletonGeneric<GameDataBase>.Instance.Data.DialogueDB.ContainsKey(currentUID)
                     && !SingletonGeneric<GameManager>.Instance.isScreenMode)
                 {
-                    // Int Random.Range excludes its upper bound, so with Count - 1 the last line
-                    // is never picked. For example, a Count of 4 yields only 0 to 2.
-                    currentMessageNum = UnityEngine.Random.Range(0, SingletonGeneric<GameDataBase>.Instance.Data.DialogueDB[currentUID].Count - 1);
+                    // Int Random.Range excludes its upper bound, so Count picks any line. For
+                    // example, a Count of 4 yields 0 to 3.
+                    currentMessageNum = UnityEngine.Random.Range(0, SingletonGeneric<GameDataBase>.Instance.Data.DialogueDB[currentUID].Count);
 
                     if (currentMessageNum != prevMessageNum)
                     {
@@ -120,11 +120,10 @@ public class DialogueCharacter : MonoBehaviour
                     else if (currentMessageNum == prevMessageNum)
                     {
                         // Draws again once per frame until the index differs from the previous
-                        // one. When only one index is possible, such as a Count of 2, this never
-                        // ends.
+                        // one. When only one index is possible, a Count of 1, this never ends.
                         while (true)
                         {
-                            currentMessageNum = UnityEngine.Random.Range(0, SingletonGeneric<GameDataBase>.Instance.Data.DialogueDB[currentUID].Count - 1);
+                            currentMessageNum = UnityEngine.Random.Range(0, SingletonGeneric<GameDataBase>.Instance.Data.DialogueDB[currentUID].Count);
 
                             if (currentMessageNum != prevMessageNum)
                             {

@@ -335,6 +335,7 @@ public sealed class GameDataBase : SingletonGeneric<GameDataBase>
             Data.MissionDB = MessagePackSerializer.Deserialize<Dictionary<string, MissionInfo>>(ES3.LoadRawBytes("db/00012.bytes", ResourceSetting));
             Data.AchiveDB = MessagePackSerializer.Deserialize<Dictionary<string, List<AchiveInfo>>>(ES3.LoadRawBytes("db/00013.bytes", ResourceSetting));
             Data.DialogueDB = MessagePackSerializer.Deserialize<Dictionary<string, List<string>>>(ES3.LoadRawBytes("db/00015.bytes", ResourceSetting));
+            Data.DaliyRewardDB = MessagePackSerializer.Deserialize<List<DailyRewardInfo>>(ES3.LoadRawBytes("db/00016.bytes", ResourceSetting));
             Data.MissionCakeDB = MessagePackSerializer.Deserialize<Dictionary<string, MissionCakeNode>>(ES3.LoadRawBytes("db/00017.bytes", ResourceSetting));
 
             // Each mission cake's layout lives in its own file named after CakeModel. This loop
@@ -672,23 +673,43 @@ public sealed class GameDataBase : SingletonGeneric<GameDataBase>
     }
     public string GetHouseName(int uid)
     {
-        Data.HouseDicDB.ContainsKey(uid);
-
-        return "";
+        return GetBuildName(Data.HouseDicDB[uid].Name);
     }
 
     public string GetFlowerName(int uid)
     {
-        return "";
+        return GetBuildName(Data.FlowerDicDB[uid].Name);
     }
 
     public string GetLightName(int uid)
     {
-        return "";
+        return GetBuildName(Data.LightDecoDicDB[uid].Name);
     }
 
     public string GetFurnitureName(int uid)
     {
+        return GetBuildName(Data.FurnitureDicDB[uid].Name);
+    }
+
+    private string GetBuildName(Dictionary<string, string> name)
+    {
+        if (LocalizationManager.Language == GameLanguageList.English)
+        {
+            return name["EN"];
+        }
+        else if (LocalizationManager.Language == GameLanguageList.Korea)
+        {
+            return name["KR"];
+        }
+        else if (LocalizationManager.Language == GameLanguageList.Japanese)
+        {
+            return name["JP"];
+        }
+        else if (LocalizationManager.Language == GameLanguageList.Chinese)
+        {
+            return name["CN"];
+        }
+
         return "";
     }
 

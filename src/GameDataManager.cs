@@ -268,6 +268,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 
         SaveTime();
         PlayerSaveMissionTime();
+        PlayerSaveMissionState();
         PlayerSaveLevel();
         PlayerSaveStatic();
         PlayerSaveMoney();
@@ -277,6 +278,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         SaveMessage();
 
         PlayerSaveSkill();
+        PlayerSaveShop();
         SaveAchiveState();
         PlayerSaveMainCake();
         PlayerSaveBuildList();
@@ -328,8 +330,46 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         CurrentUserData.MissionTime -= time;
     }
 
+    /// <summary>
+    /// Rebuilds the mission rows from the saved state in saved order, then resumes the mission
+    /// timer from the saved time.
+    /// </summary>
     public void PlayerLoadMission()
     {
+        TransformEx.Clear(GameManager.Instance.missionAchManager.missionContens);
+        CurrentUserData.playerMission.Clear();
+
+        JSONNode Data = JSON.Parse(Savefile.Load<string>(CommonSaveString.SaveMissionState, ""));
+
+        foreach (string id in Data.Keys)
+        {
+            var nodeObj = Lean.Pool.LeanPool.Spawn(GameManager.Instance.missionAchManager.contentNodePrefab).GetComponent<MissionAchNode>();
+            nodeObj.transform.SetParent(GameManager.Instance.missionAchManager.missionContens);
+            nodeObj.transform.localPosition = Vector3.zero;
+            nodeObj.transform.localRotation = Quaternion.identity;
+            nodeObj.transform.localScale = Vector3.one;
+            nodeObj.nodeType = AlertType.Mission;
+
+            var mission = GameDataBase.Instance.Data.MissionDB.Values.First(m => m.ID == id);
+            mission.CurrentCount = Data[id]["CurrentCount"].Value;
+            mission.IsClear = Data[id]["IsClear"].AsInt;
+            CurrentUserData.playerMission.Add(id, mission);
+            nodeObj.targetMission = mission;
+
+            if (mission.IsClear == 1)
+            {
+                nodeObj.isClearLoad = true;
+                nodeObj.InitUI();
+                nodeObj.ClearUI();
+            }
+            else
+            {
+                nodeObj.SetEvent();
+                nodeObj.InitUI();
+            }
+        }
+
+        Timing.RunCoroutine(MissionTimer(Savefile.Load<float>(CommonSaveString.SaveMissionTime, startMissionTime)), gameObject);
     }
 
     public void PlayerBuildReset(string uid)
@@ -419,6 +459,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 
         // Saved only after all five nodes exist, so a save never holds a partial list.
         PlayerSaveMissionState();
+        Timing.RunCoroutine(MissionTimer(startMissionTime), gameObject);
     }
 
     public void PlayerSetBuildDataMission(string missionUID, int uid, int id, int type, BaseBuild build, int level = 0, int skinUID = 0, int isCheckData = 0)
@@ -545,6 +586,8 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 
     public void PlayerSetAchiveCount(string key, string value, int process)
     {
+        // The row now shows the next step's entry; kept here so its progress is what gets saved.
+        CurrentUserData.playerAchive[key] = GameDataBase.Instance.Data.AchiveDB[key][process - 1];
         CurrentUserData.playerAchive[key].CurrentCount = value;
         CurrentUserData.playerAchive[key].CurrentProcess = process;
     }
@@ -728,14 +771,19 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 
             if (loadCakeMission != "" && loadCakeMission != null)
             {
-                // A cleared mission cake re-grants its first reward amount as a type-1 buff on
-                // load. That reward amount must be an integer string, or int.Parse throws.
+                cakeMission.IsCheck = loadCakeMission[baseNodeData.Uid]["IsCheck"].AsInt;
+
+                // A cleared mission cake whose first reward is a buff (type 8) gets it back as a
+                // type-1 buff on load. That reward amount must be an integer string, or int.Parse throws.
                 if (loadCakeMission[baseNodeData.Uid]["IsClear"].AsInt == 1)
                 {
                     PlayerClearMission(baseNodeData.Uid);
-                    PlayerBuff buffData = new PlayerBuff();
-                    buffData.BuffState = int.Parse(item.Value.RewardList[0].reward_Amount);
-                    PlayerBuffUpdate(1, baseNodeData.Uid, buffData);
+                    if (item.Value.RewardList[0].reward_Type == 8)
+                    {
+                        PlayerBuff buffData = new PlayerBuff();
+                        buffData.BuffState = int.Parse(item.Value.RewardList[0].reward_Amount);
+                        PlayerBuffUpdate(1, baseNodeData.Uid, buffData);
+                    }
                 }
 
                 JSONNode buildData = loadCakeMission[baseNodeData.Uid]["missionBuildDic"];
@@ -931,11 +979,11 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 
                         Dictionary<string, string> title = new Dictionary<string, string>();
                         // Titles are restored only for these four language keys. Any other
-                        // language saved in titleDic is lost on load.
-                        title.Add("Korea", Data[i]["titleDic"]["Korea"].Value);
-                        title.Add("English", Data[i]["titleDic"]["English"].Value);
-                        title.Add("JP", Data[i]["titleDic"]["JP"].Value);
-                        title.Add("CN", Data[i]["titleDic"]["CN"].Value);
+                        // language saved in TitleDic is lost on load.
+                        title.Add("Korea", Data[i]["TitleDic"]["Korea"].Value);
+                        title.Add("English", Data[i]["TitleDic"]["English"].Value);
+                        title.Add("JP", Data[i]["TitleDic"]["JP"].Value);
+                        title.Add("CN", Data[i]["TitleDic"]["CN"].Value);
 
 
                         PlayerGetMessage(title, Data[i]["MessageDescription"].Value, loadRewards, id);
@@ -1118,7 +1166,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         for (int i = 0; i < MainCakeData.Count; i++)
         {
             CakeMainData mainDB = new CakeMainData();
-            mainDB.Uid = MainCakeData[i]["UID"].Value;
+            mainDB.Uid = MainCakeData[i]["Uid"].Value;
             mainDB.IsCheck = MainCakeData[i]["IsCheck"].AsInt;
             // Saved main-cake flags override the defaults that may already be present, and unknown
             // uids are added.
@@ -2654,9 +2702,12 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
                     genBuild.transform.localScale = localscale;
                     genBuild.transform.localRotation = Quaternion.Euler(rot);
                     // The build's data is first pointed at the catalogue entry, then replaced by
-                    // the new player record from PlayerSetBuildData.
+                    // the player's record: the loaded one if it exists, else a new one.
                     genBuild.BuildData = GameDataBase.Instance.Data.MainCakeDB[mainCakeUID].BuildData[j][i];
-                    PlayerSetBuildData(mainCakeUID, genBuild.Uid, genBuild.Id, genBuild, genBuild.level, genBuild.CreateType);
+                    if (PlayerGetBuildCount(mainCakeUID, genBuild.Uid) > genBuild.Id)
+                        genBuild.BuildData = CurrentUserData.playerBuildDic[mainCakeUID][genBuild.Uid][genBuild.Id];
+                    else
+                        PlayerSetBuildData(mainCakeUID, genBuild.Uid, genBuild.Id, genBuild, genBuild.level, genBuild.CreateType);
                     genBuild.SkinCheck();
 
                     yield return Timing.WaitForSeconds(0.015f);
@@ -2962,6 +3013,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
                      GameManager.Instance.playerChar.OffmeshStop = false;
                      GameManager.Instance.playerChar.StopChar(false);
                      UIManager.Instance.UISetAnimation("EnableMenuAll", false);
+                     GameManager.Instance.IsOpenUIAnim = false;
                  }, "Skill_A"));
              });
          });
@@ -3002,6 +3054,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
                      GameManager.Instance.playerChar.OffmeshStop = false;
                      GameManager.Instance.playerChar.StopChar(false);
                      UIManager.Instance.UISetAnimation("EnableMenuAll", false);
+                     GameManager.Instance.IsOpenUIAnim = false;
                  }, "Skill_B"));
              });
          }

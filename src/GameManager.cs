@@ -1758,8 +1758,11 @@ public sealed class GameManager : SingletonGeneric<GameManager>
     /// </summary>
     void MessageView(string db)
     {
+        // A refresh already parsing the mail fills the list, so the panel opens at once.
         if (isMessageView)
         {
+            SingletonGeneric<FirebaseManager>.Instance.EnableIndicator(false);
+            openMessageButton.Event();
             return;
         }
 

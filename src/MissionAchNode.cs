@@ -47,6 +47,12 @@ public class MissionAchNode : MonoBehaviour
                     ButtonText.text = LocalizationManager.Localize("Mission_RewardText");
                 }
 
+                //구글 업적 텍스트
+                if( targetMission != null && !string.IsNullOrEmpty(targetMission.GoogleAch))
+                {
+                    SingletonGeneric<GooglePlayGameManager>.Instance.Complete(targetMission.GoogleAch);
+                }
+
                 // A message entry pays out once, removes itself from saved messages and goes back
                 // to the pool, so it is never shown again.
                 if (nodeType == AlertType.Message)
@@ -102,14 +108,6 @@ public class MissionAchNode : MonoBehaviour
                     // complete, instead of being despawned.
                     ClearUI();
                 }
-
-                //구글 업적 텍스트
-                if( targetMission != null && targetMission.GoogleAch != "")
-                {
-                    SingletonGeneric<GooglePlayGameManager>.Instance.Complete(targetMission.GoogleAch);
-                }
-                
-
             }
             else if (currentMissionState == MissionState.Clear)
             {
@@ -309,7 +307,6 @@ public class MissionAchNode : MonoBehaviour
 
     /// <summary>
     /// RemoveEvent does nothing during shutdown, when either singleton is already gone.
-    /// AllFactoryLevelMission has no branch here, so that listener stays attached.
     /// </summary>
     void RemoveEvent()
     {
@@ -326,6 +323,10 @@ public class MissionAchNode : MonoBehaviour
         {
             SingletonGeneric<GameManager>.Instance.
            mainCakeLevelUp.RemoveListener(MainCakeLevel);
+        }
+        else if (targetMission.Type_Mission == MissionInfo.AllFactoryLevelMission)
+        {
+            SingletonGeneric<PlayerDataManager>.Instance.factoryLevelUpAllEvent.RemoveListener(FactoryLevelUpEvent);
         }
         else if (targetMission.Type_Mission == MissionInfo.FactoryLevelMission)
         {
@@ -672,7 +673,9 @@ public class MissionAchNode : MonoBehaviour
         {
             AchiveInfo achi = ((AchiveInfo)targetMission);
 
-            achi.CurrentProcess++;
+            // A finished chain that is only restored on load keeps its saved step.
+            if (!isClearLoad)
+                achi.CurrentProcess++;
 
             // CurrentProcess counts from 1, so the next step is at index CurrentProcess - 1. Going
             // past the list length ends the chain.
@@ -782,10 +785,13 @@ public class MissionAchNode : MonoBehaviour
             targetMission.IsClear = 1;
         }
 
-        // The cast assumes targetMission is an AchiveInfo, even for Mission entries.
-        AchiveInfo achi = ((AchiveInfo)targetMission);
+        // A finished row leaves Clear (without paying again), so claim-all skips it.
+        currentMissionState = MissionState.RewardGet;
 
-        SingletonGeneric<PlayerDataManager>.Instance.PlayerClearAchive(achi.Uid);
+        if (nodeType == AlertType.Achive)
+        {
+            SingletonGeneric<PlayerDataManager>.Instance.PlayerClearAchive(((AchiveInfo)targetMission).Uid);
+        }
 
         if (SingletonGeneric<PlayerDataManager>.Instance != null)
         {

@@ -294,7 +294,8 @@ public class MissionCakeNodeUI : FancyScrollViewCell<MissionCakeUIData>
     /// </summary>
     private IEnumerator<float> StartMission()
     {
-        SingletonGeneric<GameManager>.Instance.MissionCakeBackButton();
+        // startEvent set IsOpenUIAnim, which MissionCakeBackButton refuses, so the list is sent back here.
+        SingletonGeneric<GameManager>.Instance.missionCakeAnim.Play("Back");
 
         SingletonGeneric<CameraHandler>.Instance.currentPos = 1;
         SingletonGeneric<CakeEdit>.Instance.CurrentSelectObj = null;

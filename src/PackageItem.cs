@@ -49,8 +49,7 @@ public class PackageItem : MonoBehaviour
         }
         while (!SingletonGeneric<PlayerDataManager>.Instance.IsDataLoadEnd);
 
-        // An empty uid only hides the offer if the pet is owned; it never shows it.
-        ActiveCheck(string.Empty);
+        ActiveCheck(SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeUID);
 
         yield return 0f;
     }

@@ -121,9 +121,12 @@ public class ResourceUIItem : MonoBehaviour
     if (SingletonGeneric<PlayerDataManager>.Instance.PlayerGetHeartFactoryLevel(SingletonGeneric<GameDataBase>.Instance.Data.ResourceFactoryDicDB[resourceBuildData.Uid][0].CakeUID, resourceBuildData.Uid, resourceBuildData.Id) <= 0)
     {
       // When the row has no level yet and belongs to a cake other than the main one, a popup is
-      // shown. The purchase below is still attempted afterwards.
+      // shown and nothing is bought.
       if (SingletonGeneric<GameDataBase>.Instance.Data.ResourceFactoryDicDB[resourceBuildData.Uid][0].CakeUID != SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeUID)
+      {
         SingletonGeneric<UIManager>.Instance.ShowPopup(Assets.SimpleLocalization.LocalizationManager.Localize("Candle_Title", SingletonGeneric<GameDataBase>.Instance.GetMainakeName(SingletonGeneric<GameDataBase>.Instance.Data.ResourceFactoryDicDB[resourceBuildData.Uid][0].CakeUID)));
+        return;
+      }
     }
 
     // Prices are compared as strings through StringMath, so amounts can go past the range of the

@@ -406,7 +406,8 @@ public class SkinUIManager : MonoBehaviour
         popPriceText.text = popPrice.ToString();
         skinBuyPopUp.gameObject.SetActive(true);
         skinBuyPopUp.FadeEvent(1.0f, 0.35f);
-        // Stops the back button from closing the whole skin window while the popup is open.
+        // Stops the back button from closing the whole skin window while the popup is open;
+        // CloseBuyPopUp gives it back.
         cancelSkinEdit.GetComponent<BackButton>().IsStop = true;
     }
 
@@ -455,6 +456,7 @@ public class SkinUIManager : MonoBehaviour
         // The popup is deactivated only when the fade to zero ends, so it stays visible during the
         // 0.35 second fade.
         skinBuyPopUp.FadeEvent(0.0f, 0.35f,0f, () => {    skinBuyPopUp.gameObject.SetActive(false);  });
+        cancelSkinEdit.GetComponent<BackButton>().IsStop = false;
     }
 
     #endregion

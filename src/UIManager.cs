@@ -306,14 +306,15 @@ public class UIManager : SingletonGeneric<UIManager>
     /// </summary>
     public bool UISetActive(int id, bool allDisable = false)
     {
-        if (id > uiPanelList.Count || id < 0) return true;
+        if (id >= uiPanelList.Count || id < 0) return false;
 
         if (allDisable)
         {
             UIAllDeactive();
         }
 
-        return false;
+        uiPanelList[id].obj.SetActive(true);
+        return true;
     }
 
     public bool UISetActive(string name, bool state)
@@ -325,8 +326,10 @@ public class UIManager : SingletonGeneric<UIManager>
 
         // 다른 ui가 켜지는 경우 현재 ui를 끈다.
         if (state) { UIAllDeactive(); }
-      
-        return false;
+
+        // The name is a UI tag; its place in the tag list is the panel's id.
+        uiPanelList[SingletonGeneric<UITagManager>.Instance.UITag.IndexOf(name)].obj.SetActive(state);
+        return true;
     }
     
 
@@ -371,7 +374,7 @@ public class UIManager : SingletonGeneric<UIManager>
 
         if (isFade)
         {
-            // Only the previous panel is hidden here; the named panel is not touched.
+            // The previous panel is hidden, then the named one fades in.
             if (prevSkipFade)
                 uiPanelList[PreviousUINumber].obj.SetActive(false);
             else
@@ -384,6 +387,7 @@ public class UIManager : SingletonGeneric<UIManager>
                     uiPanelList[PreviousUINumber].obj.SetActive(false);
                 });
             }
+            UISetFade(SingletonGeneric<UITagManager>.Instance.UITag.IndexOf(name), true);
         }
 
         return true;
@@ -431,7 +435,8 @@ public class UIManager : SingletonGeneric<UIManager>
     
     public bool UIPrevious(bool isFade = false)
     {
-        return true;
+        // Back to the previous screen alone, faded in when asked.
+        return UISetActive(PreviousUINumber, true) && (!isFade || UISetFade(PreviousUINumber, true));
     }
 
     public Transform GetUITransform(int id)

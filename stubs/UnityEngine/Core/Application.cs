@@ -36,7 +36,10 @@ namespace UnityEngine {
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
         public static string identifier { get; set; } = "com.standin.game";
 
+        // As on a phone, the app is paused and loses the focus before it quits.
         public static void Quit() {
+            Engine.Broadcast("OnApplicationPause", true);
+            Engine.Broadcast("OnApplicationFocus", false);
             Engine.Broadcast("OnApplicationQuit");
             quitRequested = true;
         }

@@ -40,10 +40,17 @@ namespace UnityEngine {
         static readonly FrameScheduler scheduler = new FrameScheduler();
 
         public static void Step(float deltaTime) {
-            var frame = new Task(() => { scheduler.RunQueued(); StepFrame(deltaTime); });
+            Run(() => { scheduler.RunQueued(); StepFrame(deltaTime); });
+        }
+
+        // Stand-in API: runs a device event (a click, a typed text) on the frame thread as part of the loop, so the
+        // task continuations it makes run there too.
+        public static void Run(Action action) {
+            var task = new Task(action);
+            bool was = FrameScheduler.onFrame;
             FrameScheduler.onFrame = true;
-            try { frame.RunSynchronously(scheduler); } finally { FrameScheduler.onFrame = false; }
-            if (frame.IsFaulted) ExceptionDispatchInfo.Capture(frame.Exception.InnerException).Throw();
+            try { task.RunSynchronously(scheduler); } finally { FrameScheduler.onFrame = was; }
+            if (task.IsFaulted) ExceptionDispatchInfo.Capture(task.Exception.InnerException).Throw();
         }
 
         static void StepFrame(float deltaTime) {
