@@ -136,7 +136,7 @@ public class TutorialTests
     [Fact]
     public void CakeLevelTenStartsTheMissionTutorial()
     {
-        var path = Play.NewGame();
+        Play.NewGame();
         GameManager.Instance.MainCakeLevelUpDebug(6);
         Host.Wait(2f);
         Host.Do("click MissionCakeOpenButton");
