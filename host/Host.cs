@@ -148,15 +148,18 @@ public static class Host
     }
 
     // The first active object of that name (or path ending "Parent/Name") with a T on it.
+    // "Name#2" is the second of several that share the name (rows of a list).
     public static T Find<T>(string path, Func<T, bool> ok = null) where T : Component
     {
+        int nth = 1, hash = path.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out nth)) path = path.Substring(0, hash);
         var parts = path.Split('/');
         foreach (var c in UnityEngine.Object.FindObjectsOfType<T>()) {
             var tr = c.transform;
             bool match = true;
             for (int i = parts.Length - 1; i >= 0 && match; i--, tr = tr == null ? null : tr.parent)
                 match = tr != null && tr.name == parts[i];
-            if (match && (ok == null || ok(c))) return c;
+            if (match && (ok == null || ok(c)) && --nth <= 0) return c;
         }
         return null;
     }
