@@ -33,7 +33,7 @@ public static partial class Scenes
         ui.gameObject.AddComponent<UITagManager>().UITag = new UITagManager.UITagList { "Main", "NickName" };
         ui.gameObject.AddComponent<ClipSwitch>().root = canvas;
         ui.animationControl = Build.Animation(ui.gameObject,
-            Show("InitTitle", "HUD"), Show("EnableMenuAll", "HUD"), Hide("DisableMenuAll", "HUD", "BaseMenu"),
+            Show("InitTitle", "Menus", "HUD"), Show("EnableMenuAll", "Menus", "HUD"), Hide("DisableMenuAll", "Menus"),
             Show("OpenBaseMenu", "BaseMenu"), Hide("CloseBaseMenu", "BaseMenu"),
             Show("TutorialOpen", "Tutorial"), Hide("TutorialClose", "Tutorial"),
             Show("TutorialOpenMessageBox", "MessageBox"), Hide("TutorialCloseMessageBox", "MessageBox"),
@@ -165,8 +165,9 @@ public static partial class Scenes
             Build.Prefab(GameDataBase.Instance.missionObjPath + mini.CakeModel, go);
         }
 
-        // The HUD.
-        var hud = Build.UI("HUD", canvas, false).transform;
+        // The HUD and the base menu, under the layer that DisableMenuAll / EnableMenuAll hide and show.
+        var menus = Build.UI("Menus", canvas).transform;
+        var hud = Build.UI("HUD", menus, false).transform;
         Make<PlayerResourceText>(hud, "Hearts", r => { r.resourceType = ResourceType.Gold; r.resourceText = r.gameObject.AddComponent<Text>(); });
         Make<PlayerResourceText>(hud, "Gems", r => { r.resourceType = ResourceType.Gem; r.resourceText = r.gameObject.AddComponent<Text>(); });
         Make<GetTotalHeartGenNum>(hud, "HeartsPerSecond", r => r.text = r.gameObject.AddComponent<Text>());
@@ -203,7 +204,7 @@ public static partial class Scenes
         Build.Button(package.fadeUI.transform, "PackageQuitButton").onClick.AddListener(package.BuyQuit);
 
         // The base menu: a tab per category, each showing its panel.
-        var menu = Build.UI("BaseMenu", canvas, false).transform;
+        var menu = Build.UI("BaseMenu", menus, false).transform;
         gm.BaseMenu = Build.Animation(menu.gameObject, "Open", "Close");
         var panels = new Dictionary<MenuCategory, Transform>();
         foreach (MenuCategory c in Enum.GetValues(typeof(MenuCategory))) {
