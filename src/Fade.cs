@@ -1,6 +1,5 @@
 // The game's screen fade: a CanvasGroup on this object whose alpha moves to 1 (in) or 0 (out) over the given time, then done runs.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using MEC;
 using UnityEngine;
@@ -14,7 +13,7 @@ public class Fade : SingletonGeneric<Fade>
         canvasGroup = GetComponent<CanvasGroup>();
     }
 
-    // Unity coroutine form.
+    // Unity coroutine form (a yielded value waits one frame there as well).
     public void FadeIn(float time, Action done)
     {
         StartCoroutine(FadeTo(1f, time, done));
@@ -23,26 +22,15 @@ public class Fade : SingletonGeneric<Fade>
     // MEC forms.
     public void FadeInM(float time, Action done)
     {
-        Timing.RunCoroutine(FadeToM(1f, time, done), gameObject);
+        Timing.RunCoroutine(FadeTo(1f, time, done), gameObject);
     }
 
     public void FadeOutM(float time, Action done)
     {
-        Timing.RunCoroutine(FadeToM(0f, time, done), gameObject);
+        Timing.RunCoroutine(FadeTo(0f, time, done), gameObject);
     }
 
-    IEnumerator FadeTo(float alpha, float time, Action done)
-    {
-        float from = canvasGroup.alpha;
-        for (float t = 0f; t < time; t += Time.deltaTime) {
-            canvasGroup.alpha = Mathf.Lerp(from, alpha, t / time);
-            yield return null;
-        }
-        canvasGroup.alpha = alpha;
-        done?.Invoke();
-    }
-
-    IEnumerator<float> FadeToM(float alpha, float time, Action done)
+    IEnumerator<float> FadeTo(float alpha, float time, Action done)
     {
         float from = canvasGroup.alpha;
         for (float t = 0f; t < time; t += Time.deltaTime) {

@@ -343,12 +343,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 
         foreach (string id in Data.Keys)
         {
-            var nodeObj = Lean.Pool.LeanPool.Spawn(GameManager.Instance.missionAchManager.contentNodePrefab).GetComponent<MissionAchNode>();
-            nodeObj.transform.SetParent(GameManager.Instance.missionAchManager.missionContens);
-            nodeObj.transform.localPosition = Vector3.zero;
-            nodeObj.transform.localRotation = Quaternion.identity;
-            nodeObj.transform.localScale = Vector3.one;
-            nodeObj.nodeType = AlertType.Mission;
+            var nodeObj = SpawnMissionNode();
 
             var mission = GameDataBase.Instance.Data.MissionDB.Values.First(m => m.ID == id);
             mission.CurrentCount = Data[id]["CurrentCount"].Value;
@@ -370,6 +365,18 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         }
 
         Timing.RunCoroutine(MissionTimer(Savefile.Load<float>(CommonSaveString.SaveMissionTime, startMissionTime)), gameObject);
+    }
+
+    // A mission row from the pool, under the mission list.
+    MissionAchNode SpawnMissionNode()
+    {
+        var nodeObj = Lean.Pool.LeanPool.Spawn(GameManager.Instance.missionAchManager.contentNodePrefab).GetComponent<MissionAchNode>();
+        nodeObj.transform.SetParent(GameManager.Instance.missionAchManager.missionContens);
+        nodeObj.transform.localPosition = Vector3.zero;
+        nodeObj.transform.localRotation = Quaternion.identity;
+        nodeObj.transform.localScale = Vector3.one;
+        nodeObj.nodeType = AlertType.Mission;
+        return nodeObj;
     }
 
     public void PlayerBuildReset(string uid)
@@ -439,12 +446,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
             // the same order the count above walked.
             var key = randomIndex.ToString();
 
-            var nodeObj = Lean.Pool.LeanPool.Spawn(GameManager.Instance.missionAchManager.contentNodePrefab).GetComponent<MissionAchNode>();
-            nodeObj.transform.SetParent(GameManager.Instance.missionAchManager.missionContens);
-            nodeObj.transform.localPosition = Vector3.zero;
-            nodeObj.transform.localRotation = Quaternion.identity;
-            nodeObj.transform.localScale = Vector3.one;
-            nodeObj.nodeType = AlertType.Mission;
+            var nodeObj = SpawnMissionNode();
 
             CurrentUserData.playerMission.Add(GameDataBase.Instance.Data.MissionDB[key].ID, GameDataBase.Instance.Data.MissionDB[key]);
             nodeObj.targetMission = GameDataBase.Instance.Data.MissionDB[key];
