@@ -53,86 +53,90 @@ public static class Host
         for (float t = 0; t < seconds && !Application.quitRequested; t += FrameTime) Frame();
     }
 
-    // Runs one command line; returns what it prints.
+    // Runs one command line as a device event inside the frame loop; returns what it prints.
     public static string Do(string line)
     {
         var args = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
         if (args.Length == 0) return "";
         try {
-            switch (args[0]) {
-                case "click": {
-                    var b = Find<Button>(Rest(args, 1), x => x.IsInteractable());
-                    bool clicked = false;
-                    if (b != null) Engine.Run(() => clicked = b.Click());
-                    if (!clicked) return "no button " + Rest(args, 1);
-                    Frame();
-                    return "";
-                }
-                case "press": {
-                    var go = Find<Transform>(Rest(args, 1)).gameObject;
-                    Engine.Run(() => { foreach (var h in go.GetComponentsInChildren<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData(EventSystem.current)); });
-                    Frame();
-                    return "";
-                }
-                case "release": {
-                    var go = Find<Transform>(Rest(args, 1)).gameObject;
-                    Engine.Run(() => { foreach (var h in go.GetComponentsInChildren<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData(EventSystem.current)); });
-                    Frame();
-                    return "";
-                }
-                case "type": {
-                    var field = Find<InputField>(args[1]);
-                    Engine.Run(() => { field.SetText(Rest(args, 2)); field.Submit(); });
-                    Frame();
-                    return "";
-                }
-                case "toggle":
-                    var toggle = Find<Toggle>(args[1]);
-                    Engine.Run(() => toggle.isOn = args[2] == "on");
-                    Frame();
-                    return "";
-                case "slide":
-                    var slider = Find<Slider>(args[1]);
-                    Engine.Run(() => slider.value = Num(args[2]));
-                    Frame();
-                    return "";
-                case "tap":
-                    Hold(new Vector3(Num(args[1]), Num(args[2]), 0f), 0f);
-                    return "";
-                case "hold":
-                    Hold(new Vector3(Num(args[1]), Num(args[2]), 0f), Num(args[3]));
-                    return "";
-                case "drag":
-                    Drag(new Vector3(Num(args[1]), Num(args[2]), 0f), new Vector3(Num(args[3]), Num(args[4]), 0f));
-                    return "";
-                case "pinch":
-                    Pinch(new Vector2(Num(args[1]), Num(args[2])), Num(args[3]), Num(args[4]));
-                    return "";
-                case "key": {
-                    var key = (KeyCode)Enum.Parse(typeof(KeyCode), args[1]);
-                    Input.SetKey(key, true);
-                    Frame();
-                    Input.SetKey(key, false);
-                    Frame();
-                    return "";
-                }
-                case "focus": {
-                    Focus(args[1] == "back");
-                    return "";
-                }
-                case "wait":
-                    Wait(Num(args[1]));
-                    return "";
-                case "print":
-                    return Screen();
-                case "quit":
-                    Engine.Run(Application.Quit);
-                    return "";
-                default:
-                    return "unknown command " + args[0];
-            }
+            string output = "";
+            Engine.Run(() => output = Command(args));
+            return output;
         } catch (Exception e) {
             return "can't do '" + line.Trim() + "': " + e.Message;
+        }
+    }
+
+    static string Command(string[] args)
+    {
+        switch (args[0]) {
+            case "click": {
+                var b = Find<Button>(Rest(args, 1), x => x.IsInteractable());
+                if (b == null || !b.Click()) return "no button " + Rest(args, 1);
+                Frame();
+                return "";
+            }
+            case "press": {
+                var go = Find<Transform>(Rest(args, 1)).gameObject;
+                foreach (var h in go.GetComponentsInChildren<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData(EventSystem.current));
+                Frame();
+                return "";
+            }
+            case "release": {
+                var go = Find<Transform>(Rest(args, 1)).gameObject;
+                foreach (var h in go.GetComponentsInChildren<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData(EventSystem.current));
+                Frame();
+                return "";
+            }
+            case "type": {
+                var field = Find<InputField>(args[1]);
+                field.SetText(Rest(args, 2));
+                field.Submit();
+                Frame();
+                return "";
+            }
+            case "toggle":
+                Find<Toggle>(args[1]).isOn = args[2] == "on";
+                Frame();
+                return "";
+            case "slide":
+                Find<Slider>(args[1]).value = Num(args[2]);
+                Frame();
+                return "";
+            case "tap":
+                Hold(new Vector3(Num(args[1]), Num(args[2]), 0f), 0f);
+                return "";
+            case "hold":
+                Hold(new Vector3(Num(args[1]), Num(args[2]), 0f), Num(args[3]));
+                return "";
+            case "drag":
+                Drag(new Vector3(Num(args[1]), Num(args[2]), 0f), new Vector3(Num(args[3]), Num(args[4]), 0f));
+                return "";
+            case "pinch":
+                Pinch(new Vector2(Num(args[1]), Num(args[2])), Num(args[3]), Num(args[4]));
+                return "";
+            case "key": {
+                var key = (KeyCode)Enum.Parse(typeof(KeyCode), args[1]);
+                Input.SetKey(key, true);
+                Frame();
+                Input.SetKey(key, false);
+                Frame();
+                return "";
+            }
+            case "focus": {
+                Focus(args[1] == "back");
+                return "";
+            }
+            case "wait":
+                Wait(Num(args[1]));
+                return "";
+            case "print":
+                return Screen();
+            case "quit":
+                Application.Quit();
+                return "";
+            default:
+                return "unknown command " + args[0];
         }
     }
 
@@ -166,10 +170,8 @@ public static class Host
 
     static void Focus(bool back)
     {
-        Engine.Run(() => {
-            Engine.SendApplicationPause(!back);
-            Engine.SendApplicationFocus(back);
-        });
+        Engine.SendApplicationPause(!back);
+        Engine.SendApplicationFocus(back);
         Frame();
     }
 
