@@ -33,7 +33,7 @@ public static partial class Scenes
         ui.gameObject.AddComponent<UITagManager>().UITag = new UITagManager.UITagList { "Main", "NickName" };
         ui.gameObject.AddComponent<ClipSwitch>().root = canvas;
         ui.animationControl = Build.Animation(ui.gameObject,
-            Show("InitTitle", "Menus", "HUD"), Show("EnableMenuAll", "Menus", "HUD"), Hide("DisableMenuAll", "Menus"),
+            InitTitle(), Show("EnableMenuAll", "Menus", "HUD"), Hide("DisableMenuAll", "Menus"),
             Show("OpenBaseMenu", "BaseMenu"), Hide("CloseBaseMenu", "BaseMenu"),
             Show("TutorialOpen", "Tutorial"), Hide("TutorialClose", "Tutorial"),
             Show("TutorialOpenMessageBox", "MessageBox"), Hide("TutorialCloseMessageBox", "MessageBox"),
@@ -43,8 +43,11 @@ public static partial class Scenes
             Hide("CloseMissionCake", "MissionCakeUI"), Hide("CloseMainCake", "MissionCakeUI"), Hide("CloseMainCakeUse", "MissionCakeUI"),
             Show("OpenMission", "MissionAchPanel"), Hide("CloseMission", "MissionAchPanel"),
             Show("OpenMessage", "MessagePanel"), Hide("CloseMessage", "MessagePanel"),
-            Show("OpenOption", "OptionPanel"), Hide("CloseOption", "OptionPanel"), Hide("CloseDaily", "DailyReward"), Build.Clip("Empty", 0.1f));
-        var cake = Make<CakeEdit>(managers.transform, "CakeEdit");
+            Show("OpenOption", "OptionPanel"), Hide("CloseOption", "OptionPanel"), Hide("CloseDaily", "DailyReward"), Build.Clip("Empty", 0.1f),
+            Build.Clip("OpenEditMenuC", 0.3f, "CancelEditMode"));
+        // CakeEdit sits with the UI clips, so the edit menu's cancel clip reaches its CancelEditMode.
+        var cake = ui.gameObject.AddComponent<CakeEdit>();
+        Fill(cake);
         cake.storageButton.gameObject.SetActive(false);
         // Buildings and pets are picked on the default layer, the ground on its own.
         cake.editfactoryMask = cake.editObjectMask = cake.editLayer = 1;
@@ -175,6 +178,8 @@ public static partial class Scenes
         gm.openMessageButton = ControlButton(hud, "OpenMessageButton", "OpenMessage", true);
         gm.openOptionButton = ControlButton(hud, "OpenOptionButton", "OpenOption", true);
         gm.missionCakeOpenButton = ControlButton(hud, "MissionCakeOpenButton", "OpenMissionCake", true);
+        // GameManager adds their listeners once: hiding the HUD must not remove them.
+        foreach (var b in new[] { gm.openMessageButton, gm.openOptionButton, gm.missionCakeOpenButton }) b.isDisableEventRemove = false;
         foreach (var t in new[] { OpenMissionAch.Type.Mission, OpenMissionAch.Type.Ach }) {
             var b = ControlButton(hud, "Open" + t + "Button", "OpenMission", true);
             var open = b.gameObject.AddComponent<OpenMissionAch>();
@@ -304,9 +309,12 @@ public static partial class Scenes
         gm.screenShotImage = Make<CamUIPanel>(canvas, "CameraMode");
         gm.screenShotImage.gameObject.SetActive(false);
         var option = Make<UIOptionManager>(canvas, "OptionPanel").transform;
-        ControlButton(option, "CloseOptionButton", "CloseOption");
-        // The exit popup's answers, wired in the inspector.
+        // The options close by their button; the back key answers the panel on top (the nickname) or asks to exit.
+        ControlButton(option, "CloseOptionButton", "CloseOption").isBackButton = false;
+        // The exit popup's answers, wired in the inspector; the popup shows over the main screen too.
         var options = option.GetComponent<UIOptionManager>();
+        ui.optionManager = options;
+        options.exitPop.transform.SetParent(canvas, false);
         Build.Button(options.exitPop.transform, "ExitYes").onClick.AddListener(options.GameExitY);
         Build.Button(options.exitPop.transform, "ExitNo").onClick.AddListener(options.GameExitN);
         options.exitPop.gameObject.SetActive(false);
@@ -324,6 +332,7 @@ public static partial class Scenes
         nick.openUI.uiType = UIType.UISetActive;
         nick.openUI.uiName = "Main";
         nick.openUI.isActive = true;
+        nick.openUI.gameObject.SetActive(false);
         var back = Build.Button(nick.transform, "NickNameBack").gameObject.AddComponent<PreviousUIButton>();
         back.isFade = back.isPopUp = true;
         foreach (var panel in new[] { Build.UI("Main", canvas), nick.gameObject }) {
@@ -474,6 +483,14 @@ public static partial class Scenes
     // A UI clip (0.3 s) that shows or hides named panels as it starts (what its curves do in the game).
     static AnimationClip Show(string clip, params string[] targets) { return Switch(clip, "Show", 0f, targets); }
     static AnimationClip Hide(string clip, params string[] targets) { return Switch(clip, "Hide", 0f, targets); }
+
+    // The main screen as it starts: menus and HUD shown, the base menu and the cake lists away.
+    static AnimationClip InitTitle()
+    {
+        var c = Show("InitTitle", "Menus", "HUD");
+        foreach (var e in Hide("InitTitle", "BaseMenu", "MissionCakeUI").events) c.AddEvent(e);
+        return c;
+    }
     static AnimationClip Switch(string clip, string fn, float time, params string[] targets)
     {
         var c = Build.Clip(clip, 0.3f);

@@ -128,6 +128,9 @@ public class UIManager : SingletonGeneric<UIManager>
     [Header("Blur Image")]
     public CanvasGropuFadeEvent blurObj;
 
+    [Header("Exit Pop")]
+    public UIOptionManager optionManager;
+
     [Header("Info Pop")]
     public Animation popAnim;
     public UnityEngine.UI.Text infoPopText;
@@ -210,6 +213,17 @@ public class UIManager : SingletonGeneric<UIManager>
         
         DefaultUINumber = defaultMenuID;
         previousUINumber = DefaultUINumber;
+    }
+
+    /// <summary>
+    /// The back key on the main screen, with no back button active and no menu open, asks to exit.
+    /// </summary>
+    private void Update()
+    {
+        if (isEnableBackExit && Input.GetKeyDown(KeyCode.Escape) && !SingletonGeneric<GameManager>.Instance.IsOnMenu)
+        {
+            optionManager.GameExit();
+        }
     }
     #endregion
 

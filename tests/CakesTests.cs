@@ -147,6 +147,9 @@ public class CakesTests
 
         Host.Do("click EditModeButton");
         Assert.True(CakeEdit.Instance.IsEditMode);
+        Host.Do("click CancelEditButton");
+        Host.Wait(0.5f);
+        Assert.False(CakeEdit.Instance.IsEditMode);
     }
 
     // Opening a mini cake plays the list's Back: the cake list does not stay over the mini cake.

@@ -117,10 +117,12 @@ public class OptionsMenuTests
         Assert.True(Shown("Main"));
         Assert.False(Shown("NickName"));
 
+        // One back press closes the nickname panel only.
         Host.Do("click NickNameButton");
         Host.Do("key Escape");
         Assert.True(Shown("Main"));
         Assert.False(Shown("NickName"));
+        Assert.True(Shown("OptionPanel"));
 
         OpenOptions();
         Host.Do("click NickNameButton");
@@ -128,6 +130,12 @@ public class OptionsMenuTests
         Host.Do("click NickName/OkButton");
         Assert.True(Shown("Main"));
         Assert.False(Shown("NickName"));
+
+        // The back key on the main screen asks to exit.
+        Host.Do("click CloseOptionButton");
+        Host.Wait(0.5f);
+        Host.Do("key Escape");
+        Assert.True(Shown("ExitPop"));
     }
 
     [Fact]

@@ -77,6 +77,12 @@ public class SkillTests
         Host.Wait(3f);
         Assert.InRange(Hearts() - hearts, 150, 230);
         Assert.Matches(@"^2 : 5\d$", Skill("SK4").useTimeText.text);
+
+        // The HUD buttons that GameManager listens to still open their panels.
+        Host.Do("click ActiveBaseMenuButton");
+        Host.Wait(0.5f);
+        Host.Do("click OpenOptionButton");
+        Assert.True(Host.Find<Transform>("OptionPanel").gameObject.activeInHierarchy);
     }
 
     // Income buff x2 on the factory's output for its 60 s, speed buff halves the cycle; both end on time.

@@ -95,6 +95,7 @@ public class TutorialTests
         Play.Until(() => GameManager.Instance.IsGameStart && !GameManager.Instance.isTutorial);
         Assert.Contains("achievement_tutorial", System.IO.File.ReadAllText(System.IO.Path.Combine(path, "achievements.txt")));
         Assert.Contains("Hearts:", Host.Screen());
+        Assert.False(GameManager.Instance.BaseMenu.gameObject.activeInHierarchy);
 
         // Started again, the game loads the story's save and tells no story.
         Host.Wait(1f);
