@@ -7,7 +7,8 @@ public static class AnimationEx
 {
     public static IEnumerator<float> WhilePlaying(this Animation animation)
     {
-        while (animation.isPlaying) {
+        while (animation.isPlaying)
+        {
             yield return Timing.WaitForOneFrame;
         }
     }

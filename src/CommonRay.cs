@@ -7,10 +7,12 @@ public static class CommonRay
     public static bool IsPointerOverUIObject()
     {
         EventSystem eventSystem = EventSystem.current;
-        if (eventSystem == null) {
+        if (eventSystem == null)
+        {
             return false;
         }
-        if (Input.touchCount > 0) {
+        if (Input.touchCount > 0)
+        {
             return eventSystem.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
         }
         return eventSystem.IsPointerOverGameObject();

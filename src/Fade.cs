@@ -33,7 +33,8 @@ public class Fade : SingletonGeneric<Fade>
     IEnumerator<float> FadeTo(float alpha, float time, Action done)
     {
         float from = canvasGroup.alpha;
-        for (float t = 0f; t < time; t += Time.deltaTime) {
+        for (float t = 0f; t < time; t += Time.deltaTime)
+        {
             canvasGroup.alpha = Mathf.Lerp(from, alpha, t / time);
             yield return Timing.WaitForOneFrame;
         }

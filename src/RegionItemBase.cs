@@ -9,17 +9,20 @@ public abstract class RegionItemBase : MonoBehaviour
     // Already unlocked on load: Unlock(true) at once; otherwise Unlock() on the level-up that reaches unlockLevel.
     public virtual void Start()
     {
-        if (SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeLevel() >= unlockLevel) {
+        if (SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeLevel() >= unlockLevel)
+        {
             Unlock(true);
         }
-        else {
+        else
+        {
             SingletonGeneric<GameManager>.Instance.mainCakeLevelUp.AddListener(LevelUp);
         }
     }
 
     void LevelUp(int level)
     {
-        if (level >= unlockLevel) {
+        if (level >= unlockLevel)
+        {
             SingletonGeneric<GameManager>.Instance.mainCakeLevelUp.RemoveListener(LevelUp);
             Unlock();
         }

@@ -61,23 +61,27 @@ public static class StringMath
     {
         int exponent = 0;
         int e = factor.IndexOfAny(new[] { 'E', 'e' });
-        if (e >= 0) {
+        if (e >= 0)
+        {
             exponent = int.Parse(factor.Substring(e + 1), CultureInfo.InvariantCulture);
             factor = factor.Substring(0, e);
         }
         int point = factor.IndexOf('.');
-        if (point >= 0) {
+        if (point >= 0)
+        {
             exponent -= factor.Length - point - 1;
             factor = factor.Remove(point, 1);
         }
         BigInteger product = a * BigInteger.Parse(factor, CultureInfo.InvariantCulture);
-        if (exponent >= 0) {
+        if (exponent >= 0)
+        {
             return (product * BigInteger.Pow(10, exponent)).ToString();
         }
         BigInteger divisor = BigInteger.Pow(10, -exponent);
         BigInteger remainder;
         BigInteger whole = BigInteger.DivRem(product, divisor, out remainder);
-        if (round && BigInteger.Abs(remainder) * 2 >= divisor) {
+        if (round && BigInteger.Abs(remainder) * 2 >= divisor)
+        {
             whole += product.Sign;
         }
         return whole.ToString();

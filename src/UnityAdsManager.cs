@@ -20,7 +20,8 @@ public class UnityAdsManager : SingletonGeneric<UnityAdsManager>
         ShowAdPlacementContent ad = Monetization.IsReady(rewardPlacementId)
             ? Monetization.GetPlacementContent(rewardPlacementId) as ShowAdPlacementContent
             : null;
-        if (ad == null) {
+        if (ad == null)
+        {
             adCallBack.Dispatch(ShowResult.Failed);
             return;
         }

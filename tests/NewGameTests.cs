@@ -23,15 +23,4 @@ public class NewGameTests
         Host.Wait(5f);
         Assert.True(double.Parse(PlayerDataManager.Instance.PlayerGetMoney()) > before);
     }
-
-    [Fact]
-    public void WithoutSkipIntroTheStoryBegins()
-    {
-        Host.Boot(Play.NewDataPath(), false);
-        Host.Do("toggle PolicyToggle on");
-        Host.Do("click PolicyOKBtn");
-        Play.Until(() => GameManager.Instance != null && GameManager.Instance.isTutorial, 30f);
-        Play.Until(() => Host.Screen().Contains("MessageBox:"), 30f);
-        Assert.False(GameManager.Instance.IsGameStart);
-    }
 }

@@ -12,7 +12,8 @@ namespace MessagePack.Resolvers
     {
         public static readonly IFormatterResolver Instance = new GeneratedResolver();
 
-        static readonly Dictionary<Type, object> formatters = new Dictionary<Type, object> {
+        static readonly Dictionary<Type, object> formatters = new Dictionary<Type, object>
+        {
             { typeof(CreateSource), new CreateSourceFormatter() },
             { typeof(DataClass), new DataClassFormatter() },
             { typeof(PlayerData), new PlayerDataFormatter() },
@@ -40,13 +41,16 @@ namespace MessagePack.Resolvers
             static FormatterCache()
             {
                 object found;
-                if (formatters.TryGetValue(typeof(T), out found)) {
+                if (formatters.TryGetValue(typeof(T), out found))
+                {
                     formatter = (IMessagePackFormatter<T>)found;
                 }
-                else if (typeof(T).GetCustomAttribute<MessagePackObjectAttribute>() != null) {
+                else if (typeof(T).GetCustomAttribute<MessagePackObjectAttribute>() != null)
+                {
                     formatter = DynamicObjectResolver.Instance.GetFormatter<T>();
                 }
-                else {
+                else
+                {
                     formatter = DynamicGenericResolver.Instance.GetFormatter<T>();
                 }
             }
