@@ -17,10 +17,14 @@ public static class Host
     // When set, frames follow the wall clock (the interactive start); tests run them at once.
     public static bool RealTime;
 
+    // While the app is in the background (focus lost) the game's loop stops: time passes, no frame runs.
+    static bool background;
+
     public static void Boot(string dataPath, bool skipIntro = true)
     {
         Engine.Reset();
         NewProcess();
+        background = false;
         Application.persistentDataPath = dataPath;
         System.IO.Directory.CreateDirectory(dataPath);
         Scenes.Register(skipIntro);
@@ -45,7 +49,7 @@ public static class Host
     public static void Frame()
     {
         if (RealTime) Thread.Sleep((int)(FrameTime * 1000));
-        Engine.Step(FrameTime);
+        if (!background) Engine.Step(FrameTime);
     }
 
     public static void Wait(float seconds)
@@ -170,9 +174,11 @@ public static class Host
 
     static void Focus(bool back)
     {
+        background = false;
         Engine.SendApplicationPause(!back);
         Engine.SendApplicationFocus(back);
         Frame();
+        background = !back;
     }
 
     static void Hold(Vector3 pos, float seconds)

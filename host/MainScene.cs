@@ -33,13 +33,15 @@ public static partial class Scenes
         ui.gameObject.AddComponent<UITagManager>().UITag = new UITagManager.UITagList { "Main", "NickName" };
         ui.gameObject.AddComponent<ClipSwitch>().root = canvas;
         ui.animationControl = Build.Animation(ui.gameObject,
-            InitTitle(), Show("EnableMenuAll", "Menus", "HUD"), Hide("DisableMenuAll", "Menus"),
+            // The main screen as it starts: menus and HUD shown, the base menu and the cake lists away.
+            ShowHide("InitTitle", new[] { "Menus", "HUD" }, "BaseMenu", "MissionCakeUI"), Show("EnableMenuAll", "Menus", "HUD"), Hide("DisableMenuAll", "Menus"),
             Show("OpenBaseMenu", "BaseMenu"), Hide("CloseBaseMenu", "BaseMenu"),
             Show("TutorialOpen", "Tutorial"), Hide("TutorialClose", "Tutorial"),
             Show("TutorialOpenMessageBox", "MessageBox"), Hide("TutorialCloseMessageBox", "MessageBox"),
             Show("OpenSkinMenu", "SkinMenu"), Show("OpenSkinMenuFast", "SkinMenu"), Hide("CloseSkinMenu", "SkinMenu"),
-            Show("OpenCameraMode", "CameraMode"), Hide("CloseCameraMode", "CameraMode"),
-            Show("OpenMissionCake", "MissionCakeUI"), Show("StartMissionCake", "MissionCakeUI"),
+            // Camera mode takes the screen; closing it gives back the menus (EnableMenuAll, or StartMissionCake in a mini cake).
+            ShowHide("OpenCameraMode", new[] { "CameraMode" }, "Menus"), Hide("CloseCameraMode", "CameraMode"),
+            Show("OpenMissionCake", "MissionCakeUI"), Show("StartMissionCake", "MissionCakeUI", "Menus"),
             Hide("CloseMissionCake", "MissionCakeUI"), Hide("CloseMainCake", "MissionCakeUI"), Hide("CloseMainCakeUse", "MissionCakeUI"),
             Show("OpenMission", "MissionAchPanel"), Hide("CloseMission", "MissionAchPanel"),
             Show("OpenMessage", "MessagePanel"), Hide("CloseMessage", "MessagePanel"),
@@ -51,6 +53,9 @@ public static partial class Scenes
         cake.storageButton.gameObject.SetActive(false);
         // Buildings and pets are picked on the default layer, the ground on its own.
         cake.editfactoryMask = cake.editObjectMask = cake.editLayer = 1;
+        // Pickups lie on their own layer: picked for the item tutorial, no obstacle to the character's walk.
+        int itemLayer = LayerMask.NameToLayer("Item");
+        cake.editfactoryMask |= 1 << itemLayer;
         cake.editAreaMask = 1 << GroundLayer;
         cake.editLayerNum = LayerMask.NameToLayer("EditBuild");
         var fade = Build.UI("Fade", canvas);
@@ -92,8 +97,11 @@ public static partial class Scenes
         // The first factory is placed working (inspector level 1), so a new game earns hearts from the start.
         Field(gm.factoryList[0], "heartGenLevel", (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)1);
         gm.modelGenPos = Build.Obj("ModelGenPos", world.transform).transform;
+        // The camera's spot over the main cake (its scenes' CameraStartPosition); mini cakes stand apart from it.
         gm.mainCakeCameraPos = Build.Obj("MainCakeCameraPos", world.transform).transform;
+        gm.mainCakeCameraPos.position = new Vector3(0f, 8f, -12f);
         gm.missionCakePos = Build.Obj("MissionCakePos", world.transform).transform;
+        gm.missionCakePos.position = new Vector3(100f, 0f, 0f);
         gm.CharRoot = Build.Obj("CharRoot", world.transform);
         var player = Build.Obj("Player", gm.CharRoot.transform);
         player.tag = "Player";
@@ -121,8 +129,8 @@ public static partial class Scenes
             Field(gm, f, Build.Obj(Cap(f), world.transform).AddComponent<ParticleSystem>());
 
         // Templates the code spawns.
-        gm.gemItem = Template<PlayerCakeItem>("GemItem", i => { i.gameObject.tag = "Gem"; i.gameObject.AddComponent<BoxCollider>().isTrigger = true; }).gameObject;
-        gm.heartItem = Template<PlayerCakeItem>("HeartItem", i => { i.gameObject.tag = "Heart"; i.gameObject.AddComponent<BoxCollider>().isTrigger = true; }).gameObject;
+        gm.gemItem = Template<PlayerCakeItem>("GemItem", i => { i.gameObject.tag = "Gem"; i.gameObject.layer = itemLayer; i.gameObject.AddComponent<BoxCollider>().isTrigger = true; }).gameObject;
+        gm.heartItem = Template<PlayerCakeItem>("HeartItem", i => { i.gameObject.tag = "Heart"; i.gameObject.layer = itemLayer; i.gameObject.AddComponent<BoxCollider>().isTrigger = true; }).gameObject;
         gm.itemGenEffect = Build.Obj("ItemGenEffect", null, false);
         gm.genEffect = Build.Obj("GenEffect", null, false);
         gm.clickEffects = Build.Obj("ClickEffect", null, false);
@@ -153,13 +161,13 @@ public static partial class Scenes
         gm.cashShopItemPrefab = Template<CashShopItemUIObj>("CashShopItem").gameObject;
         gm.petItemPrefab = Template<PetShopButton>("PetItem").gameObject;
 
-        // The mini-cake models the code loads from Resources: the model (first child: where the camera looks),
+        // The mini-cake models the code loads from Resources: the model (first child: the camera's spot, as over the main cake),
         // its lights and the ground buildings stand on.
         foreach (var mini in GameDataBase.Instance.Data.MissionCakeDB.Values) {
             var go = Build.Obj(mini.CakeModel, null, false);
             var m = go.AddComponent<MissionCakeModel>();
             m.model = Build.Obj("Model", go.transform);
-            Build.Obj("CameraTarget", m.model.transform);
+            Build.Obj("CameraTarget", m.model.transform).transform.localPosition = new Vector3(0f, 8f, -12f);
             m.mainLight = Build.Obj("MainLight", go.transform).AddComponent<Light>();
             m.floorLight = Build.Obj("FloorLight", go.transform).AddComponent<Light>();
             var ground = Build.Obj("Ground", go.transform);
@@ -306,7 +314,17 @@ public static partial class Scenes
         cake.skinScroll.prefab = Template<CakeSkinItemUI>("SkinItem", c => c.amountText = Build.Text(Build.UI("Amount", c.transform).transform, "AmountText")).gameObject;
         cake.skinScroll.content = Build.UI("Content", cake.skinScroll.transform).GetComponent<RectTransform>();
         gm.skinUI.gameObject.SetActive(false);
-        gm.screenShotImage = Make<CamUIPanel>(canvas, "CameraMode");
+        // The capture's preview holds the picture and its download and share buttons: hidden and untouchable until a capture.
+        gm.screenShotImage = Make<CamUIPanel>(canvas, "CameraMode", c => {
+            c.fadeEvent = Make<CanvasGropuFadeEvent>(c.transform, "Preview", p => {
+                var cg = p.GetComponent<CanvasGroup>();
+                cg.alpha = 0f;
+                cg.blocksRaycasts = false;
+            });
+            c.screenImage = Build.Image(c.fadeEvent.transform, "ScreenImage");
+            c.downloadButton = Build.Button(c.fadeEvent.transform, "DownloadButton");
+            c.shareButton = Build.Button(c.fadeEvent.transform, "ShareButton");
+        });
         gm.screenShotImage.gameObject.SetActive(false);
         var option = Make<UIOptionManager>(canvas, "OptionPanel").transform;
         // The options close by their button; the back key answers the panel on top (the nickname) or asks to exit.
@@ -483,12 +501,10 @@ public static partial class Scenes
     // A UI clip (0.3 s) that shows or hides named panels as it starts (what its curves do in the game).
     static AnimationClip Show(string clip, params string[] targets) { return Switch(clip, "Show", 0f, targets); }
     static AnimationClip Hide(string clip, params string[] targets) { return Switch(clip, "Hide", 0f, targets); }
-
-    // The main screen as it starts: menus and HUD shown, the base menu and the cake lists away.
-    static AnimationClip InitTitle()
+    static AnimationClip ShowHide(string clip, string[] show, params string[] hide)
     {
-        var c = Show("InitTitle", "Menus", "HUD");
-        foreach (var e in Hide("InitTitle", "BaseMenu", "MissionCakeUI").events) c.AddEvent(e);
+        var c = Show(clip, show);
+        foreach (var e in Hide(clip, hide).events) c.AddEvent(e);
         return c;
     }
     static AnimationClip Switch(string clip, string fn, float time, params string[] targets)

@@ -70,9 +70,15 @@ public class CakesTests
         var builds = GameManager.Instance.missionCakePos.GetComponentsInChildren<BaseBuild>();
         Assert.Equal(new[] { 101, 201, 401 }, builds.Select(b => b.Uid).OrderBy(u => u));
         Assert.All(builds, b => Assert.True(b.isMissionBuild));
-
+        // The mini cake stands apart: a long press there picks its own building.
+        Host.Wait(3f);
         Host.Do("click MissionCakeRewardButton");
         Host.Wait(1f);
+        LongPress(builds.First(b => b.Uid == 401));
+        Assert.True(CakeEdit.Instance.CurrentSelectObj.isMissionBuild);
+        Host.Do("click CancelSkinEdit");
+        Host.Wait(1f);
+
         Host.Do("click ExitMissionCake");
         Host.Wait(1f);
         Host.Do("click MissionSelectMainCake");
@@ -81,6 +87,7 @@ public class CakesTests
         Assert.True(MainCell("MM1").startButton.Click());
         Play.Until(() => GameManager.Instance.CurrentMissionCake == null && !GameManager.Instance.IsOpenUIAnim);
         Assert.Equal(0, GameManager.Instance.missionCakePos.childCount);
+        Assert.False(GameManager.Instance.missionBackButton.gameObject.activeInHierarchy);
         Assert.Equal(GameManager.Instance.mainCakeCameraPos.position, CameraHandler.Instance.movePos.position);
 
         Host.Do("focus lost");

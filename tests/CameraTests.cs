@@ -60,6 +60,9 @@ public class CameraTests
         Assert.True(GameManager.Instance.isScreenMode);
         Assert.True(cam.LookAtrotateMode);
         Assert.True(panel.gameObject.activeInHierarchy);
+        // The menus are away, and the preview's buttons wait for a capture.
+        Assert.StartsWith("no button", Host.Do("click OpenOptionButton"));
+        Assert.StartsWith("no button", Host.Do("click DownloadButton"));
         var at = GameManager.Instance.mainCamera.WorldToScreenPoint(pet.charCol.transform.position);
         Host.Do("tap " + at.x + " " + at.y);
         Assert.Same(pet.charCol.transform, cam.lookAtTarget);

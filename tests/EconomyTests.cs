@@ -155,7 +155,9 @@ public class EconomyTests
         bool gem = item.type == PlayerCakeItem.ItemType.Gem;
         int gems = Player.PlayerGetGemAmount();
         string hearts = Player.PlayerGetMoney();
-        Game.playerChar.nav.SetDestination(item.transform.position);
+        // A tap on the item itself walks the character there.
+        var p = Game.mainCamera.WorldToScreenPoint(item.transform.position);
+        Host.Do(System.FormattableString.Invariant($"tap {p.x} {p.y}"));
         Play.Until(() => !item.gameObject.activeInHierarchy, 20f);
         Host.Wait(0.5f);
         if (gem) Assert.Equal(gems + 5, Player.PlayerGetGemAmount());

@@ -122,6 +122,17 @@ public class SaveLoadTests
         Assert.True(alert);
     }
 
+    // In the background no frame runs, so the time away is paid once, by the offline reward alone.
+    [Fact]
+    public void InTheBackgroundTheFactoriesEarnNothing()
+    {
+        Play.NewGame();
+        Host.Do("focus lost");
+        string hearts = PlayerDataManager.Instance.PlayerGetMoney();
+        Host.Do("wait 100");
+        Assert.Equal(hearts, PlayerDataManager.Instance.PlayerGetMoney());
+    }
+
     [Fact]
     public void ShopCooldownKeepsWhatRanDownBeforeQuitting()
     {
