@@ -679,6 +679,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
                     {
                         nodeObj.CurrentMissionState = MissionState.Play;
                         nodeObj.SetEvent();
+                        nodeObj.InitUI();
                     }
                 }
                 else

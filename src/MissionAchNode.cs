@@ -743,8 +743,8 @@ public class MissionAchNode : MonoBehaviour
                 SingletonGeneric<PlayerDataManager>.Instance.
                    PlayerSetAchiveCount(achi.Uid, targetMission.CurrentCount, achi.CurrentProcess);
 
-                CurrentMissionState = MissionState.Play;
                 SetEvent();
+                CurrentMissionState = MissionState.Empty;
             }
         }
         else if (nodeType == AlertType.Mission)

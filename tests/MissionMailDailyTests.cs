@@ -190,6 +190,32 @@ public class MissionMailDailyTests
         Assert.Equal(gems, Player.PlayerGetGemAmount());
     }
 
+    // The row shows the step it is on: title, progress, reward, and no claim before the step is done.
+    static void ShowsStep(MissionAchNode row, string progress, string reward)
+    {
+        Assert.Equal(string.Format(row.targetMission.GetTitleNameDic(), row.targetMission.Type_Amount), row.titleText.text);
+        Assert.Equal(progress, row.buttonText.text);
+        Assert.Equal(reward, row.rewardContens.GetComponentInChildren<RewardNode>(true).amountText.text);
+        Assert.False(row.button.interactable);
+    }
+
+    [Fact]
+    public void AchievementRowShowsItsStepAfterAClaimAndARestart()
+    {
+        var path = Play.NewGame();
+        DebugCakeLevels(3);
+        Host.Do("click OpenAchButton");
+        Host.Wait(0.5f);
+        Assert.Equal("", Host.Do("click AchContents/MissionAchNode(Clone)/Button"));
+        ShowsStep(Achievement("A1"), "3 / 6", "20");
+        Host.Do("focus lost");
+        Host.Do("quit");
+
+        Play.Start(path);
+        Host.Wait(1f);
+        ShowsStep(Achievement("A1"), "3 / 6", "20");
+    }
+
     // The database stand-in's document with mail under Message/List.
     static void PutMail(string path, params string[] messages)
     {
