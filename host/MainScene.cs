@@ -149,9 +149,16 @@ public static partial class Scenes
         gm.resourceItemPrefab = Template<ResourceUIItem>("ResourceItem").gameObject;
         Field(gm.resourceItemPrefab.GetComponent<ResourceUIItem>().levelUpButton.gameObject.AddComponent<PressCheckButton>(), "isLoop", true);
         gm.resourceItemPrefab.GetComponent<ResourceUIItem>().levelUpButton.gameObject.AddComponent<HoldLevelUp>();
+        var factoryRow = gm.resourceItemPrefab.GetComponent<ResourceUIItem>();
+        Lock(factoryRow.unlockObj, factoryRow.unlockLevelText, factoryRow.levelUpButton);
         gm.activeSkillPrefab = Template<ActiveSkillButton>("SkillItem").gameObject;
         gm.cashShopItemPrefab = Template<CashShopItemUIObj>("CashShopItem").gameObject;
+        // The price is on the buy button, which ad rows hide.
+        var shopRow = gm.cashShopItemPrefab.GetComponent<CashShopItemUIObj>();
+        shopRow.priceText.transform.SetParent(shopRow.buyButton.transform, false);
         gm.petItemPrefab = Template<PetShopButton>("PetItem").gameObject;
+        var petRow = gm.petItemPrefab.GetComponent<PetShopButton>();
+        Lock(petRow.unlockUI, petRow.unlockUILevelText, petRow.buyButton);
 
         // The mini-cake models the code loads from Resources: the model (first child: where the camera looks),
         // its lights and the ground buildings stand on.
@@ -203,6 +210,7 @@ public static partial class Scenes
             p.gameObject.AddComponent<Button>().onClick.AddListener(p.OpenPackageItem);
         });
         package.fadeUI.transform.SetParent(canvas, false);
+        foreach (var t in new[] { package.petNameText, package.petDesText, package.gemText }) t.transform.SetParent(package.fadeUI.transform, false);
         package.fadeUI.GetComponent<CanvasGroup>().alpha = 0f;
         package.fadeUI.gameObject.SetActive(false);
         Build.Button(package.fadeUI.transform, "PackageBuyButton").onClick.AddListener(package.BuyOK);
@@ -291,6 +299,7 @@ public static partial class Scenes
         gm.tutorialPop.gameObject.SetActive(false);
         gm.rewardPanel = Make<CanvasGropuFadeEvent>(canvas, "RewardPanel", p => p.gameObject.AddComponent<CanvasGroup>());
         gm.rewardText = Build.Text(gm.rewardPanel.transform, "RewardText");
+        Build.Button(gm.rewardPanel.transform, "RewardClose").onClick.AddListener(gm.CloseTimeRewardMenu);
         gm.rewardPanel.gameObject.SetActive(false);
         // The skin menu: the buy popup holds its buttons; the cancel button answers the back key.
         gm.skinUI = Make<SkinUIManager>(canvas, "SkinMenu", s => {
@@ -345,11 +354,13 @@ public static partial class Scenes
         Make<PlayerDebugHeart>(option, "DebugHeart");
         Make<PlayerDebugCakeLevel>(option, "DebugCakeLevel");
         option.gameObject.SetActive(false);
-        // The daily reward popup is up at every start; OK pays the day and closes it.
+        // The daily reward popup is up at every start; OK pays the day and closes it (by its UIControlButton, which only
+        // code calls: the player has no button for it).
         Make<DailyManager>(canvas, "DailyReward", d => {
             d.rewardList = new List<DailyUIInfo>();
             for (int i = 0; i < 7; i++) d.rewardList.Add(Make<DailyUIInfo>(d.transform, "Day" + (i + 1)));
             d.uiEvent = ControlButton(d.transform, "CloseDaily", "CloseDaily", true);
+            d.uiEvent.GetButton.enabled = false;
         });
 
         Fill(gm);
@@ -496,6 +507,20 @@ public static partial class Scenes
         var c = Build.Clip(clip, 0.3f);
         foreach (var t in targets) c.AddEvent(new AnimationEvent { functionName = fn, stringParameter = t, time = time });
         return c;
+    }
+
+    // A row's lock overlay, its "Unlock Level N" label inside it; while shown it lies over the row's button and takes its touch.
+    static void Lock(GameObject overlay, Text label, Button button)
+    {
+        label.transform.SetParent(overlay.transform, false);
+        overlay.AddComponent<Cover>().under = button.gameObject.AddComponent<CanvasGroup>();
+    }
+
+    sealed class Cover : MonoBehaviour
+    {
+        public CanvasGroup under;
+        void OnEnable() { under.blocksRaycasts = false; }
+        void OnDisable() { under.blocksRaycasts = true; }
     }
 
     // The level-up button's long press, wired to its row as in the prefab (held: level up again and again).

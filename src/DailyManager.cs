@@ -146,10 +146,10 @@ public sealed class DailyManager : MonoBehaviour
             }
             //선정된 아이템 지급 카드는 0번임
 
-            // The next day's entry is kept (SP_D) for the next start.
+            // The next day's entry is kept (SP_D) for the next start; after the last day, the first again.
             SingletonGeneric<PlayerDataManager>.Instance.Savefile.Save(CommonSaveString.Daily, JsonFormatter.SerializeObject(new DailyBouns
             {
-                dayNum = SingletonGeneric<GameDataBase>.Instance.Data.DaliyRewardDB.IndexOf(rewardItem) + 1,
+                dayNum = (SingletonGeneric<GameDataBase>.Instance.Data.DaliyRewardDB.IndexOf(rewardItem) + 1) % rewardList.Count,
                 dayTime = time.ToString()
             }));
 

@@ -123,6 +123,35 @@ public class EconomyTests
         Assert.True(oven.resourceBuildData.gameObject.activeInHierarchy);
     }
 
+    // A locked row's cover takes the click until the cake reaches the row's level; its "Unlock Level N" goes with it.
+    [Fact]
+    public void LockedFactoryAndPetRowsCannotBeBoughtUntilTheirLevel()
+    {
+        Play.NewGame();
+        OpenMenu("ResourceTab");
+        Player.PlayerAddMoney("100000");
+        int gems = Player.PlayerGetGemAmount();
+        Assert.Equal("no button LevelUpButton#2", Host.Do("click LevelUpButton#2"));
+        Assert.Contains("UnlockLevelText: Unlock Level 2", Host.Screen());
+        Assert.Equal("", Host.Do("click PetTab"));
+        Assert.Equal("no button BuyButton#2", Host.Do("click BuyButton#2"));
+        Assert.Equal(0, (int)Row(2).resourceBuildData.HeartGenLevel);
+        Assert.Equal(gems, Player.PlayerGetGemAmount());
+
+        // At cake level 2 the Sugar Oven and the Kitty open; the Berry Farm (level 4) stays locked.
+        Game.MainCakeLevelUpDebug(2);
+        Host.Wait(3f);
+        Assert.DoesNotContain("Unlock Level 2", Host.Screen());
+        Assert.Equal("", Host.Do("click BuyButton#2"));
+        Assert.Equal(gems - 50, Player.PlayerGetGemAmount());
+        Assert.Equal("", Host.Do("click ResourceTab"));
+        Assert.DoesNotContain("Unlock Level 2", Host.Screen());
+        Assert.Equal("", Host.Do("click LevelUpButton#2"));
+        Assert.Equal("no button LevelUpButton#3", Host.Do("click LevelUpButton#3"));
+        Assert.Equal(1, (int)Row(2).resourceBuildData.HeartGenLevel);
+        Assert.Equal(0, (int)Row(3).resourceBuildData.HeartGenLevel);
+    }
+
     [Fact]
     public void CakeLevelUpChargesThePriceAndBuildsThatLevel()
     {

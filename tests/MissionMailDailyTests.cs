@@ -292,6 +292,8 @@ public class MissionMailDailyTests
         Assert.Equal("D - 1", DailyText("Day1/DayText"));
         Assert.Equal("D - 7", DailyText("Day7/DayText"));
         Assert.Equal("100", DailyText("DailyRewardText"));
+        // Only OK closes the popup: its UIControlButton is no button of the player's.
+        Assert.DoesNotContain("CloseDaily", Host.Screen());
         Assert.InRange(Ok(), 100, 110);
         Assert.False(GameManager.Instance.IsOnMenu);
 
@@ -315,5 +317,21 @@ public class MissionMailDailyTests
         int gems = Player.PlayerGetGemAmount();
         Ok();
         Assert.Equal(gems + 10, Player.PlayerGetGemAmount());
+    }
+
+    [Fact]
+    public void AfterTheLastDayTheNextStartOffersTheFirst()
+    {
+        var path = Play.NewGame();
+        Host.Wait(0.5f);
+        for (int day = 1; day < 7; day++) {
+            Ok();
+            Restart(path);
+        }
+        Assert.Equal("50", DailyText("DailyRewardText"));
+        Ok();
+        Restart(path);
+        Assert.Equal("100", DailyText("DailyRewardText"));
+        Assert.InRange(Ok(), 100, 110);
     }
 }

@@ -63,7 +63,7 @@ public class PetTests
         Assert.Equal("12", factory.SetAmountText.ToString());
     }
 
-    // The gem pet opens at cake level 2; the other cake's pet is refused on this cake.
+    // The gem pet opens at cake level 2; the other cake's pet (open at 5) is refused on this cake.
     [Fact]
     public void GemPetAndOtherCakesPet()
     {
@@ -73,10 +73,12 @@ public class PetTests
         Host.Wait(3f);
         Assert.False(Pet(2).unlockUI.activeSelf);
         int gems = PlayerDataManager.Instance.PlayerGetGemAmount();
-        Assert.True(Pet(4).buyButton.Click());
-        Assert.Equal(LocalizationManager.Localize("Pop_04", GameDataBase.Instance.GetCharDes(4)), Popup());
         Assert.True(Pet(2).buyButton.Click());
         Assert.Equal(gems - 50, PlayerDataManager.Instance.PlayerGetGemAmount());
+        GameManager.Instance.MainCakeLevelUpDebug(5);
+        Host.Wait(3f);
+        Assert.True(Pet(4).buyButton.Click());
+        Assert.Equal(LocalizationManager.Localize("Pop_04", GameDataBase.Instance.GetCharDes(4)), Popup());
     }
 
     // The pet package goes through the store, which answers unpaid: failure shown, offer closed, nothing locked.
@@ -85,13 +87,17 @@ public class PetTests
     {
         Play.NewGame();
         Host.Wait(3f);
+        // The offer's texts are in its popup, shown only while it is open.
+        Assert.DoesNotContain("PetNameText", Host.Screen());
         Host.Do("click PackageItem");
         Host.Wait(1f);
+        Assert.Contains("PetNameText", Host.Screen());
         Host.Do("click PackageBuyButton");
         Host.Wait(1f);
         Assert.Equal(LocalizationManager.Localize("Pop_BuyFail"), Popup());
         Assert.False(PlayerDataManager.Instance.PlayerCharacterContainKey(3));
         Assert.Null(Host.Find<UnityEngine.UI.Button>("PackageBuyButton"));
+        Assert.DoesNotContain("PetNameText", Host.Screen());
         Assert.False(FirebaseManager.Instance.indicator.activeSelf);
         Assert.False(GameManager.Instance.isUseInApp);
         Assert.True(GameManager.Instance.UIOpenConditionCheck);

@@ -48,6 +48,7 @@ public class SaveLoadTests
         Host.Do("click ResourceTab");
         for (int i = 0; i < 3; i++) Host.Do("click ResourceItem(Clone)/LevelUpButton");
         Host.Do("click PetTab");
+        PlayerDataManager.Instance.PlayerAddMoney("1000");
         ClickAll<PetShopButton>(p => p.buyButton);
         Host.Do("click SkillTab");
         ClickAll<ActiveSkillButton>(s => s.useButton);
@@ -77,6 +78,9 @@ public class SaveLoadTests
         gm = GameManager.Instance;
         Host.Wait(1f);
         Assert.True(gm.rewardPanel.gameObject.activeSelf);
+        Assert.Equal("", Host.Do("click RewardClose"));
+        Host.Wait(1f);
+        Assert.Null(Host.Find<Text>("RewardText"));
         Assert.True(double.Parse(pdm.PlayerGetMoney()) > hearts);
         Assert.Equal(gems, pdm.PlayerGetGemAmount());
         Assert.Equal(level, pdm.GetMainCakeLevel());

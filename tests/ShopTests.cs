@@ -52,6 +52,8 @@ public class ShopTests
     public void AdItemsPayTheirRewardAndCoolDown()
     {
         NewGameOnShop();
+        // Ad rows show no price: it is on the buy button they hide.
+        Assert.DoesNotContain("PriceText: 0 $", Host.Screen());
         int gems = PlayerDataManager.Instance.PlayerGetGemAmount();
         int hearts = int.Parse(PlayerDataManager.Instance.PlayerGetMoney());
 
