@@ -81,7 +81,10 @@ public static class Host
                 return "";
             }
             case "press": {
-                var go = Find<Transform>(Rest(args, 1)).gameObject;
+                // As a touch, the press reaches only a button that nothing covers.
+                var t = Find<Transform>(Rest(args, 1), x => x.GetComponent<Selectable>()?.IsInteractable() != false);
+                if (t == null) return "nothing to press at " + Rest(args, 1);
+                var go = t.gameObject;
                 foreach (var h in go.GetComponentsInChildren<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData(EventSystem.current));
                 Frame();
                 return "";

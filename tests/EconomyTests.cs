@@ -132,6 +132,7 @@ public class EconomyTests
         Player.PlayerAddMoney("100000");
         int gems = Player.PlayerGetGemAmount();
         Assert.Equal("no button LevelUpButton#2", Host.Do("click LevelUpButton#2"));
+        Assert.StartsWith("nothing to press", Host.Do("press LevelUpButton#2"));
         Assert.Contains("UnlockLevelText: Unlock Level 2", Host.Screen());
         Assert.Equal("", Host.Do("click PetTab"));
         Assert.Equal("no button BuyButton#2", Host.Do("click BuyButton#2"));
