@@ -155,9 +155,9 @@ public static partial class Scenes
             p.anim.AddClip("Pop", Build.Clip("Pop", 1f));
         }).gameObject;
         gm.resourceItemPrefab = Template<ResourceUIItem>("ResourceItem").gameObject;
-        Field(gm.resourceItemPrefab.GetComponent<ResourceUIItem>().levelUpButton.gameObject.AddComponent<PressCheckButton>(), "isLoop", true);
-        gm.resourceItemPrefab.GetComponent<ResourceUIItem>().levelUpButton.gameObject.AddComponent<HoldLevelUp>();
         var factoryRow = gm.resourceItemPrefab.GetComponent<ResourceUIItem>();
+        Field(factoryRow.levelUpButton.gameObject.AddComponent<PressCheckButton>(), "isLoop", true);
+        factoryRow.levelUpButton.gameObject.AddComponent<HoldLevelUp>();
         Lock(factoryRow.unlockObj, factoryRow.unlockLevelText, factoryRow.levelUpButton);
         gm.activeSkillPrefab = Template<ActiveSkillButton>("SkillItem").gameObject;
         gm.cashShopItemPrefab = Template<CashShopItemUIObj>("CashShopItem").gameObject;
