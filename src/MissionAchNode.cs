@@ -743,8 +743,8 @@ public class MissionAchNode : MonoBehaviour
                 SingletonGeneric<PlayerDataManager>.Instance.
                    PlayerSetAchiveCount(achi.Uid, targetMission.CurrentCount, achi.CurrentProcess);
 
-                SetEvent();
                 CurrentMissionState = MissionState.Empty;
+                SetEvent();
             }
         }
         else if (nodeType == AlertType.Mission)

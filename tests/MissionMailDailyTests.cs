@@ -204,16 +204,25 @@ public class MissionMailDailyTests
     {
         var path = Play.NewGame();
         DebugCakeLevels(3);
+        // The Cream Mill to LV.10: its chain's next step counts from the mill's level.
+        Player.PlayerAddMoney("100000");
+        Host.Do("click ActiveBaseMenuButton");
+        Host.Do("click ResourceTab");
+        for (int i = 0; i < 9; i++) { Host.Do("click LevelUpButton"); Host.Wait(0.3f); }
+        Host.Do("click ActiveBaseMenuButton");
         Host.Do("click OpenAchButton");
         Host.Wait(0.5f);
         Assert.Equal("", Host.Do("click AchContents/MissionAchNode(Clone)/Button"));
+        Assert.Equal("", Host.Do("click AchContents/MissionAchNode(Clone)/Button"));
         ShowsStep(Achievement("A1"), "3 / 6", "20");
+        ShowsStep(Achievement("A2"), "10 / 25", "X 110%");
         Host.Do("focus lost");
         Host.Do("quit");
 
         Play.Start(path);
         Host.Wait(1f);
         ShowsStep(Achievement("A1"), "3 / 6", "20");
+        ShowsStep(Achievement("A2"), "10 / 25", "X 110%");
     }
 
     // The database stand-in's document with mail under Message/List.
