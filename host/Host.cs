@@ -123,9 +123,9 @@ public static class Host
                 Pinch(new Vector2(Num(args[1]), Num(args[2])), Num(args[3]), Num(args[4]));
                 return "";
             case "key": {
+                // A quick press, as the device's back gesture gives it: down and up in one frame.
                 var key = (KeyCode)Enum.Parse(typeof(KeyCode), args[1]);
                 Input.SetKey(key, true);
-                Frame();
                 Input.SetKey(key, false);
                 Frame();
                 return "";

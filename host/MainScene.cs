@@ -335,9 +335,12 @@ public static partial class Scenes
             c.shareButton = Build.Button(c.fadeEvent.transform, "ShareButton");
         });
         gm.screenShotImage.gameObject.SetActive(false);
-        var option = Make<UIOptionManager>(canvas, "OptionPanel").transform;
-        // The options close by their button; the back key answers the panel on top (the nickname) or asks to exit.
-        ControlButton(option, "CloseOptionButton", "CloseOption").isBackButton = false;
+        // UIManager's panels, by UI tag: 0 "Main" (the main screen's layer with the options, shown alone on leaving a mini
+        // cake) and 1 the nickname panel, faded in as the main one hides, closed by the previous button (or Escape) or by a
+        // good name's OK.
+        var main = Build.UI("Main", canvas);
+        var option = Make<UIOptionManager>(main.transform, "OptionPanel").transform;
+        ControlButton(option, "CloseOptionButton", "CloseOption");
         // The exit popup's answers, wired in the inspector; the popup shows over the main screen too.
         var options = option.GetComponent<UIOptionManager>();
         ui.optionManager = options;
@@ -350,19 +353,18 @@ public static partial class Scenes
         foreach (LanguageList l in Enum.GetValues(typeof(LanguageList)))
             Make<LanguageChangeButton>(option, l + "Button", b => { b.gameObject.AddComponent<Image>(); b.gameObject.AddComponent<Button>(); b.languageList = l; b.isDisableEventRemove = false; });
         Build.Button(option, "ShowAchievementsButton").gameObject.AddComponent<GooglePlayShowAchive>();
-        // UIManager's panels, by UI tag: 0 "Main" (the main screen's layer, shown alone on leaving a mini cake) and 1 the
-        // nickname panel, faded in from the main one, closed by the previous button (or Escape) or by a good name's OK.
-        var nick = Make<NickNameUI>(option, "NickName");
+        var nick = Make<NickNameUI>(canvas, "NickName");
         var nickOpen = ControlButton(option, "NickNameButton", "");
         nickOpen.uiType = UIType.Fade;
         nickOpen.uiName = "NickName";
+        nickOpen.isSkipFade = true;
         nick.openUI.uiType = UIType.UISetActive;
         nick.openUI.uiName = "Main";
         nick.openUI.isActive = true;
         nick.openUI.gameObject.SetActive(false);
         var back = Build.Button(nick.transform, "NickNameBack").gameObject.AddComponent<PreviousUIButton>();
         back.isFade = back.isPopUp = true;
-        foreach (var panel in new[] { Build.UI("Main", canvas), nick.gameObject }) {
+        foreach (var panel in new[] { main, nick.gameObject }) {
             var cg = panel.AddComponent<CanvasGroup>();
             var fader = panel.AddComponent<CanvasGropuFadeEvent>();
             Field(fader, "cg", cg);

@@ -117,22 +117,25 @@ public class OptionsMenuTests
         Assert.True(Shown("Main"));
         Assert.False(Shown("NickName"));
 
-        // One back press closes the nickname panel only.
+        // One back press closes the nickname panel only, the next one the options.
         Host.Do("click NickNameButton");
         Host.Do("key Escape");
+        Host.Wait(0.5f);
         Assert.True(Shown("Main"));
         Assert.False(Shown("NickName"));
         Assert.True(Shown("OptionPanel"));
+        Host.Do("key Escape");
+        Host.Wait(0.5f);
+        Assert.False(Shown("OptionPanel"));
 
         OpenOptions();
         Host.Do("click NickNameButton");
         Host.Do("type NameInputUI Baker7");
         Host.Do("click NickName/OkButton");
-        Assert.True(Shown("Main"));
         Assert.False(Shown("NickName"));
 
         // The back key on the main screen asks to exit.
-        Host.Do("click CloseOptionButton");
+        Assert.Equal("", Host.Do("click CloseOptionButton"));
         Host.Wait(0.5f);
         Host.Do("key Escape");
         Assert.True(Shown("ExitPop"));

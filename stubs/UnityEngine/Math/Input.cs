@@ -19,7 +19,7 @@ namespace UnityEngine {
         const int Buttons = 3;
         static readonly bool[] held = new bool[Buttons], wasHeld = new bool[Buttons], down = new bool[Buttons], up = new bool[Buttons];
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), prevKeys = new HashSet<KeyCode>(),
-            keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+            keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>(), tapped = new HashSet<KeyCode>();
         static Vector3 mouse, lastMouse;
         static Vector2 mouseAxes;
         static Touch[] setTouches = new Touch[0], frameTouches = new Touch[0];
@@ -56,8 +56,9 @@ namespace UnityEngine {
         public static void SetKey(KeyCode key, bool isDown) {
             if (isDown)
                 keys.Add(key);
-            else
-                keys.Remove(key);
+            else if (keys.Remove(key) && !prevKeys.Contains(key))
+                // Pressed and released between two frames: the next frame has both edges, as in Unity.
+                tapped.Add(key);
         }
 
         // The fingers now on the screen. Phases Ended and Canceled are kept; any other phase and the
@@ -80,6 +81,9 @@ namespace UnityEngine {
                 if (!keys.Contains(k))
                     keysUp.Add(k);
             }
+            keysDown.UnionWith(tapped);
+            keysUp.UnionWith(tapped);
+            tapped.Clear();
             prevKeys.Clear();
             prevKeys.UnionWith(keys);
             mouseAxes = (Vector2)(mouse - lastMouse) * 0.1f;
@@ -106,6 +110,7 @@ namespace UnityEngine {
             prevKeys.Clear();
             keysDown.Clear();
             keysUp.Clear();
+            tapped.Clear();
             mouse = lastMouse = Vector3.zero;
             mouseAxes = Vector2.zero;
             setTouches = frameTouches = new Touch[0];
