@@ -26,6 +26,15 @@ public class SaveLoadTests
         return grid.GetComponentsInChildren<MissionAchNode>(true).Select(n => n.targetMission.ID + "=" + n.targetMission.CurrentCount).OrderBy(s => s).ToArray();
     }
 
+    // Levels the main cake once through the base menu, as the player does.
+    static void LevelUpCake()
+    {
+        Host.Do("click ActiveBaseMenuButton");
+        Host.Do("click CakeLevelTab");
+        Host.Do("click CakeLevel/LevelUpButton");
+        Host.Wait(2f);
+    }
+
     static void ClickAll<T>(Func<T, Button> button) where T : Component
     {
         foreach (var c in UnityEngine.Object.FindObjectsOfType<T>()) {
@@ -41,10 +50,7 @@ public class SaveLoadTests
         File.WriteAllText(Path.Combine(path, "database.json"),
             "{\"Message\":{\"List\":{\"m1\":{\"UID\":\"m1\",\"MessageEndTime\":\"2099-01-01 00:00:00\",\"MessageName_E\":\"Gift\",\"MessageName_K\":\"Gift\",\"MessageName_JP\":\"Gift\",\"MessageName_CN\":\"Gift\",\"Reward_1_Type\":7,\"Reward_1_Amount\":\"5\"}}}}");
         Host.Wait(60f);
-        Host.Do("click ActiveBaseMenuButton");
-        Host.Do("click CakeLevelTab");
-        Host.Do("click CakeLevel/LevelUpButton");
-        Host.Wait(2f);
+        LevelUpCake();
         Host.Do("click ResourceTab");
         for (int i = 0; i < 3; i++) Host.Do("click ResourceItem(Clone)/LevelUpButton");
         Host.Do("click PetTab");
@@ -177,10 +183,7 @@ public class SaveLoadTests
     {
         var path = Play.NewGame();
         PlayerDataManager.Instance.PlayerAddMoney("1000");
-        Host.Do("click ActiveBaseMenuButton");
-        Host.Do("click CakeLevelTab");
-        Host.Do("click CakeLevel/LevelUpButton");
-        Host.Wait(2f);
+        LevelUpCake();
 
         Restart(path);
         Restart(path);
@@ -194,18 +197,12 @@ public class SaveLoadTests
     {
         var path = Play.NewGame();
         PlayerDataManager.Instance.PlayerAddMoney("100000");
-        Host.Do("click ActiveBaseMenuButton");
-        Host.Do("click CakeLevelTab");
-        Host.Do("click CakeLevel/LevelUpButton");
-        Host.Wait(2f);
+        LevelUpCake();
 
         Restart(path);
         bool alert = false;
         PlayerDataManager.Instance.AlertCheck.AddListener((type, on) => alert |= type == AlertType.Mini && on);
-        Host.Do("click ActiveBaseMenuButton");
-        Host.Do("click CakeLevelTab");
-        Host.Do("click CakeLevel/LevelUpButton");
-        Host.Wait(2f);
+        LevelUpCake();
         Assert.Equal(2, PlayerDataManager.Instance.GetMainCakeLevel());
         Assert.False(alert);
     }
