@@ -247,8 +247,6 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         if (isPauseSave)
             return;
 
-        isPauseSave = true;
-
         if (GlobalManager.Instance != null && GlobalManager.Instance.QuitGame)
         {
             return;
@@ -265,6 +263,8 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         {
             return;
         }
+
+        isPauseSave = true;
 
         SaveTime();
         PlayerSaveMissionTime();
@@ -426,9 +426,8 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         }
 
         // Draws five distinct indices in [0, indexCount). A repeated draw decrements i and
-        // retries. If fewer than five missions are unlocked, the loop can never finish, because no
-        // new index is left to draw.
-        for (int i = 0; i < 5; i++)
+        // retries. If fewer than five missions are unlocked, all of them are drawn.
+        for (int i = 0; i < 5 && i < indexCount; i++)
         {
             int randomIndex = UnityEngine.Random.Range(0, indexCount);
 
@@ -629,8 +628,8 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
                 // Picks which stage of a multi-stage achievement to show. The saved CurrentProcess
                 // is 1-based, so stage = process − 1. For example, process 3 gives stage 2. If the
                 // chain has only 2 stages, that would go past the end, so it is pulled back to
-                // stage 1.
-                int count = 1;
+                // stage 1. An achievement the save does not hold yet starts at stage 0.
+                int count = 0;
                 int loadProcess = 0;
 
                 if (Data.Count > indexNum)
@@ -651,10 +650,8 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
                 else
                     CurrentUserData.playerAchive.Add(item.Value[0].Uid, item.Value[count]);
 
-                // This is >=, not >, so indexNum equal to Data.Count also enters this branch. The
-                // reads inside then go to a missing array element, which SimpleJSON returns as an
-                // empty node.
-                if (Data.Count >= indexNum)
+                // Only achievements the save holds are read from it; a new one starts fresh below.
+                if (Data.Count > indexNum)
                 {
                     if (Data[indexNum].Contains("CurrentCount"))
                         item.Value[count].CurrentCount = Data[indexNum]["CurrentCount"].Value;
@@ -685,8 +682,9 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
                 else
                 {
                     nodeObj.CurrentMissionState = MissionState.Play;
-                    nodeObj.SetEvent();
                     nodeObj.targetMission = item.Value[0];
+                    nodeObj.SetEvent();
+                    nodeObj.InitUI();
                 }
 
                 // Re-applies the buff rewards of every stage before the current one. The current
@@ -1715,8 +1713,8 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
     /// <summary>
     /// When the last stack would go over the per-stack maximum, it is filled to the maximum and the
     /// item's data is added as a new stack. For example, with max 99, a last stack of 95 and +10,
-    /// the stack becomes 99 and a new stack is added, holding 10 when amount &gt; 1. Nothing
-    /// happens when the addition fits.
+    /// the stack becomes 99 and a new stack is added, holding the 6 left over when amount &gt; 1.
+    /// Nothing happens when the addition fits.
     /// </summary>
     public void PlayerStorageAddAmountLast(int uid, StorageItemUI item, int amount)
     {
@@ -1724,12 +1722,13 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 
         if (index >= 0 && CurrentUserData.playerStorageDic[uid][index].Amount + amount > GameManager.Instance.GetMaxItemAmount())
         {
+            int rest = CurrentUserData.playerStorageDic[uid][index].Amount + amount - GameManager.Instance.GetMaxItemAmount();
             CurrentUserData.playerStorageDic[uid][index].Amount = GameManager.Instance.GetMaxItemAmount();
             CurrentUserData.playerStorageDic[uid].Add(item.StorageData);
 
             if (amount > 1)
             {
-                CurrentUserData.playerStorageDic[uid][index + 1].Amount = amount;
+                CurrentUserData.playerStorageDic[uid][index + 1].Amount = rest;
             }
         }
     }
@@ -1851,9 +1850,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         {
             if (CurrentUserData.playerBuildDic[cakeUID].ContainsKey(uid))
             {
-                // This is true when Count >= id, so id equal to Count also passes even though that
-                // index is one past the last element.
-                if (CurrentUserData.playerBuildDic[cakeUID][uid].Count >= id)
+                if (CurrentUserData.playerBuildDic[cakeUID][uid].Count > id)
                 {
                     return true;
                 }
@@ -1869,7 +1866,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 
     public bool PlayerBuildContainNum(string cakeUID, int uid, int id)
     {
-        if (CurrentUserData.playerBuildDic[cakeUID][uid].Count >= id)
+        if (CurrentUserData.playerBuildDic[cakeUID][uid].Count > id)
         {
             return true;
         }
@@ -1952,7 +1949,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
     }
 
     /// <summary>
-    /// Load-time overload. It keeps saved position and skin but leaves Id at its default.
+    /// Load-time overload. It keeps the saved id, position and skin.
     /// </summary>
     public void PlayerSetBuildData(string mainCakeUID, int uid, int id, BaseBuild build, int createType, int level, BuildObject posData, int skinUID = 0)
     {
@@ -1961,6 +1958,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         playerData = info;
 
         playerData.UID = uid;
+        playerData.Id = id;
         playerData.Level = level;
         playerData.buildPosition = posData;
         playerData.SkinUID = skinUID;
@@ -2793,8 +2791,8 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
     }
 
     /// <summary>
-    /// Strips leading zeros from a digit string. For example, "00120" gives "120". Strings of
-    /// length 1 are returned unchanged.
+    /// Strips leading zeros from a digit string. For example, "00120" gives "120" and "000" gives
+    /// "0". Strings of length 1 are returned unchanged.
     /// </summary>
     public string removeZeroMoney(string money)
     {
@@ -2813,7 +2811,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
             offset++;
         }
 
-        money = money.Substring(offset);
+        money = money.Substring(Math.Min(offset, money.Length - 1));
         return money;
     }
 

@@ -178,6 +178,25 @@ public class SaveLoadTests
         }
     }
 
+    // An achievement that the save does not hold yet (one added after it was written) starts at its first step.
+    [Fact]
+    public void AnAchievementNewToTheSaveStartsAtItsFirstStep()
+    {
+        var path = Play.NewGame();
+        Host.Do("focus lost");
+        Host.Do("quit");
+        var file = Path.Combine(path, "SaveFile.es3");
+        var save = JsonNode.Parse(File.ReadAllText(file)).AsObject();
+        var achievements = JsonNode.Parse(save["SP_SAS"].GetValue<string>()).AsObject();
+        achievements.Remove("A4");
+        save["SP_SAS"] = achievements.ToJsonString();
+        File.WriteAllText(file, save.ToJsonString());
+        Play.Start(path);
+
+        Restart(path);
+        Assert.Contains("A4_1=0", Rows(GameManager.Instance.missionAchManager.AchContens));
+    }
+
     [Fact]
     public void RestartsDoNotCopyTheBuildings()
     {
