@@ -130,9 +130,9 @@ public sealed class DailyManager : MonoBehaviour
 
     void OKEvent()
     {
-        // isClick is set only inside the server-time callback, so fast taps before it returns can
-        // grant twice.
+        // isClick is set at the first tap, so taps before the server time returns grant once.
         if (isClick) return;
+        isClick = true;
         SingletonGeneric<FirebaseManager>.Instance.GetServerTime(time =>
         {
             // Only the first reward entry is paid: hearts or gems.
@@ -154,7 +154,6 @@ public sealed class DailyManager : MonoBehaviour
             }));
 
             uiEvent.Event();
-            isClick = true;
             Timing.RunCoroutine(OpenDelay());
         });
     }

@@ -340,6 +340,19 @@ public class MissionMailDailyTests
     }
 
     [Fact]
+    public void DailyOkTappedTwiceBeforeTheServerAnswersPaysOnce()
+    {
+        Play.NewGame();
+        Host.Wait(0.5f);
+        var ok = Host.Find<UnityEngine.UI.Button>("DailyReward/OkButton");
+        int before = int.Parse(Player.PlayerGetMoney());
+        ok.Click();
+        ok.Click();
+        Play.Until(() => Host.Find<DailyManager>("DailyReward") == null, 60f);
+        Assert.InRange(int.Parse(Player.PlayerGetMoney()) - before, 100, 150);
+    }
+
+    [Fact]
     public void DailyGemDayPaysGems()
     {
         var path = Play.NewGame();
