@@ -444,12 +444,15 @@ public sealed class FirebaseManager : SingletonGeneric<FirebaseManager>
             yield break;
         }
 
-        cancelTokenSource = new CancellationTokenSource();
-        CancellationToken cancelToken = cancelTokenSource.Token;
+        // Each read keeps its own source, so a second read at the same time cancels only itself.
+        CancellationTokenSource readTokenSource = cancelTokenSource = new CancellationTokenSource();
+        CancellationToken cancelToken = readTokenSource.Token;
+        // Taken once by the read's answer or by the timeout, whichever comes first.
+        int answered = 0;
 
         Task checkDB = DatabaseRef.Child(path).GetValueAsync().ContinueWith(task =>
         {
-            if (cancelTokenSource.Token.IsCancellationRequested)
+            if (cancelToken.IsCancellationRequested || Interlocked.Exchange(ref answered, 1) == 1)
             {
                 return;
             }
@@ -491,12 +494,12 @@ public sealed class FirebaseManager : SingletonGeneric<FirebaseManager>
             }
 
             // Wall-clock time from the first frame after the read starts. Past 3 s the
-            // continuation is cancelled and the caller gets null.
+            // continuation is cancelled and the caller gets null, unless the read answered first.
             if ((DateTime.Now - current).TotalSeconds > 3)
             {
-                cancelTokenSource.Cancel();
+                readTokenSource.Cancel();
 
-                if (value != null)
+                if (value != null && Interlocked.Exchange(ref answered, 1) == 0)
                 {
                     value(null);
                 }

@@ -529,6 +529,10 @@ public class MissionAchNode : MonoBehaviour
             yield return Timing.WaitForOneFrame;
         }
 
+        // Like the other handlers, a claimed or finished entry counts no more.
+        if (ClearCheck())
+            yield break;
+
         targetMission.CurrentCount = level.ToString();
 
         RefreshText();

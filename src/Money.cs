@@ -78,14 +78,14 @@ public class Money
 
     /// <summary>
     /// Reduces calc_length to the 1 to 3 leading digits and prefixes a letter for each group of
-    /// three: 4-6 digits give "A", 7-9 give "B", up to "Z" for 79-81. Each further 81 digits
-    /// repeats the letter once more, so 85 digits gives "AA".
+    /// three: 4-6 digits give "A", 7-9 give "B", up to "Z" for 79-81; 82-84 keep "Z" with 4 to 6
+    /// leading digits. Each further 81 digits repeats the letter once more, so 85 digits gives "AA".
     /// </summary>
     public string GetUnit(ref int calc_length, string _unit)
     {
         string unit = _unit;
         int plus_unit = 1;
-        while (calc_length > 81)
+        while (calc_length > 84)
         {
             calc_length -= 81;
             plus_unit++;

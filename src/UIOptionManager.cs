@@ -249,7 +249,7 @@ public class UIOptionManager : MonoBehaviour
     {
       saveLoadScreen.SetActive(false);
 
-      cloudSave_Y.onClick.RemoveListener(CloudSaveY);
+      cloudSave_Y.onClick.RemoveListener(CloudLoadY);
       cloudSave_N.onClick.RemoveListener(CloudSaveN);
 
 
