@@ -39,9 +39,8 @@ public abstract class BaseButton : MonoBehaviour
         isClick = false;
         if (isDisableEventRemove)
         {
-            // All listeners on the button are removed here, including any added by other scripts,
-            // not only ClickButton.
-            button?.onClick.RemoveAllListeners();
+            // Only ClickButton is removed; listeners that other scripts added stay.
+            button?.onClick.RemoveListener(ClickButton);
         }
     }
 

@@ -141,6 +141,23 @@ public class OptionsMenuTests
         Assert.True(Shown("ExitPop"));
     }
 
+    // The cake list's back button keeps the game's own listener after the list was closed once: it sends the lists away
+    // each time, so the list opens again on the choice of cakes.
+    [Fact]
+    public void CakeListBackButtonSendsTheListsAwayEachTime()
+    {
+        Play.NewGame();
+        for (int i = 0; i < 3; i++) {
+            Host.Do("click MissionCakeOpenButton");
+            Host.Wait(0.5f);
+            Assert.True(i == 0 || !GameManager.Instance.missionMiniObj.activeSelf);
+            Host.Do("click MissionSelectMiniCake");
+            Host.Wait(0.5f);
+            Host.Do("click MissionBackButton");
+            Host.Wait(1f);
+        }
+    }
+
     [Fact]
     public void DebugInputsAddHeartsAndSetCakeLevel()
     {
