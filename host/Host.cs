@@ -44,6 +44,7 @@ public static class Host
         }
         typeof(IapManager).GetField("storeController", flags).SetValue(null, null);
         typeof(IapManager).GetField("storeExtensionProvider", flags).SetValue(null, null);
+        Assets.SimpleLocalization.LocalizationManager.changeEvent.RemoveAll();
     }
 
     public static void Frame()

@@ -111,6 +111,11 @@ public class ActiveSkillButton : MonoBehaviour {
 	void OnDestroy()
 	{
 		Timing.KillCoroutines(this.gameObject);
+		Assets.SimpleLocalization.LocalizationManager.changeEvent.RemoveListener(ChangeLan);
+		if (SingletonGeneric<GameManager>.Instance != null)
+		{
+			SingletonGeneric<GameManager>.Instance.onFocusDisable.RemoveListener(FocusDisable);
+		}
 	}
 
 	/// <summary>

@@ -58,6 +58,15 @@ public class CashShopItemUIObj : MonoBehaviour
 		SingletonGeneric<GameManager>.Instance.onFocusDisable.AddListener(FocusDisable);
 	}
 
+	private void OnDestroy()
+	{
+		LocalizationManager.changeEvent.RemoveListener(ChangeLan);
+		if (SingletonGeneric<GameManager>.Instance != null)
+		{
+			SingletonGeneric<GameManager>.Instance.onFocusDisable.RemoveListener(FocusDisable);
+		}
+	}
+
 	/// <summary>
 	/// On focus loss, the time since the saved SaveTime is taken off the cooldown. For example, 90
 	/// s elapsed cuts 300 s to 210 s. This runs only while a cooldown is active.

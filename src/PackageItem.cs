@@ -28,6 +28,13 @@ public class PackageItem : MonoBehaviour
         SingletonGeneric<PlayerDataManager>.Instance.MainCakeChangeEvent.AddListener(ActiveCheck, false);
     }
 
+    void OnDestroy()
+    {
+        Assets.SimpleLocalization.LocalizationManager.changeEvent.RemoveListener(ChangeLan);
+        if (SingletonGeneric<PlayerDataManager>.Instance != null)
+            SingletonGeneric<PlayerDataManager>.Instance.MainCakeChangeEvent.RemoveListener(ActiveCheck);
+    }
+
     void ChangeLan()
     {
         SetText();

@@ -43,6 +43,11 @@ public class PetShopButton : MonoBehaviour
         LocalizationManager.changeEvent.AddListener(ChangeLan);
     }
 
+    void OnDestroy()
+    {
+        LocalizationManager.changeEvent.RemoveListener(ChangeLan);
+    }
+
     void Start()
     {
         buyButton.onClick.AddListener(BuyPet);

@@ -141,6 +141,25 @@ public class OptionsMenuTests
         Assert.True(Shown("ExitPop"));
     }
 
+    // A reload (the cloud load) leaves no row of the old scene on the language's event: a change reaches only live rows.
+    [Fact]
+    public void LanguageChangesAfterACloudLoad()
+    {
+        Play.NewGame();
+        OpenOptions();
+        Host.Do("click CloudSave");
+        Host.Do("click CloudSave_Y");
+        Host.Wait(1.5f);
+        uint listeners = LocalizationManager.changeEvent.listenerCount;
+        Host.Do("click CloudLoad");
+        Host.Do("click CloudSave_Y");
+        Host.Wait(3f);
+        Host.Do("click OkButton");
+        OpenOptions();
+        Assert.Equal(listeners, LocalizationManager.changeEvent.listenerCount);
+        Assert.Equal("", Host.Do("click EnButton"));
+    }
+
     // The cake list's back button keeps the game's own listener after the list was closed once: it sends the lists away
     // each time, so the list opens again on the choice of cakes.
     [Fact]
