@@ -26,8 +26,8 @@ public class BackButton : BaseButton
 	}
 
 	/// <summary>
-	/// While a back button is active, the back key does not exit the app. Disabling it gives exit
-	/// back.
+	/// While a back button is active, the back key does not exit the app. Disabling the last active
+	/// one gives exit back.
 	/// </summary>
 	protected override void OnEnable()
 	{
@@ -43,7 +43,7 @@ public class BackButton : BaseButton
 		base.OnDisable();
 		if (SingletonGeneric<UIManager>.Instance != null)
 		{
-			SingletonGeneric<UIManager>.Instance.IsEnableBackExit = true;
+			SingletonGeneric<UIManager>.Instance.IsEnableBackExit = FindObjectOfType<BackButton>() == null;
 		}
 	}
 
@@ -67,7 +67,7 @@ public class BackButton : BaseButton
 		{
 			return;
 		}
-		if (Input.GetKeyDown(KeyCode.Escape) && !isStop && !SingletonGeneric<GameManager>.Instance.isTutorial)
+		if (Input.GetKeyDown(KeyCode.Escape) && !isStop && (SingletonGeneric<GameManager>.Instance == null || !SingletonGeneric<GameManager>.Instance.isTutorial))
 		{
 			button?.onClick.Invoke();
 			isClick = true;

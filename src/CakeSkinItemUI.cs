@@ -38,6 +38,12 @@ public class CakeSkinItemUI : MonoBehaviour {
 		selectButton.onClick.AddListener(SelectItem);
 	}
 
+	void OnDestroy()
+	{
+		if (SingletonGeneric<GameManager>.Instance != null)
+			SingletonGeneric<GameManager>.Instance.TutorialSkinEvent.RemoveListener(SelectItem);
+	}
+
     void SelectItem()
     {
         ClickItemEvent();
@@ -89,10 +95,12 @@ public class CakeSkinItemUI : MonoBehaviour {
 
 			if(SingletonGeneric<GameManager>.Instance.isTutorial)
 			{
-			    // In the tutorial, the cell at index 1 is tied to TutorialSkinEvent. A listener is
-			    // added on every rebind at that index.
+			    // In the tutorial, the cell at index 1 is tied to TutorialSkinEvent. A rebind at another
+			    // index unties it, and a cell is tied once however often it is rebound there.
 			    if(lastCount == 1)
-				    SingletonGeneric<GameManager>.Instance.TutorialSkinEvent.AddListener(()=> SelectItem());
+				    SingletonGeneric<GameManager>.Instance.TutorialSkinEvent.AddListener(SelectItem);
+			    else
+				    SingletonGeneric<GameManager>.Instance.TutorialSkinEvent.RemoveListener(SelectItem);
 			}
 
 			// Negative indices wrap backwards onto the list. For example, with 5 items, -2 gives 2

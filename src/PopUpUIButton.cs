@@ -35,7 +35,7 @@ public class PopUpUIButton : PopUpUI {
     {
         // Escape only counts once the dialog is nearly fully shown, so it cannot close one that is
         // still fading in or out.
-        if(Input.GetKey(KeyCode.Escape) && cg.alpha >= 0.90f)
+        if(Input.GetKeyDown(KeyCode.Escape) && cg.alpha >= 0.90f)
         {
             NoClick();
         }

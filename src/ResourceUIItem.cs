@@ -74,13 +74,13 @@ public class ResourceUIItem : MonoBehaviour
   }
 
   /// <summary>
-  /// Called while the button is held. Each call sets isLoop and starts another tagged coroutine, so
-  /// it should be paired with LevelUpLoopExit.
+  /// Called while the button is held. Each call sets isLoop and starts another tagged coroutine, tied
+  /// to this row, so it should be paired with LevelUpLoopExit.
   /// </summary>
   public void LevelUpLoopEvent()
   {
     isLoop = true;
-    Timing.RunCoroutine(LevelUpLoop(), "LevelUp");
+    Timing.RunCoroutine(LevelUpLoop(), this.gameObject, "LevelUp");
   }
 
   /// <summary>
