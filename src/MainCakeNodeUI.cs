@@ -215,7 +215,6 @@ public class MainCakeNodeUI : FancyScrollViewCell<MainCakeUIData>
                 SingletonGeneric<Fade>.Instance.FadeIn(0.5f, () => 
                 {
                     Timing.RunCoroutine(StartMainCakeOther());
-                    isClick = false;
                 });
             }
             else

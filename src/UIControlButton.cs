@@ -44,7 +44,7 @@ public class UIControlButton : BaseButton
         {
             // The back key replays the button's click only while no UI animation is opening, and
             // never for isOnlyCall buttons.
-            if (!isOnlyCall && !SingletonGeneric<GameManager>.Instance.IsOpenUIAnim)
+            if (!isOnlyCall && (SingletonGeneric<GameManager>.Instance == null || !SingletonGeneric<GameManager>.Instance.IsOpenUIAnim))
             {
                 button?.onClick.Invoke();
                 isClick = true;
@@ -101,8 +101,8 @@ public class UIControlButton : BaseButton
 
     public bool Event()
     {
-        // With a game manager present only the animation and game-start checks apply; the uiType,
-        // one-shot and animation-playing checks run only without one.
+        // With a game manager present its animation and game-start checks come first; the uiType,
+        // one-shot and animation-playing checks apply with or without one.
         if (SingletonGeneric<GameManager>.Instance != null)
         {
             if (SingletonGeneric<GameManager>.Instance.IsOpenUIAnim)
@@ -118,33 +118,30 @@ public class UIControlButton : BaseButton
             }
 
         }
+        if (uiType == UIType.None)
+        {
+            Debug.Log("Return UIType.Nonet");
+            return false;
+        }
+        if (isOnesEvent && !isEnableEvent)
+        {
+            Debug.Log("Return isOnesEvent isEnableEvent");
+            return false;
+        }
+        if (isAnimPlayStop)
+        {
+            if (SingletonGeneric<UIManager>.Instance.animationControl.isPlaying)
+            {
+                Debug.Log("Return isAnimPlayStop");
+                return false;
+            }
+        }
         else
         {
-            if (uiType == UIType.None)
+            if (isOnlyOnes && isClick)
             {
-                Debug.Log("Return UIType.Nonet");
+                Debug.Log("Return isOnlyOnes");
                 return false;
-            }
-            if (isOnesEvent && !isEnableEvent)
-            {
-                Debug.Log("Return isOnesEvent isEnableEvent");
-                return false;
-            }
-            if (isAnimPlayStop)
-            {
-                if (SingletonGeneric<UIManager>.Instance.animationControl.isPlaying)
-                {
-                    Debug.Log("Return isAnimPlayStop");
-                    return false;
-                }
-            }
-            else
-            {
-                if (isOnlyOnes && isClick)
-                {
-                    Debug.Log("Return isOnlyOnes");
-                    return false;
-                }
             }
         }
 
@@ -168,8 +165,10 @@ public class UIControlButton : BaseButton
 
         if (SingletonGeneric<UIManager>.Instance != null)
         {
-            // A UI manager alone is checked, yet the game manager is dereferenced here as well.
-            SingletonGeneric<GameManager>.Instance.IsOnMenu = isStopCameraScroll;
+            if (SingletonGeneric<GameManager>.Instance != null)
+            {
+                SingletonGeneric<GameManager>.Instance.IsOnMenu = isStopCameraScroll;
+            }
             if (uiType == UIType.UISetActive)
             {
                 SingletonGeneric<UIManager>.Instance.UISetActive(uiName, isActive);

@@ -118,6 +118,26 @@ public class CakesTests
         Assert.Equal("USE", MainCell("MM2").buttonText.text);
     }
 
+    // From a mini cake, a second tap on the other cake while the switch runs starts no second switch.
+    [Fact]
+    public void SecondTapDuringTheSwitchFromAMiniCakeIsIgnored()
+    {
+        Play.NewGame();
+        CakeLevel(6);
+        OpenMiniCake("MC1");
+        Host.Do("click ExitMissionCake");
+        Host.Wait(1f);
+        Host.Do("click MissionSelectMainCake");
+        Host.Wait(0.5f);
+        int switches = 0;
+        PlayerDataManager.Instance.MainCakeResetEvent.AddListener(() => switches++);
+        Assert.True(MainCell("MM2").startButton.Click());
+        Play.Until(() => GameManager.Instance.CurrentMissionCake == null);
+        MainCell("MM2").startButton.Click();
+        Host.Wait(4f);
+        Assert.Equal(1, switches);
+    }
+
     [Fact]
     public void LongPressOpensSkinsToPreviewBuyAndCancel()
     {
