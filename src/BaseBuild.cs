@@ -133,9 +133,8 @@ public class BaseBuild : MonoBehaviour
    
     public void ToggleCollider()
     {
-        // An enabled collider is passed to EnableCollider, which activates the object, so this
-        // call never deactivates an active collider.
-        if(col.enabled)
+        // Turns the collider's object on when it is off, and off when it is on.
+        if(!col.gameObject.activeSelf)
         {
             EnableCollider();
             return; 
@@ -274,6 +273,8 @@ public class BaseBuild : MonoBehaviour
     private void OnDestroy()
     {
         LocalizationManager.changeEvent.RemoveListener(ChangeLan);
+        if (PlayerDataManager.Instance != null)
+            PlayerDataManager.Instance.loadEnd.RemoveListener(InitStart);
     }
 
     protected virtual void OnEnable() { }
@@ -480,7 +481,10 @@ public class BaseBuild : MonoBehaviour
         }
 
         if (col == null)
+        {
+            initCol = false;
             yield break;
+        }
 
         NavMeshObstacle tempNav = col.gameObject.AddComponent<NavMeshObstacle>();
 

@@ -421,6 +421,9 @@ public sealed class CakeEdit : SingletonGeneric<CakeEdit>
         SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_CLOSE);
         
         CloseEditUI();
+        // A building picked for its skins was not moved and has no saved place to go back to.
+        if (!IsEditSkinMode)
+            CancelEdit();
     }
     
     public void SetEditMode()

@@ -138,9 +138,8 @@ public class CameraHandler : SingletonGeneric<CameraHandler>
             LookAtrotateMode = false;
             Transform tempTarget = GameManager.Instance.CurrentMissionCake.cakeModel.model.transform.GetChild(0).transform;
             lookAtTarget = tempTarget;
-            // Restores the rotation saved in EnableLookAt as a local rotation, although it was
-            // saved as a world rotation.
-            GameManager.Instance.CurrentMissionCake.cakeModel.model.transform.localEulerAngles = prevTargetRot;
+            // Restores the world rotation saved in EnableLookAt.
+            GameManager.Instance.CurrentMissionCake.cakeModel.model.transform.rotation = Quaternion.Euler(prevTargetRot);
             TargetRotInit();
             transform.position = GameManager.Instance.missionCakeCameraPos;
             return;
@@ -280,8 +279,7 @@ public class CameraHandler : SingletonGeneric<CameraHandler>
                 movePos.position = pos;
 
                 pos.x = Mathf.Clamp(movePos.position.x, LimitPosList[currentPos].BoundsX[0], LimitPosList[currentPos].BoundsX[1]);
-                // Clamps using z against the Y bounds.
-                pos.y = Mathf.Clamp(movePos.position.z, LimitPosList[currentPos].BoundsY[0], LimitPosList[currentPos].BoundsY[1]);
+                pos.y = Mathf.Clamp(movePos.position.y, LimitPosList[currentPos].BoundsY[0], LimitPosList[currentPos].BoundsY[1]);
                 pos.z = movePos.position.z;
             }
             return;

@@ -117,10 +117,10 @@ public class DialogueCharacter : MonoBehaviour
                     {
                         prevMessageNum = currentMessageNum;
                     }
-                    else if (currentMessageNum == prevMessageNum)
+                    else if (SingletonGeneric<GameDataBase>.Instance.Data.DialogueDB[currentUID].Count > 1)
                     {
                         // Draws again once per frame until the index differs from the previous
-                        // one. When only one index is possible, a Count of 1, this never ends.
+                        // one. A single line has no other index, so it is said again.
                         while (true)
                         {
                             currentMessageNum = UnityEngine.Random.Range(0, SingletonGeneric<GameDataBase>.Instance.Data.DialogueDB[currentUID].Count);

@@ -25,7 +25,8 @@ public class FollowPos : MonoBehaviour
         yield return Timing.WaitForOneFrame;
         while (true)
         {
-            if (gameObject == null)
+            // A destroyed target ends the follow.
+            if (gameObject == null || target == null)
             {
                 yield break;
             }

@@ -213,6 +213,11 @@ public class NavCharacter : MonoBehaviour
             SingletonGeneric<GameManager>.Instance.petActiveEvent.RemoveListener(PetActiveEvent);
         }
 
+        if (SingletonGeneric<PlayerDataManager>.Instance != null)
+        {
+            SingletonGeneric<PlayerDataManager>.Instance.loadEnd.RemoveListener(InitStart);
+        }
+
         Timing.KillCoroutines(gameObject);
     }
 
@@ -610,7 +615,8 @@ public class NavCharacter : MonoBehaviour
             }
 
 
-            // Only the Move type is stepped here, one frame at a time.
+            // The Move type is stepped here, one frame at a time; the Anim type hands the link to
+            // SmoothAnimStart, which disables the agent until FinishAnimCheck completes the link.
             switch(lastOffmeshAni.moveType)
             {
                 case NavMoveType.Move:
@@ -675,6 +681,10 @@ public class NavCharacter : MonoBehaviour
                         }
                     }
                     break;
+
+                case NavMoveType.Anim:
+                    Timing.RunCoroutine(SmoothAnimStart(endPos), gameObject, "Offmesh");
+                    break;
             }
         }
     }
@@ -724,7 +734,7 @@ public class NavCharacter : MonoBehaviour
         {
             if (gameObject.activeInHierarchy && isMoveEnable)
             {
-                if (moveRegion == null && Physics.Raycast(transform.position, Vector3.down * 10f, out regionHit, SingletonGeneric<CakeEdit>.Instance.editAreaMask))
+                if (moveRegion == null && Physics.Raycast(transform.position, Vector3.down, out regionHit, 10f, SingletonGeneric<CakeEdit>.Instance.editAreaMask))
                 {
                     if (regionHit.collider != null)
                     {

@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using MEC;
 /// <summary>
@@ -14,7 +15,8 @@ public class ObjectRandomSetActive : MonoBehaviour
     {
         if (gameObjectsArray.Length == 0)
         {
-            gameObjectsArray = this.GetComponentsInChildren<GameObject>();
+            // The children's objects, found through their Transforms, without this object itself.
+            gameObjectsArray = this.GetComponentsInChildren<Transform>(true).Where(t => t != transform).Select(t => t.gameObject).ToArray();
         }
     }
 

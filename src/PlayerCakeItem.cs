@@ -28,8 +28,14 @@ public class PlayerCakeItem : MonoBehaviour
     private void Start()
     {
         // The listener is added in Start. This runs once per instance, not once per spawn from the
-        // pool.
+        // pool, so an item waiting in the pool still hears the event and OnDestroy removes it.
         SingletonGeneric<PlayerDataManager>.Instance.MainCakeResetEvent.AddListener(Despwan);
+    }
+
+    private void OnDestroy()
+    {
+        if (SingletonGeneric<PlayerDataManager>.Instance != null)
+            SingletonGeneric<PlayerDataManager>.Instance.MainCakeResetEvent.RemoveListener(Despwan);
     }
 
     private void OnTriggerEnter(Collider other)
@@ -59,6 +65,10 @@ public class PlayerCakeItem : MonoBehaviour
 
     private void Despwan()
     {
+        // An item already back in the pool is not despawned again.
+        if (!gameObject.activeSelf)
+            return;
+
         // Clearing the item frees GameManager to spawn another one.
         SingletonGeneric<GameManager>.Instance.enableGenItem = true;
         LeanPool.Despawn(this);

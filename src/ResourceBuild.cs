@@ -88,6 +88,12 @@ public class ResourceBuild : BaseBuild
 
     private void OnDestroy()
     {
+        if (SingletonGeneric<PlayerDataManager>.Instance != null)
+        {
+            SingletonGeneric<PlayerDataManager>.Instance.heartSpeedBuffEvent.RemoveListener(HeartSpeedUpBuffEvent);
+            SingletonGeneric<PlayerDataManager>.Instance.loadEnd.RemoveListener(InitStart);
+        }
+
         isDestroy = true;
         Timing.KillCoroutines(gameObject);
     }
@@ -172,7 +178,7 @@ public class ResourceBuild : BaseBuild
 
     /// <summary>
     /// Keeps the old model's transform data, destroys the model and its collider, then spawns the
-    /// model for the given skin uid.
+    /// model for the given skin uid in the old model's place and takes its buff effect.
     /// </summary>
     public override void SetChangeSkin(int uid, bool isLoad = false)
     {
@@ -188,6 +194,10 @@ public class ResourceBuild : BaseBuild
 
         modelObject = Instantiate(ResourceLoadManager.Load<GameObject>(SingletonGeneric<GameDataBase>.Instance
             .factoryPath + SingletonGeneric<GameDataBase>.Instance.Data.ResourceFactoryDicDB[uid][0].ModelObj));
+        modelObject.transform.SetParent(par);
+        modelObject.transform.position = pos;
+        modelObject.transform.rotation = rot;
+        buffEffects = modelObject.transform.GetChild(0).gameObject;
 
         SetCol();
     }
@@ -293,15 +303,16 @@ public class ResourceBuild : BaseBuild
     }
 
     /// <summary>
-    /// Callback form of GetGenAmount that writes its results from the BuffPercentCorutin callback.
-    /// A level of 0 or below does not return early here and still runs the full formula; the
-    /// callback argument is never invoked.
+    /// Callback form of GetGenAmount that writes its results from the BuffPercentCorutin callback
+    /// and hands the amount to callback. A level of 0 or below gives "0" at once.
     /// </summary>
     public void GetGenAmountCorutine(Action<string> callback, int level, bool Set = true)
     {
         if (level <= 0)
         {
             AmountText.Set("0");
+            callback?.Invoke(AmountText.ToString());
+            return;
         }
 
         FactorylevelMul.Set(SingletonGeneric<GameDataBase>.Instance.Data.ResourceFactoryDicDB[Uid][0].Produce
@@ -322,7 +333,7 @@ public class ResourceBuild : BaseBuild
         var evolevel = GetEvoLevel(level);
         if (evolevel <= 0)
         {
-            SingletonGeneric<GameManager>.Instance.BuffPercentCorutin(FactorylevelMul.ToString(),
+            Timing.RunCoroutine(SingletonGeneric<GameManager>.Instance.BuffPercentCorutin(FactorylevelMul.ToString(),
                 SkillOption.GenIncreaseHeart,
                 (result) =>
                 {
@@ -339,13 +350,15 @@ public class ResourceBuild : BaseBuild
                     {
                         SetAmountText.Set(AmountText.ToString());
                     }
-                });
+
+                    callback?.Invoke(AmountText.ToString());
+                }));
         }
         else
         {
             FactorylevelMul.Set(StringMath.MulNumString(FactorylevelMul.ToString(),
                 Mathf.Pow(SingletonGeneric<GameDataBase>.Instance.GetResourceFactoryProMul(Uid, Id), evolevel), false));
-            SingletonGeneric<GameManager>.Instance.BuffPercentCorutin(FactorylevelMul.ToString(),
+            Timing.RunCoroutine(SingletonGeneric<GameManager>.Instance.BuffPercentCorutin(FactorylevelMul.ToString(),
                 SkillOption.GenIncreaseHeart,
                 (result) =>
                 {
@@ -359,7 +372,9 @@ public class ResourceBuild : BaseBuild
                     {
                         SetAmountText.Set(AmountText.ToString());
                     }
-                });
+
+                    callback?.Invoke(AmountText.ToString());
+                }));
         }
     }
 

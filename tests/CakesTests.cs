@@ -159,6 +159,28 @@ public class CakesTests
         Assert.False(CakeEdit.Instance.IsEditMode);
     }
 
+    // The edit menu's cancel puts a moved building back and drops it from the edit layer; its toggle turns the collider off and on.
+    [Fact]
+    public void EditCancelPutsTheBuildingBack()
+    {
+        Play.NewGame();
+        CakeLevel(1);
+        var bench = Building(401);
+        var at = bench.transform.position;
+        int layer = bench.col.gameObject.layer;
+        CakeEdit.Instance.ControlModeEditShop("", bench);
+        Host.Wait(1f);
+        bench.transform.position += Vector3.right;
+        Host.Do("click CancelEditButton");
+        Host.Wait(0.5f);
+        Assert.Equal(at, bench.transform.position);
+        Assert.Equal(layer, bench.col.gameObject.layer);
+        bench.ToggleCollider();
+        Assert.False(bench.col.gameObject.activeSelf);
+        bench.ToggleCollider();
+        Assert.True(bench.col.gameObject.activeSelf);
+    }
+
     // Opening a mini cake plays the list's Back: the cake list does not stay over the mini cake.
     [Fact]
     public void OpeningAMiniCakeSendsTheCakeListBack()

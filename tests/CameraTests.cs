@@ -160,6 +160,41 @@ public class CameraTests
         Assert.Subset(seen, new System.Collections.Generic.HashSet<string>(GameDataBase.Instance.Data.DialogueDB[bubble.currentUID]));
     }
 
+    // Edit mode with a building picked: the pointer held at the right edge pans sideways and keeps the camera's height.
+    [Fact]
+    public void EdgePanInEditModeKeepsTheHeight()
+    {
+        Play.NewGame();
+        Host.Do("drag 700 320 400 320");
+        GameManager.Instance.MainCakeLevelUpDebug(1);
+        Host.Wait(2f);
+        Host.Do("hold 461 363 1");
+        Host.Wait(1f);
+        Host.Do("click EditModeButton");
+        var cam = CameraHandler.Instance;
+        float y = cam.movePos.position.y;
+        Host.Do("hold 1130 320 1");
+        Assert.Equal(y, cam.movePos.position.y, 2);
+    }
+
+    // A one-line dialogue is said again and again (the draw waited for another line forever).
+    [Fact]
+    public void OneLineDialogueIsSaidAgain()
+    {
+        Play.NewGame();
+        var bubble = GameManager.Instance.playerChar.GetComponentInChildren<DialogueCharacter>();
+        GameDataBase.Instance.Data.DialogueDB[bubble.currentUID].RemoveRange(1, 4);
+        bubble.dialogueMaxDelay = bubble.visibleTime = 1f;
+        var cg = bubble.GetComponent<CanvasGroup>();
+        int shown = 0;
+        for (float t = 0; t < 30f; t += Host.FrameTime) {
+            bool was = cg.alpha == 1f;
+            Host.Frame();
+            if (!was && cg.alpha == 1f) shown++;
+        }
+        Assert.True(shown > 2);
+    }
+
     static float Flat(Vector3 v)
     {
         return new Vector2(v.x, v.z).magnitude;

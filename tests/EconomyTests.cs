@@ -80,6 +80,19 @@ public class EconomyTests
         Assert.Equal("10", mill.GetGenAmount(1, false));
     }
 
+    // The callback form hands over the same amount, and "0" at level 0.
+    [Fact]
+    public void CallbackFormGivesTheAmount()
+    {
+        Play.NewGame();
+        var mill = Row(1).resourceBuildData;
+        string got = null;
+        mill.GetGenAmountCorutine(r => got = r, 21, false);
+        Assert.Equal("180", got);
+        mill.GetGenAmountCorutine(r => got = r, 0, false);
+        Assert.Equal("0", got);
+    }
+
     [Fact]
     public void FactoryLevelUpChargesThePriceAndRaisesTheOutput()
     {
