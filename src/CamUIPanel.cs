@@ -67,8 +67,8 @@ public class CamUIPanel : MonoBehaviour
                     SingletonGeneric<UIManager>.Instance.UISetAnimation("StartMissionCake");
                 }
 
-                // The reference is dropped without Destroy, so the texture is freed only when this
-                // panel is destroyed.
+                // The capture is destroyed when camera mode closes, so its texture does not linger.
+                Destroy(screenShot);
                 screenShot = null;
 
                 isClose = false;
@@ -102,6 +102,8 @@ public class CamUIPanel : MonoBehaviour
         // buffer.
         RenderTexture rt = new RenderTexture(resWidthN, resHeightN, 24);
         SingletonGeneric<GameManager>.Instance.mainCamera.targetTexture = rt;
+        // The previous capture is destroyed before the new one takes its place.
+        Destroy(screenShot);
         screenShot = new Texture2D(resWidthN, resHeightN, TextureFormat.RGB24, false);
         SingletonGeneric<GameManager>.Instance.mainCamera.Render();
         yield return Timing.WaitForOneFrame;

@@ -89,6 +89,31 @@ public class CameraTests
         Assert.False(panel.gameObject.activeInHierarchy);
     }
 
+    // J18: a capture's texture is destroyed when the next capture replaces it and when camera mode closes (each stayed in
+    // memory until the panel itself went).
+    [Fact]
+    public void CapturesAreFreedOnRecaptureAndClose()
+    {
+        Play.NewGame();
+        var panel = GameManager.Instance.screenShotImage;
+        Host.Do("click CamButton");
+        Host.Wait(0.5f);
+        Host.Do("click ScreenShotButton");
+        Host.Wait(0.5f);
+        var first = panel.screenImage.sprite.texture;
+        Host.Do("click CloseCamButton");
+        Host.Wait(0.5f);
+        Host.Do("click ScreenShotButton");
+        Host.Wait(0.5f);
+        var second = panel.screenImage.sprite.texture;
+        Assert.True(first == null && second != null);
+        Host.Do("click CloseCamButton");
+        Host.Wait(0.5f);
+        Host.Do("click CloseCamButton");
+        Host.Wait(0.5f);
+        Assert.True(second == null);
+    }
+
     // Once camera mode has opened, the game is no longer busy: the panels open again after it (nothing cleared the busy
     // flag the camera button set, so every panel button refused).
     [Fact]
