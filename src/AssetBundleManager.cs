@@ -49,8 +49,7 @@ public sealed class AssetBundleManager : SingletonGeneric<AssetBundleManager>
   /// <returns></returns>
   public Object GetBundleAsset(string bundleName,string AssetName)
   {
-    // A cached node is used even if its bundle was unloaded through RemoveAssetBundle, because
-    // that call keeps the entry in the dictionary.
+    // RemoveAssetBundle drops the entry, so a removed bundle is read from its file again.
     if (bundleData.ContainsKey(bundleName))
       return bundleData[bundleName].GetAsset(AssetName);
    
@@ -124,11 +123,12 @@ public sealed class AssetBundleManager : SingletonGeneric<AssetBundleManager>
   /// <param name="bundleName">Bundle name.</param>
   public bool RemoveAssetBundle(string bundleName , bool removeState = false)
   {
-    // Unloads the bundle but leaves the node in bundleData, so HasAssetBundle still reports true
-    // afterwards.
+    // Unloads the bundle and drops its node, so HasAssetBundle reports false afterwards and the Get
+    // methods load it again.
     if (bundleData.ContainsKey(bundleName))
     {
       bundleData[bundleName].RemoveBundle(removeState);
+      bundleData.Remove(bundleName);
       return true;
     }
 

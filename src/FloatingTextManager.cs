@@ -49,8 +49,11 @@ public class FloatingTextManager : SingletonGeneric<FloatingTextManager> {
 
     IEnumerator<float> DelayPop(Sprite image, string text, Transform pos, float delay = 0)
     {
-        // The pos transform must still exist after the delay, because its position is read then.
+        // The target's position is read after the delay, so a target destroyed by then gets no label.
         yield return Timing.WaitForSeconds(delay);
+
+        if (pos == null)
+            yield break;
 
         var obj = LeanPool.Spawn(SingletonGeneric<UIManager>.Instance.floatingItem).GetComponent<GenItemPopUp>();
         obj.SetText("+ " + SingletonGeneric<GameManager>.Instance.MoneyUnit(text));

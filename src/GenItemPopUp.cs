@@ -32,7 +32,8 @@ public class GenItemPopUp : MonoBehaviour
         }
 
        // Clip length is read once in Awake from layer 0, so a pooled copy always uses the first
-       // clip's length.
+       // clip's length. The Animator is evaluated first: before that it gives no clip info.
+       anim.Update(0f);
        AnimatorClipInfo[] myAnimatorClip = anim.GetCurrentAnimatorClipInfo(0);
         
 

@@ -124,7 +124,7 @@ public class GlobalAudioManager : SingletonGeneric<GlobalAudioManager>
     {
         // Waits for the fade-out to finish, which also stops the source and clears its clip,
         // before the new clip is assigned.
-        yield return Timing.WaitUntilDone(FadeBGMEvent(1, 0, 0,1));
+        yield return Timing.WaitUntilDone(FadeBGMEvent(bgmSoundVolume, 0, 0,1));
 
 
         bgmSource.clip = _clip;
@@ -143,6 +143,9 @@ public class GlobalAudioManager : SingletonGeneric<GlobalAudioManager>
     /// <param name="_fadeDuration"></param>
     public void StopBGM(bool _useFade = false, float _fadeDuration = 0.0f)
     {
+        // Nothing counts as playing any more, so a later request for the same clip starts it again.
+        currentPlayBGM = null;
+
         if (_useFade)
         {
             // _from is bgmSoundVolume, and FadeBGMEvent does not scale _from, so the fade starts
@@ -170,13 +173,13 @@ public class GlobalAudioManager : SingletonGeneric<GlobalAudioManager>
         yield return Timing.WaitForSeconds(_delay);
 
         float elapsed = 0;
-        // Uses <= so the last pass can overshoot the ratio past 1; a duration of 0 divides by zero
-        // on the only pass.
+        // Uses <= so the last pass can overshoot the ratio past 1; a duration of 0 sets the end
+        // volume on the only pass.
         while (elapsed <= _duration)
         {
             // _to is scaled by the BGM volume and the result by the master volume, so a fade to 1
             // ends at the saved level. For example, BGM 0.5 and master 0.8 end at 0.4.
-            float volume = Mathf.Lerp(_from, _to * bgmSoundVolume, elapsed / _duration);
+            float volume = Mathf.Lerp(_from, _to * bgmSoundVolume, _duration > 0 ? elapsed / _duration : 1f);
 
             bgmSource.volume = volume * globalSoundVolume;
             elapsed += Time.smoothDeltaTime;
@@ -220,8 +223,8 @@ public class GlobalAudioManager : SingletonGeneric<GlobalAudioManager>
         if (_isOneShot)
         {
             // One-shot playback leaves seSource.volume unchanged, so the vol argument applies only
-            // to this clip.
-            seSource.PlayOneShot(_seClip, vol * seSoundVolume * globalSoundVolume);
+            // to this clip, on top of the source volume that already holds the SE and master volumes.
+            seSource.PlayOneShot(_seClip, vol);
         }
         else
         {

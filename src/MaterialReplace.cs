@@ -38,15 +38,15 @@ public class MaterialReplace : MonoBehaviour
         // 메터리얼 체인지 준비
         if (renderObj != null)
         {
-            // Reading materials in edit mode creates instances, whose names can differ from the
-            // asset names in the list.
-            replaceMat = new Material[renderObj.materials.Length];
+            // Only the shared materials are read: reading materials in edit mode creates instances,
+            // whose names carry a suffix and never match the asset names in the list.
+            replaceMat = new Material[renderObj.sharedMaterials.Length];
 
-            for (int i = 0; i < renderObj.materials.Length; i++)
+            for (int i = 0; i < renderObj.sharedMaterials.Length; i++)
             {
                 foreach (var iMat in matInfo.matInfoList)
                 {
-                    if (renderObj.materials[i].name == iMat.matName)
+                    if (renderObj.sharedMaterials[i].name == iMat.matName)
                     {
                         replaceMat[i] = iMat.mat;
                         break;
@@ -72,28 +72,28 @@ public class MaterialReplace : MonoBehaviour
 
             if (skinedMesh != null)
             {
-                replaceMat = new Material[skinedMesh.materials.Length];
-            }
+                replaceMat = new Material[skinedMesh.sharedMaterials.Length];
 
-            for (int i = 0; i < skinedMesh.materials.Length; i++)
-            {
-                foreach (var iMat in matInfo.matInfoList)
+                for (int i = 0; i < skinedMesh.sharedMaterials.Length; i++)
                 {
-                    if (skinedMesh.materials[i].name == iMat.matName)
+                    foreach (var iMat in matInfo.matInfoList)
                     {
-                        replaceMat[i] = iMat.mat;
-                        break;
+                        if (skinedMesh.sharedMaterials[i].name == iMat.matName)
+                        {
+                            replaceMat[i] = iMat.mat;
+                            break;
+                        }
+                    }
+
+                    if (replaceMat[i] == null)
+                    {
+                        replaceMat[i] = skinedMesh.sharedMaterials[i];
                     }
                 }
 
-                if (replaceMat[i] == null)
-                {
-                    replaceMat[i] = skinedMesh.sharedMaterials[i];
-                }
+                // 매터리얼 교체
+                skinedMesh.sharedMaterials = replaceMat;
             }
-
-            // 매터리얼 교체
-            skinedMesh.sharedMaterials = replaceMat;
         }
 
 
@@ -121,13 +121,13 @@ public class MaterialReplace : MonoBehaviour
             // 메터리얼 체인지 준비
             if (renderObj != null)
             {
-                replaceMat = new Material[renderObj.materials.Length];
+                replaceMat = new Material[renderObj.sharedMaterials.Length];
 
-                for (int i = 0; i < renderObj.materials.Length; i++)
+                for (int i = 0; i < renderObj.sharedMaterials.Length; i++)
                 {
                     foreach (var iMat in matInfo.matInfoList)
                     {
-                        if (renderObj.materials[i].name == iMat.matName)
+                        if (renderObj.sharedMaterials[i].name == iMat.matName)
                         {
                             replaceMat[i] = iMat.mat;
                             break;
@@ -150,14 +150,14 @@ public class MaterialReplace : MonoBehaviour
 
                 if (skinedMesh != null)
                 {
-                    replaceMat = new Material[skinedMesh.materials.Length];
+                    replaceMat = new Material[skinedMesh.sharedMaterials.Length];
                 }
 
-                for (int i = 0; i < skinedMesh.materials.Length; i++)
+                for (int i = 0; i < skinedMesh.sharedMaterials.Length; i++)
                 {
                     foreach (var iMat in matInfo.matInfoList)
                     {
-                        if (skinedMesh.materials[i].name == iMat.matName)
+                        if (skinedMesh.sharedMaterials[i].name == iMat.matName)
                         {
                             replaceMat[i] = iMat.mat;
                             break;
@@ -182,8 +182,8 @@ public class MaterialReplace : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the shared materials back in every slot, replacing instances created by reading
-    /// materials.
+    /// Puts the shared materials back in every slot; only sharedMaterials is read, so no instances
+    /// are created.
     /// </summary>
     public void changeInstance()
     {
@@ -195,9 +195,9 @@ public class MaterialReplace : MonoBehaviour
         // 메터리얼 체인지 준비
         if (renderObj != null)
         {
-            replaceMat = new Material[renderObj.materials.Length];
+            replaceMat = new Material[renderObj.sharedMaterials.Length];
 
-            for (int i = 0; i < renderObj.materials.Length; i++)
+            for (int i = 0; i < renderObj.sharedMaterials.Length; i++)
             {
                 if (replaceMat[i] == null)
                 {
@@ -215,19 +215,19 @@ public class MaterialReplace : MonoBehaviour
 
             if (skinedMesh != null)
             {
-                replaceMat = new Material[skinedMesh.materials.Length];
-            }
+                replaceMat = new Material[skinedMesh.sharedMaterials.Length];
 
-            for (int i = 0; i < skinedMesh.materials.Length; i++)
-            {
-                if (replaceMat[i] == null)
+                for (int i = 0; i < skinedMesh.sharedMaterials.Length; i++)
                 {
-                    replaceMat[i] = skinedMesh.sharedMaterials[i];
+                    if (replaceMat[i] == null)
+                    {
+                        replaceMat[i] = skinedMesh.sharedMaterials[i];
+                    }
                 }
-            }
 
-            // 매터리얼 교체
-            skinedMesh.sharedMaterials = replaceMat;
+                // 매터리얼 교체
+                skinedMesh.sharedMaterials = replaceMat;
+            }
         }
 
 

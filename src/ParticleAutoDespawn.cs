@@ -37,14 +37,21 @@ public class ParticleAutoDespawn : MonoBehaviour {
 	void LateUpdate ()
 	{
 		// When time is almost paused, unscaled-time particles are stepped by hand and despawned
-		// after their main duration.
+		// (or only deactivated) after their main duration.
 		if(Time.timeScale < 0.01f && UnscaledTimeParticle)
 		{
 			Par.Simulate(Time.unscaledDeltaTime, true, false);
 			timeCheck += Time.unscaledDeltaTime;
 			if(timeCheck > Par.main.duration)
 			{
-				Despawn();
+				if(OnlyDeactivate)
+				{
+					gameObject.SetActive(false);
+				}
+				else
+				{
+					Despawn();
+				}
 			}
 		}
 		// Under normal time, waits until the system and its children are no longer alive.

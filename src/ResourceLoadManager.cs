@@ -2,18 +2,18 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Caches by path only, so loading the same path as two different types casts the first cached
-/// object and can throw.
+/// Caches by type and path, so the same path loaded as two different types keeps one entry each.
 /// </summary>
 public static class ResourceLoadManager {
     private static Dictionary<string, Object> resourceCache = new Dictionary<string, Object>();
     public static T Load<T>(string path) where T : Object {
-        if (!resourceCache.ContainsKey(path)) {
+        string key = typeof(T).FullName + ":" + path;
+        if (!resourceCache.ContainsKey(key)) {
             // A missing asset caches null, so later calls return null without trying to load
             // again.
-            resourceCache[path] = Resources.Load<T>(path);
+            resourceCache[key] = Resources.Load<T>(path);
         }
-        return (T)resourceCache[path];
+        return (T)resourceCache[key];
     }
 
     /// <summary>

@@ -210,8 +210,7 @@ public class ScreenshotObject : MonoBehaviour {
         }
         GenModel();
         
-        // Only NextModel refreshes the Inspector names. Prev and category moves leave them as they
-        // were until OnValidate runs.
+        // Refreshes the Inspector names; Prev and category moves refresh them through OnValidate.
         currentCategoryName = categoryClasses[CurrentCategoryNum].categoryName;
         currentModelName = categoryClasses[CurrentCategoryNum].model[CurrentIndex].name;
     }
@@ -224,6 +223,7 @@ public class ScreenshotObject : MonoBehaviour {
             CurrentIndex--;
         }
         GenModel();
+        OnValidate();
     }
 
     public void NextCategory() {
@@ -232,12 +232,14 @@ public class ScreenshotObject : MonoBehaviour {
         // category's count.
         CurrentIndex = 0;
         GenModel();
+        OnValidate();
     }
 
     public void PrevCategory() {
         CurrentCategoryNum--;
         CurrentIndex = 0;
         GenModel();
+        OnValidate();
     }
 
     public void RemoveModel()

@@ -127,6 +127,7 @@ namespace UnityEngine {
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         string defaultState;
         ClipPlayback current;
+        bool evaluated;
 
         public float speed { get; set; } = 1f;
 
@@ -178,9 +179,9 @@ namespace UnityEngine {
             return b;
         }
 
-        // Before its first frame an Animator is in its default state.
+        // Until it is first evaluated (its first frame, or an Update call) an Animator gives no clip info.
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) {
-            var c = current != null ? current.clip : defaultState != null ? states[defaultState] : null;
+            var c = !evaluated ? null : current != null ? current.clip : defaultState != null ? states[defaultState] : null;
             return c == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo(c, 1f) };
         }
 
@@ -189,8 +190,14 @@ namespace UnityEngine {
             current = new ClipPlayback(name, states[name], time);
         }
 
+        // Evaluates the Animator at once, deltaTime seconds on.
+        public void Update(float deltaTime) {
+            evaluated = true;
+            if (current != null && !current.done) current.Advance(deltaTime * speed, gameObject);
+        }
+
         void Update() {
-            if (current != null && !current.done) current.Advance(Time.deltaTime * speed, gameObject);
+            Update(Time.deltaTime);
         }
     }
 }
