@@ -118,6 +118,26 @@ public class CakesTests
         Assert.Equal("USE", MainCell("MM2").buttonText.text);
     }
 
+    // From a mini cake, a second tap on the other cake while the switch runs starts no second switch.
+    [Fact]
+    public void SecondTapDuringTheSwitchFromAMiniCakeIsIgnored()
+    {
+        Play.NewGame();
+        CakeLevel(6);
+        OpenMiniCake("MC1");
+        Host.Do("click ExitMissionCake");
+        Host.Wait(1f);
+        Host.Do("click MissionSelectMainCake");
+        Host.Wait(0.5f);
+        int switches = 0;
+        PlayerDataManager.Instance.MainCakeResetEvent.AddListener(() => switches++);
+        Assert.True(MainCell("MM2").startButton.Click());
+        Play.Until(() => GameManager.Instance.CurrentMissionCake == null);
+        MainCell("MM2").startButton.Click();
+        Host.Wait(4f);
+        Assert.Equal(1, switches);
+    }
+
     [Fact]
     public void LongPressOpensSkinsToPreviewBuyAndCancel()
     {
@@ -157,6 +177,28 @@ public class CakesTests
         Host.Do("click CancelEditButton");
         Host.Wait(0.5f);
         Assert.False(CakeEdit.Instance.IsEditMode);
+    }
+
+    // The edit menu's cancel puts a moved building back and drops it from the edit layer; its toggle turns the collider off and on.
+    [Fact]
+    public void EditCancelPutsTheBuildingBack()
+    {
+        Play.NewGame();
+        CakeLevel(1);
+        var bench = Building(401);
+        var at = bench.transform.position;
+        int layer = bench.col.gameObject.layer;
+        CakeEdit.Instance.ControlModeEditShop("", bench);
+        Host.Wait(1f);
+        bench.transform.position += Vector3.right;
+        Host.Do("click CancelEditButton");
+        Host.Wait(0.5f);
+        Assert.Equal(at, bench.transform.position);
+        Assert.Equal(layer, bench.col.gameObject.layer);
+        bench.ToggleCollider();
+        Assert.False(bench.col.gameObject.activeSelf);
+        bench.ToggleCollider();
+        Assert.True(bench.col.gameObject.activeSelf);
     }
 
     // Opening a mini cake plays the list's Back: the cake list does not stay over the mini cake.

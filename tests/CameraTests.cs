@@ -89,6 +89,31 @@ public class CameraTests
         Assert.False(panel.gameObject.activeInHierarchy);
     }
 
+    // J18: a capture's texture is destroyed when the next capture replaces it and when camera mode closes (each stayed in
+    // memory until the panel itself went).
+    [Fact]
+    public void CapturesAreFreedOnRecaptureAndClose()
+    {
+        Play.NewGame();
+        var panel = GameManager.Instance.screenShotImage;
+        Host.Do("click CamButton");
+        Host.Wait(0.5f);
+        Host.Do("click ScreenShotButton");
+        Host.Wait(0.5f);
+        var first = panel.screenImage.sprite.texture;
+        Host.Do("click CloseCamButton");
+        Host.Wait(0.5f);
+        Host.Do("click ScreenShotButton");
+        Host.Wait(0.5f);
+        var second = panel.screenImage.sprite.texture;
+        Assert.True(first == null && second != null);
+        Host.Do("click CloseCamButton");
+        Host.Wait(0.5f);
+        Host.Do("click CloseCamButton");
+        Host.Wait(0.5f);
+        Assert.True(second == null);
+    }
+
     // Once camera mode has opened, the game is no longer busy: the panels open again after it (nothing cleared the busy
     // flag the camera button set, so every panel button refused).
     [Fact]
@@ -158,6 +183,41 @@ public class CameraTests
             seen.Add(bubble.dialogueText.text);
         }
         Assert.Subset(seen, new System.Collections.Generic.HashSet<string>(GameDataBase.Instance.Data.DialogueDB[bubble.currentUID]));
+    }
+
+    // Edit mode with a building picked: the pointer held at the right edge pans sideways and keeps the camera's height.
+    [Fact]
+    public void EdgePanInEditModeKeepsTheHeight()
+    {
+        Play.NewGame();
+        Host.Do("drag 700 320 400 320");
+        GameManager.Instance.MainCakeLevelUpDebug(1);
+        Host.Wait(2f);
+        Host.Do("hold 461 363 1");
+        Host.Wait(1f);
+        Host.Do("click EditModeButton");
+        var cam = CameraHandler.Instance;
+        float y = cam.movePos.position.y;
+        Host.Do("hold 1130 320 1");
+        Assert.Equal(y, cam.movePos.position.y, 2);
+    }
+
+    // A one-line dialogue is said again and again (the draw waited for another line forever).
+    [Fact]
+    public void OneLineDialogueIsSaidAgain()
+    {
+        Play.NewGame();
+        var bubble = GameManager.Instance.playerChar.GetComponentInChildren<DialogueCharacter>();
+        GameDataBase.Instance.Data.DialogueDB[bubble.currentUID].RemoveRange(1, 4);
+        bubble.dialogueMaxDelay = bubble.visibleTime = 1f;
+        var cg = bubble.GetComponent<CanvasGroup>();
+        int shown = 0;
+        for (float t = 0; t < 30f; t += Host.FrameTime) {
+            bool was = cg.alpha == 1f;
+            Host.Frame();
+            if (!was && cg.alpha == 1f) shown++;
+        }
+        Assert.True(shown > 2);
     }
 
     static float Flat(Vector3 v)
