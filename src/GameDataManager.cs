@@ -406,7 +406,8 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
     /// </summary>
     IEnumerator<float> PlayerMissionInit()
     {
-        TransformEx.Clear(GameManager.Instance.missionAchManager.missionContens);
+        // The old rows go at once: destroyed, they mark their shared rows cleared.
+        TransformEx.ClearImmediate(GameManager.Instance.missionAchManager.missionContens);
         CurrentUserData.playerMission.Clear();
 
         List<int> indexList = new List<int>();
@@ -449,9 +450,10 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 
             CurrentUserData.playerMission.Add(GameDataBase.Instance.Data.MissionDB[key].ID, GameDataBase.Instance.Data.MissionDB[key]);
             nodeObj.targetMission = GameDataBase.Instance.Data.MissionDB[key];
-            // The shared DB entry itself is stored and its progress reset to "0". The player's
+            // The shared DB entry itself is stored and its progress and clear reset. The player's
             // mission and the database row are the same object.
             nodeObj.targetMission.CurrentCount = "0";
+            nodeObj.targetMission.IsClear = 0;
             nodeObj.SetEvent();
             nodeObj.InitUI();
 

@@ -4,7 +4,7 @@ using UnityEngine;
 using MEC;
 using System.Collections.Generic;
 
-[SerializeField]
+[Serializable]
 [MessagePack.MessagePackObject(true)]
 public class PlayerShopItem {
     public Action coolTimeCallBack;

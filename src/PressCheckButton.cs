@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Fires onLongPress after holdTime seconds of holding, and onCancel on release or exit.
 /// </summary>
-public class PressCheckButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+public class PressCheckButton : MonoBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerExitHandler
 {
     [SerializeField]
     private float holdTime = 1f;
@@ -52,8 +52,7 @@ public class PressCheckButton : MonoBehaviour, IPointerDownHandler, IPointerUpHa
     }
 
     /// <summary>
-    /// This class does not implement IPointerExitHandler, so the event system never calls this
-    /// method.
+    /// Called by the event system when the pointer leaves the button: a held press is cancelled.
     /// </summary>
     public void OnPointerExit(PointerEventData eventData)
     {

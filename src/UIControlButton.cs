@@ -102,7 +102,7 @@ public class UIControlButton : BaseButton
     public bool Event()
     {
         // With a game manager present its animation and game-start checks come first; the uiType,
-        // one-shot and animation-playing checks apply with or without one.
+        // one-shot and animation-playing checks below apply with or without one.
         if (SingletonGeneric<GameManager>.Instance != null)
         {
             if (SingletonGeneric<GameManager>.Instance.IsOpenUIAnim)
@@ -118,30 +118,32 @@ public class UIControlButton : BaseButton
             }
 
         }
-        if (uiType == UIType.None)
         {
-            Debug.Log("Return UIType.Nonet");
-            return false;
-        }
-        if (isOnesEvent && !isEnableEvent)
-        {
-            Debug.Log("Return isOnesEvent isEnableEvent");
-            return false;
-        }
-        if (isAnimPlayStop)
-        {
-            if (SingletonGeneric<UIManager>.Instance.animationControl.isPlaying)
+            if (uiType == UIType.None)
             {
-                Debug.Log("Return isAnimPlayStop");
+                Debug.Log("Return UIType.Nonet");
                 return false;
             }
-        }
-        else
-        {
-            if (isOnlyOnes && isClick)
+            if (isOnesEvent && !isEnableEvent)
             {
-                Debug.Log("Return isOnlyOnes");
+                Debug.Log("Return isOnesEvent isEnableEvent");
                 return false;
+            }
+            if (isAnimPlayStop)
+            {
+                if (SingletonGeneric<UIManager>.Instance.animationControl.isPlaying)
+                {
+                    Debug.Log("Return isAnimPlayStop");
+                    return false;
+                }
+            }
+            else
+            {
+                if (isOnlyOnes && isClick)
+                {
+                    Debug.Log("Return isOnlyOnes");
+                    return false;
+                }
             }
         }
 

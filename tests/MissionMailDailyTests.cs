@@ -113,6 +113,18 @@ public class MissionMailDailyTests
         Assert.Equal(MissionState.RewardGet, row.CurrentMissionState);
     }
 
+    [Fact]
+    public void MissionsRerolledOnTheirTimerCountAfresh()
+    {
+        Play.NewGame();
+        Host.Wait(0.5f);
+        Player.DecreaseMissionTime(Player.GetPlayerMissionTime() - 1f);
+        Host.Wait(3f);
+        var rows = Panel.missionContens.GetComponentsInChildren<MissionAchNode>(true);
+        Assert.Equal(5, rows.Length);
+        Assert.All(rows, r => Assert.Equal(0, r.targetMission.IsClear));
+    }
+
     static ActiveSkillButton Skill(string uid)
     {
         return GameManager.Instance.skillList.First(s => s.SkillUID == uid);
