@@ -113,6 +113,7 @@ public class MissionMailDailyTests
         Assert.Equal(MissionState.RewardGet, row.CurrentMissionState);
     }
 
+    // The timer's reroll draws some of the old missions again: they start over, not cleared.
     [Fact]
     public void MissionsRerolledOnTheirTimerCountAfresh()
     {
