@@ -62,8 +62,6 @@ public sealed class FirebaseManager : SingletonGeneric<FirebaseManager>
 
     bool fetchingToken;
 
-    CancellationTokenSource cancelTokenSource;
-
     void Awake()
     {
         Instance = this;
@@ -445,14 +443,14 @@ public sealed class FirebaseManager : SingletonGeneric<FirebaseManager>
         }
 
         // Each read keeps its own source, so a second read at the same time cancels only itself.
-        CancellationTokenSource readTokenSource = cancelTokenSource = new CancellationTokenSource();
-        CancellationToken cancelToken = readTokenSource.Token;
+        CancellationTokenSource cancelTokenSource = new CancellationTokenSource();
+        CancellationToken cancelToken = cancelTokenSource.Token;
         // Taken once by the read's answer or by the timeout, whichever comes first.
         int answered = 0;
 
         Task checkDB = DatabaseRef.Child(path).GetValueAsync().ContinueWith(task =>
         {
-            if (cancelToken.IsCancellationRequested || Interlocked.Exchange(ref answered, 1) == 1)
+            if (cancelTokenSource.Token.IsCancellationRequested || Interlocked.Exchange(ref answered, 1) == 1)
             {
                 return;
             }
@@ -497,7 +495,7 @@ public sealed class FirebaseManager : SingletonGeneric<FirebaseManager>
             // continuation is cancelled and the caller gets null, unless the read answered first.
             if ((DateTime.Now - current).TotalSeconds > 3)
             {
-                readTokenSource.Cancel();
+                cancelTokenSource.Cancel();
 
                 if (value != null && Interlocked.Exchange(ref answered, 1) == 0)
                 {
