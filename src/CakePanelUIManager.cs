@@ -67,8 +67,8 @@ public class CakePanelUIManager : MonoBehaviour
 		}
 		else
 		{
-			string num = SingletonGeneric<GameDataBase>.Instance.Data.MainCakeLevelDB[level].price;
-			nextLevelUpPrice.text = SingletonGeneric<GameManager>.Instance.MoneyUnit(num);
+			string price = SingletonGeneric<GameDataBase>.Instance.Data.MainCakeLevelDB[level].price;
+			nextLevelUpPrice.text = SingletonGeneric<GameManager>.Instance.MoneyUnit(price);
 			nextLevelText.text = (level + 1).ToString();
 		}
 	}
@@ -91,8 +91,8 @@ public class CakePanelUIManager : MonoBehaviour
 		if (SingletonGeneric<GameDataBase>.Instance.Data.MainCakeDB.ContainsKey(SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeUID))
 		{
 			int unlockLevel = SingletonGeneric<GameDataBase>.Instance.Data.MainCakeDB[SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeUID].UnlockLevel;
-			int unlockLevel2 = SingletonGeneric<GameDataBase>.Instance.Data.MainCakeDB[SingletonGeneric<PlayerDataManager>.Instance.NextCakeUID(0)].UnlockLevel;
-			if (unlockLevel != unlockLevel2)
+			int nextCakeUnlockLevel = SingletonGeneric<GameDataBase>.Instance.Data.MainCakeDB[SingletonGeneric<PlayerDataManager>.Instance.NextCakeUID(0)].UnlockLevel;
+			if (unlockLevel != nextCakeUnlockLevel)
 			{
 				SingletonGeneric<UIManager>.Instance.ShowPopup(LocalizationManager.Localize("Pop_LevelUp"));
 				return;

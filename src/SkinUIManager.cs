@@ -238,7 +238,7 @@ public class SkinUIManager : MonoBehaviour
             {
                 // Skin currently applied to the selected object; 0 or less means none was found
                 // and the object's own UID is used instead.
-                int tempUID = 0;
+                int currentSkinUID = 0;
 
                 #region Mission
 
@@ -248,7 +248,7 @@ public class SkinUIManager : MonoBehaviour
                         SingletonGeneric<GameManager>.Instance.CurrentMissionCake.uid, BuySelectUI.skinCategory,
                         BuySelectUI.skinItemUID))
                     {
-                        tempUID = SingletonGeneric<PlayerDataManager>.Instance.PlayerBuildGetSkinUIDMini(
+                        currentSkinUID = SingletonGeneric<PlayerDataManager>.Instance.PlayerBuildGetSkinUIDMini(
                             SingletonGeneric<GameManager>.Instance.CurrentMissionCake.uid,
                             SingletonGeneric<CakeEdit>.Instance.CurrentSelectObj.Uid,
                             SingletonGeneric<CakeEdit>.Instance.CurrentSelectObj.Id);
@@ -265,7 +265,7 @@ public class SkinUIManager : MonoBehaviour
                         SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeUID, BuySelectUI.skinCategory,
                         BuySelectUI.skinItemUID))
                     {
-                        tempUID = SingletonGeneric<PlayerDataManager>.Instance.PlayerBuildGetSkinUID(
+                        currentSkinUID = SingletonGeneric<PlayerDataManager>.Instance.PlayerBuildGetSkinUID(
                             SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeUID,
                             SingletonGeneric<CakeEdit>.Instance.CurrentSelectObj.Uid,
                             SingletonGeneric<CakeEdit>.Instance.CurrentSelectObj.Id);
@@ -276,9 +276,9 @@ public class SkinUIManager : MonoBehaviour
 
                 // Fallback when the player owns no record for this object, so PlayerUnUsedSkin
                 // below still gets a positive UID.
-                if (tempUID <= 0)
+                if (currentSkinUID <= 0)
                 {
-                    tempUID = SingletonGeneric<CakeEdit>.Instance.CurrentSelectObj.Uid;
+                    currentSkinUID = SingletonGeneric<CakeEdit>.Instance.CurrentSelectObj.Uid;
                 }
 
                 #region Mission
@@ -307,7 +307,7 @@ public class SkinUIManager : MonoBehaviour
                     // An unowned skin that differs from the current one opens the buy popup
                     // instead of applying; BuySkinEvent calls back into this method after a
                     // purchase.
-                    if (tempUID != BuySelectUI.skinItemUID &&
+                    if (currentSkinUID != BuySelectUI.skinItemUID &&
                         SingletonGeneric<PlayerDataManager>.Instance.PlayerSkinBuyCheck(BuySelectUI.skinCategory,BuySelectUI.skinItemUID) == false)
                     {
                         SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_NORMAL, true);
@@ -320,7 +320,7 @@ public class SkinUIManager : MonoBehaviour
                     // the same skin ends with it marked used.
                     SingletonGeneric<PlayerDataManager>.Instance
                         .PlayerUnUsedSkin(SingletonGeneric<CakeEdit>.Instance.CurrentSelectObj.BuildSkinCategory,
-                            tempUID, false);
+                            currentSkinUID, false);
                         
                     SingletonGeneric<CakeEdit>.Instance.CurrentSelectObj.LastSkinUID = BuySelectUI.skinItemUID;
 
@@ -528,11 +528,11 @@ public class SkinUIManager : MonoBehaviour
             // House Skin Gen
             case 0:
             {
-                foreach (var VARIABLE in SingletonGeneric<GameDataBase>.Instance.Data.HouseDicDB)
+                foreach (var entry in SingletonGeneric<GameDataBase>.Instance.Data.HouseDicDB)
                 {
-                    if (VARIABLE.Value.SkinCategory == skinCategory)
+                    if (entry.Value.SkinCategory == skinCategory)
                     {
-                        ItemIndexID.Add(VARIABLE.Value);
+                        ItemIndexID.Add(entry.Value);
                     }
                 }
 
@@ -542,11 +542,11 @@ public class SkinUIManager : MonoBehaviour
             // Flower Skin Gen
             case 2:
             {
-                foreach (var VARIABLE in SingletonGeneric<GameDataBase>.Instance.Data.FlowerDicDB)
+                foreach (var entry in SingletonGeneric<GameDataBase>.Instance.Data.FlowerDicDB)
                 {
-                    if (VARIABLE.Value.SkinCategory == skinCategory)
+                    if (entry.Value.SkinCategory == skinCategory)
                     {
-                        ItemIndexID.Add(VARIABLE.Value);
+                        ItemIndexID.Add(entry.Value);
                     }
                 }
 
@@ -556,11 +556,11 @@ public class SkinUIManager : MonoBehaviour
             // Furniture Skin Gen
             case 4:
             {
-                foreach (var VARIABLE in SingletonGeneric<GameDataBase>.Instance.Data.FurnitureDicDB)
+                foreach (var entry in SingletonGeneric<GameDataBase>.Instance.Data.FurnitureDicDB)
                 {
-                    if (VARIABLE.Value.SkinCategory == skinCategory)
+                    if (entry.Value.SkinCategory == skinCategory)
                     {
-                        ItemIndexID.Add(VARIABLE.Value);
+                        ItemIndexID.Add(entry.Value);
                     }
                 }
                 break;
@@ -569,11 +569,11 @@ public class SkinUIManager : MonoBehaviour
             // LightDeco Skin Gen
             case 3:
             {
-                foreach (var VARIABLE in SingletonGeneric<GameDataBase>.Instance.Data.LightDecoDicDB)
+                foreach (var entry in SingletonGeneric<GameDataBase>.Instance.Data.LightDecoDicDB)
                 {
-                    if (VARIABLE.Value.SkinCategory == skinCategory)
+                    if (entry.Value.SkinCategory == skinCategory)
                     {
-                        ItemIndexID.Add(VARIABLE.Value);
+                        ItemIndexID.Add(entry.Value);
                     }
                 }
                 break;

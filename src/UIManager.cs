@@ -241,9 +241,9 @@ public class UIManager : SingletonGeneric<UIManager>
         // return false.
         if (uiPanelList.Count != 0)
         {
-            foreach (UIInfo VARIABLE in uiPanelList)
-                if (VARIABLE.obj != null && VARIABLE.obj.activeSelf)
-                    VARIABLE.obj.SetActive(false);
+            foreach (UIInfo panel in uiPanelList)
+                if (panel.obj != null && panel.obj.activeSelf)
+                    panel.obj.SetActive(false);
         }
         else
         {
@@ -292,9 +292,9 @@ public class UIManager : SingletonGeneric<UIManager>
         // 다른 ui가 켜지는 경우 현재 ui를 끈다.
         if (state) { UIAllDeactive(); }
 
-        foreach (UIInfo VARIABLE in uiPanelList)
+        foreach (UIInfo panel in uiPanelList)
         {
-            if (VARIABLE.obj == obj)
+            if (panel.obj == obj)
             {
                 // ix follows the list position so the matched entry is toggled by index.
                 if (state)
