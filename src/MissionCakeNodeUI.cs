@@ -219,23 +219,23 @@ public class MissionCakeNodeUI : FancyScrollViewCell<MissionCakeUIData>
     /// </summary>
     int GetTypeCount(int missionType)
     {
-        int pos = 0;
-        foreach (BaseBuild obj in cakeBuildObj)
+        int count = 0;
+        foreach (BaseBuild build in cakeBuildObj)
         {
-            if(missionType == obj.CreateType)
+            if(missionType == build.CreateType)
             {
-                pos++;
+                count++;
             }
-            else if(missionType == 1 && obj.CreateType == 4)
+            else if(missionType == 1 && build.CreateType == 4)
             {
-                pos++;
+                count++;
             }
-            else if(missionType == 4 && obj.CreateType == 1)
+            else if(missionType == 4 && build.CreateType == 1)
             {
-                pos++;
+                count++;
             }
         }
-        return pos;
+        return count;
     }
 
 
@@ -262,20 +262,20 @@ public class MissionCakeNodeUI : FancyScrollViewCell<MissionCakeUIData>
             else if(SingletonGeneric<GameDataBase>.Instance.Data.LightDecoDicDB.ContainsKey(dic[0][i].UID))
                 model = SingletonGeneric<GameDataBase>.Instance.Data.LightDecoDicDB[dic[0][i].UID];
 
-            var create         = SingletonGeneric<PlayerDataManager>.Instance.CreateBuild(model, dic[0][i].UID, dic[0][i].CreateType,dic[0][i].Level,dic[0][i].Id);
-            create.isMissionBuild = true;
+            var build          = SingletonGeneric<PlayerDataManager>.Instance.CreateBuild(model, dic[0][i].UID, dic[0][i].CreateType,dic[0][i].Level,dic[0][i].Id);
+            build.isMissionBuild = true;
 
             // cake 설정
-            create.transform.SetParent(cakeModel.model.transform);
+            build.transform.SetParent(cakeModel.model.transform);
             Vector3 pos       = new Vector3(dic[0][i].buildPosition.PosX, dic[0][i].buildPosition.PosY,dic[0][i].buildPosition.PosZ);
             Vector3 rot       = new Vector3(dic[0][i].buildPosition.RotX, dic[0][i].buildPosition.RotY,dic[0][i].buildPosition.RotZ);
-            Vector3 sca       = new Vector3(dic[0][i].buildPosition.ScaleX, dic[0][i].buildPosition.ScaleY,dic[0][i].buildPosition.ScaleZ);
-            create.transform.localPosition = pos;
-            create.transform.localScale = sca;
-            create.transform.localRotation = Quaternion.Euler(rot);
+            Vector3 scale     = new Vector3(dic[0][i].buildPosition.ScaleX, dic[0][i].buildPosition.ScaleY,dic[0][i].buildPosition.ScaleZ);
+            build.transform.localPosition = pos;
+            build.transform.localScale = scale;
+            build.transform.localRotation = Quaternion.Euler(rot);
 
             //pBuildData을 지어진 건물과 연결해줌(지어진 건물 수정시 데이터에 반영되도록)
-            create.BuildData                 = dic[0][i];
+            build.BuildData                 = dic[0][i];
 
             // 보유중인 게 아니라면 미션 스킨으로 추가
             if (SingletonGeneric<PlayerDataManager>.Instance.PlayerGetMissionSkinUID(uid, dic[0][i].UID, dic[0][i].Id) == -1)
@@ -284,7 +284,7 @@ public class MissionCakeNodeUI : FancyScrollViewCell<MissionCakeUIData>
                 // never added twice.
                 SingletonGeneric<PlayerDataManager>.Instance.PlayerAddMissionSkinUID(uid, dic[0][i]);
             }
-            create.SkinCheck();
+            build.SkinCheck();
         }
     }
 
@@ -348,26 +348,26 @@ public class MissionCakeNodeUI : FancyScrollViewCell<MissionCakeUIData>
         if (!SingletonGeneric<PlayerDataManager>.Instance.PlayerGetCakeClear(uid))
         {
             // Text reward amount
-            string amountT = "";
+            string amountText = "";
             // Only the first reward entry is used. Type 6 passes the amount as a string to
             // PlayerAddMoney; types 7 and 8 parse it as an int, which throws on non-numeric data.
-            amountT        = SingletonGeneric<GameDataBase>.Instance.Data.MissionCakeDB[uid].RewardList[0].reward_Amount.ToString();
+            amountText     = SingletonGeneric<GameDataBase>.Instance.Data.MissionCakeDB[uid].RewardList[0].reward_Amount.ToString();
 
-            if (SingletonGeneric<GameDataBase>.Instance.Data.MissionCakeDB[uid].RewardList[0].reward_Type == 6)
+            if (SingletonGeneric<GameDataBase>.Instance.Data.MissionCakeDB[uid].RewardList[0].reward_Type == MissionRewardType.Type_Heart)
             {
                 SingletonGeneric<GameManager>.Instance.missionCakeRewardIcon.sprite = SingletonGeneric<GameManager>.Instance.heartImage;
                 SingletonGeneric<PlayerDataManager>.Instance.PlayerAddMoney(SingletonGeneric<GameDataBase>.Instance.Data.MissionCakeDB[uid].RewardList[0].reward_Amount.ToString());
 
-                SingletonGeneric<GameManager>.Instance.missionCakeRewardText.text = string.Format("X {0}", amountT);
+                SingletonGeneric<GameManager>.Instance.missionCakeRewardText.text = string.Format("X {0}", amountText);
             }
-            else if (SingletonGeneric<GameDataBase>.Instance.Data.MissionCakeDB[uid].RewardList[0].reward_Type == 7)
+            else if (SingletonGeneric<GameDataBase>.Instance.Data.MissionCakeDB[uid].RewardList[0].reward_Type == MissionRewardType.Type_Gem)
             {
                 SingletonGeneric<GameManager>.Instance.missionCakeRewardIcon.sprite = SingletonGeneric<GameManager>.Instance.gemImage;
                 SingletonGeneric<PlayerDataManager>.Instance.PlayerAddGem(int.Parse(SingletonGeneric<GameDataBase>.Instance.Data.MissionCakeDB[uid].RewardList[0].reward_Amount));
 
-                SingletonGeneric<GameManager>.Instance.missionCakeRewardText.text = string.Format("X {0}", amountT);
+                SingletonGeneric<GameManager>.Instance.missionCakeRewardText.text = string.Format("X {0}", amountText);
             }
-            else if (SingletonGeneric<GameDataBase>.Instance.Data.MissionCakeDB[uid].RewardList[0].reward_Type == 8)
+            else if (SingletonGeneric<GameDataBase>.Instance.Data.MissionCakeDB[uid].RewardList[0].reward_Type == MissionRewardType.Type_Buff)
             {
                 SingletonGeneric<GameManager>.Instance.missionCakeRewardIcon.sprite = SingletonGeneric<GameManager>.Instance.heartUpgrade;
                 PlayerBuff buffData = new PlayerBuff();
