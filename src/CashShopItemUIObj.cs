@@ -76,8 +76,8 @@ public class CashShopItemUIObj : MonoBehaviour
 		if (SingletonGeneric<PlayerDataManager>.Instance.IsDataLoadEnd && SingletonGeneric<PlayerDataManager>.Instance.PlayerGetShopItemCoolTime(itemUID) > 0f)
 		{
 			TimeSpan timeSpan = time - Convert.ToDateTime(SingletonGeneric<PlayerDataManager>.Instance.Savefile.Load<string>(CommonSaveString.SaveTime));
-			int num = (int)timeSpan.TotalSeconds;
-			SingletonGeneric<PlayerDataManager>.Instance.PlayerSetShopItemCoolTimeDecrease(itemUID, num);
+			int decreaseAmount = (int)timeSpan.TotalSeconds;
+			SingletonGeneric<PlayerDataManager>.Instance.PlayerSetShopItemCoolTimeDecrease(itemUID, decreaseAmount);
 		}
 	}
 
@@ -276,8 +276,8 @@ public class CashShopItemUIObj : MonoBehaviour
 	private IEnumerator<float> GetPlayerCoolTime()
 	{
 		int startCoolTime = SingletonGeneric<GameDataBase>.Instance.Data.CashShopItemDBDic[itemUID].CoolTime;
-		float floatvalue = SingletonGeneric<PlayerDataManager>.Instance.PlayerGetShopItemCoolTime(itemUID);
-		TimeSpan timeSpan = TimeSpan.FromSeconds(floatvalue);
+		float currentCoolTime = SingletonGeneric<PlayerDataManager>.Instance.PlayerGetShopItemCoolTime(itemUID);
+		TimeSpan timeSpan = TimeSpan.FromSeconds(currentCoolTime);
 		FastString timeText = new FastString(16);
 		coolTimeText.gameObject.SetActive(true);
 		while (true)
@@ -285,11 +285,11 @@ public class CashShopItemUIObj : MonoBehaviour
 			// While the object is inactive, the coroutine keeps waiting without updating the UI.
 			if (gameObject.activeInHierarchy)
 			{
-				floatvalue = SingletonGeneric<PlayerDataManager>.Instance.PlayerGetShopItemCoolTime(itemUID);
-				timeSpan = TimeSpan.FromSeconds(floatvalue);
-				if (floatvalue > 0f)
+				currentCoolTime = SingletonGeneric<PlayerDataManager>.Instance.PlayerGetShopItemCoolTime(itemUID);
+				timeSpan = TimeSpan.FromSeconds(currentCoolTime);
+				if (currentCoolTime > 0f)
 				{
-					coolTimeImage.fillAmount = floatvalue / (float)startCoolTime;
+					coolTimeImage.fillAmount = currentCoolTime / startCoolTime;
 				}
 				else
 				{

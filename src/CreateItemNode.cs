@@ -76,7 +76,6 @@ public class CreateItemNode : BaseButton
         {
             return;
         }
-        int itemType = ItemType;
     }
 
     /// <summary>

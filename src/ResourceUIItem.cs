@@ -268,7 +268,7 @@ public class ResourceUIItem : MonoBehaviour
   {
     // Level 0 means the building is not bought yet, so the label shows the purchase wording
     // instead of an increment.
-    if ((int)resourceBuildData.HeartGenLevel <= 0)
+    if (resourceBuildData.HeartGenLevel <= 0)
     {
       nextEffectText.text = "Buy Price";
     }
@@ -368,19 +368,19 @@ public class ResourceUIItem : MonoBehaviour
       level = mainFactoryLevel;
 
     float evoUpLevel;
-    float tempEvoUp;
+    float nextEvoLevel;
 
     evoUpLevel = SingletonGeneric<GameDataBase>.Instance.GetResourceFactoryEvoLevel(resourceBuildData.Uid, resourceBuildData.Id);
-    // Example: with a step size of 10 and level 25, tempEvoUp is 30, realTempLevel is 25 - 20 = 5,
+    // Example: with a step size of 10 and level 25, nextEvoLevel is 30, levelInStep is 25 - 20 = 5,
     // and the slider reads 0.5.
-    tempEvoUp = evoUpLevel * (GetEvoLevel(level) + 1);
+    nextEvoLevel = evoUpLevel * (GetEvoLevel(level) + 1);
 
     nameLevelText.text = "LV." + level;
 
     levelUpPriceText.text = SingletonGeneric<GameManager>.Instance.MoneyUnit(resourceBuildData.GetDecreaseMoney);
 
-    float realTempLevel = (level) - (tempEvoUp - evoUpLevel);
-    levelUpSlider.value = realTempLevel / evoUpLevel;
+    float levelInStep = (level) - (nextEvoLevel - evoUpLevel);
+    levelUpSlider.value = levelInStep / evoUpLevel;
     
     MoneyCheckMul();
     resourceBuildData.SetHeartGenLevel(level);
