@@ -127,8 +127,8 @@ public class ActiveSkillButton : MonoBehaviour {
 	{
         if (!CheckCoolTime())
         {
-			TimeSpan time2 = (time - Convert.ToDateTime(SingletonGeneric<PlayerDataManager>.Instance.Savefile.Load<String>(CommonSaveString.SaveTime)));
-			int decreaseAmount = (int)time2.TotalSeconds;
+			TimeSpan awayTime = (time - Convert.ToDateTime(SingletonGeneric<PlayerDataManager>.Instance.Savefile.Load<String>(CommonSaveString.SaveTime)));
+			int decreaseAmount = (int)awayTime.TotalSeconds;
 			SingletonGeneric<PlayerDataManager>.Instance.PlayerSetSkillCoolTimeDecrease(SkillUID, decreaseAmount);
         }
     }
@@ -252,10 +252,10 @@ public class ActiveSkillButton : MonoBehaviour {
 		SingletonGeneric<PlayerDataManager>.Instance.PlayerSetSkill(SkillUID, SkillCategory);
 		if(CheckCoolTime())
         {
-			string gem = GetUnlockPrice;
+			string unlockPrice = GetUnlockPrice;
 			// Gems are deducted only after the balance is checked against the same price, so the
 			// balance cannot go negative here.
-			if (SingletonGeneric<PlayerDataManager>.Instance.PlayerGetGemAmount() >= int.Parse(gem))
+			if (SingletonGeneric<PlayerDataManager>.Instance.PlayerGetGemAmount() >= int.Parse(unlockPrice))
 			{
 				SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE);
 				int price = int.Parse(SingletonGeneric<GameDataBase>.Instance.Data.SkillDicDB[SkillCategory][SkillUID].UnlockPrice);

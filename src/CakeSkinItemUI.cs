@@ -30,7 +30,7 @@ public class CakeSkinItemUI : MonoBehaviour {
     public baseModel ItemData { get => itemData; set => itemData = value; }
     FastString amountStr = new FastString();
 
-    int lastCount;
+    int itemIndex;
 
     void Awake()
 	{
@@ -87,17 +87,17 @@ public class CakeSkinItemUI : MonoBehaviour {
 	/// Both this method and the cell body need a selected cake object. With nothing selected, the
 	/// cell keeps its old contents.
 	/// </summary>
-	void ScrollCellIndex(int count)
+	void ScrollCellIndex(int index)
 	{
 		if (SingletonGeneric<CakeEdit>.Instance.CurrentSelectObj != null)
 		{ 
-			lastCount = count;
+			itemIndex = index;
 
 			if(SingletonGeneric<GameManager>.Instance.isTutorial)
 			{
 			    // In the tutorial, the cell at index 1 is tied to TutorialSkinEvent. A rebind at another
 			    // index unties it, and a cell is tied once however often it is rebound there.
-			    if(lastCount == 1)
+			    if(itemIndex == 1)
 				    SingletonGeneric<GameManager>.Instance.TutorialSkinEvent.AddListener(SelectItem);
 			    else
 				    SingletonGeneric<GameManager>.Instance.TutorialSkinEvent.RemoveListener(SelectItem);
@@ -105,24 +105,24 @@ public class CakeSkinItemUI : MonoBehaviour {
 
 			// Negative indices wrap backwards onto the list. For example, with 5 items, -2 gives 2
 			// % 5 = 2, so the index becomes 5 - 2 = 3. -5 becomes 0.
-			if (lastCount < 0)
+			if (itemIndex < 0)
 			{
-				lastCount = Mathf.Abs(lastCount);
-				int number = lastCount % SingletonGeneric<GameManager>.Instance.skinUI.ItemIndexID.Count;
+				itemIndex = Mathf.Abs(itemIndex);
+				int remainder = itemIndex % SingletonGeneric<GameManager>.Instance.skinUI.ItemIndexID.Count;
 
 				int totalCount = SingletonGeneric<GameManager>.Instance.skinUI.ItemIndexID.Count;
 
-				if (number == 0)
-					lastCount = 0;
+				if (remainder == 0)
+					itemIndex = 0;
 				else
-					lastCount = totalCount - number;
+					itemIndex = totalCount - remainder;
 			}
-			else if (lastCount >= SingletonGeneric<GameManager>.Instance.skinUI.ItemIndexID.Count)
+			else if (itemIndex >= SingletonGeneric<GameManager>.Instance.skinUI.ItemIndexID.Count)
 			{
-				lastCount = lastCount % SingletonGeneric<GameManager>.Instance.skinUI.ItemIndexID.Count;
+				itemIndex = itemIndex % SingletonGeneric<GameManager>.Instance.skinUI.ItemIndexID.Count;
 			}
 
-			ItemData = SingletonGeneric<GameManager>.Instance.skinUI.ItemIndexID[lastCount];
+			ItemData = SingletonGeneric<GameManager>.Instance.skinUI.ItemIndexID[itemIndex];
 
 			itemIcon.sprite = null;
 
@@ -181,16 +181,16 @@ public class CakeSkinItemUI : MonoBehaviour {
                 priceText.text = itemData.MakePrice.ToString();
             }
 
-			BaseBuild cObj = SingletonGeneric<CakeEdit>.Instance.CurrentSelectObj;
+			BaseBuild selectObj = SingletonGeneric<CakeEdit>.Instance.CurrentSelectObj;
 			int currentSkinUID = 0;
 
 			if (SingletonGeneric<GameManager>.Instance.CurrentMissionCake != null)
 			{
-				currentSkinUID = SingletonGeneric<PlayerDataManager>.Instance.PlayerBuildGetSkinUIDMini(SingletonGeneric<GameManager>.Instance.CurrentMissionCake.uid, cObj.Uid, cObj.Id);
+				currentSkinUID = SingletonGeneric<PlayerDataManager>.Instance.PlayerBuildGetSkinUIDMini(SingletonGeneric<GameManager>.Instance.CurrentMissionCake.uid, selectObj.Uid, selectObj.Id);
 			}
 			else
 			{
-				currentSkinUID = SingletonGeneric<PlayerDataManager>.Instance.PlayerBuildGetSkinUID(SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeUID, cObj.Uid, cObj.Id);
+				currentSkinUID = SingletonGeneric<PlayerDataManager>.Instance.PlayerBuildGetSkinUID(SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeUID, selectObj.Uid, selectObj.Id);
 			}
 			
 			buyButton.gameObject.SetActive(true);
@@ -208,7 +208,7 @@ public class CakeSkinItemUI : MonoBehaviour {
 			}
 			else
 			{
-				if (skinItemUID == cObj.Uid)
+				if (skinItemUID == selectObj.Uid)
 				{
 					buyButton.gameObject.SetActive(false);
 					equImage.gameObject.SetActive(true);

@@ -76,14 +76,14 @@ public class CanvasGropuFadeEvent : MonoBehaviour
             SetCgRaycast(false);
         }
 
-        float tempt = 0f;
+        float elapsed = 0f;
         float firstAlpha = cg.alpha;
         // With duration 0 the loop runs once, dividing by zero; the Lerp clamps the result and
         // alpha is then set exactly.
-        while (tempt <= duration)
+        while (elapsed <= duration)
         {
-            tempt += Time.deltaTime;
-            cg.alpha = Mathf.Lerp(firstAlpha, _to, (tempt) / duration);
+            elapsed += Time.deltaTime;
+            cg.alpha = Mathf.Lerp(firstAlpha, _to, (elapsed) / duration);
             yield return 0f;
         }
 

@@ -263,10 +263,10 @@ public class MainCakeNodeUI : FancyScrollViewCell<MainCakeUIData>
             for (int i = SingletonGeneric<GameManager>.Instance.modelGenPos.childCount - 1; i >= 0; i--)
             {
                 Debug.LogWarning("T1_ 2");
-                GameObject cakeModel1 = SingletonGeneric<GameManager>.Instance.modelGenPos.GetChild(i).gameObject;
-                if (cakeModel1 != null)
+                GameObject model = SingletonGeneric<GameManager>.Instance.modelGenPos.GetChild(i).gameObject;
+                if (model != null)
                 {
-                    LeanPool.Despawn(cakeModel1);
+                    LeanPool.Despawn(model);
                 }
             }
         }

@@ -418,12 +418,12 @@ public class SkinUIManager : MonoBehaviour
     {
         if (SelectUI == null) return;
         
-        var bPrice = BuySelectUI.priceNum;
+        var price = BuySelectUI.priceNum;
 
         // Gem amounts are compared as strings, which keeps values beyond the range of int
         // comparable.
         if (StringMath.isBiggerHigh(SingletonGeneric<PlayerDataManager>.Instance.PlayerGetGemAmount().ToString(),
-            bPrice))
+            price))
         {
             CloseBuyPopUp();
             // Gems are deducted after the skin is granted; the following OkSkinEdit then sees the
@@ -436,7 +436,7 @@ public class SkinUIManager : MonoBehaviour
             SingletonGeneric<PlayerDataManager>.Instance.PlayerSetSkin(BuySelectUI.skinCategory,
                 BuySelectUI.skinItemUID);
             SingletonGeneric<PlayerDataManager>.Instance.PlayerDecreaseResource(
-                SingletonGeneric<PlayerDataManager>.Instance.PlayerGemUID, bPrice);
+                SingletonGeneric<PlayerDataManager>.Instance.PlayerGemUID, price);
 
             SingletonGeneric<UIManager>.Instance.ShowPopup(LocalizationManager.Localize("Pop_SkinBuy"));
             OkSkinEdit();

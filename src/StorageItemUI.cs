@@ -220,26 +220,26 @@ public class StorageItemUI : BaseButton
         // Stays an empty baseModel when the category matches none below or a furniture UID is
         // absent; House, LandScape and LightDeco read the dictionary directly and throw on a
         // missing UID.
-        var warpObj = new baseModel();
+        var model = new baseModel();
         if (storageCategoryInfo.category == StorageCategory.House)
         {
-            warpObj = SingletonGeneric<GameDataBase>.Instance.Data.HouseDicDB[UID];
+            model = SingletonGeneric<GameDataBase>.Instance.Data.HouseDicDB[UID];
         }
         else if (storageCategoryInfo.category == StorageCategory.Furniture)
         {
             if (SingletonGeneric<GameDataBase>.Instance.Data.FurnitureDicDB.ContainsKey(UID))
-                warpObj = SingletonGeneric<GameDataBase>.Instance.Data.FurnitureDicDB[UID];
+                model = SingletonGeneric<GameDataBase>.Instance.Data.FurnitureDicDB[UID];
         }
         else if (storageCategoryInfo.category == StorageCategory.LandScape)
         {
-            warpObj = SingletonGeneric<GameDataBase>.Instance.Data.FlowerDicDB[UID];
+            model = SingletonGeneric<GameDataBase>.Instance.Data.FlowerDicDB[UID];
         }
         else if (storageCategoryInfo.category == StorageCategory.LightDeco)
         {
-            warpObj = SingletonGeneric<GameDataBase>.Instance.Data.LightDecoDicDB[UID];
+            model = SingletonGeneric<GameDataBase>.Instance.Data.LightDecoDicDB[UID];
         }
 
-        buildObj = SingletonGeneric<PlayerDataManager>.Instance.CreateBuild(warpObj, UID, DBType, (int)BuildState.NOW, -1);
+        buildObj = SingletonGeneric<PlayerDataManager>.Instance.CreateBuild(model, UID, DBType, (int)BuildState.NOW, -1);
 
         if (buildObj != null)
         {

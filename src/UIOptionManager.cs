@@ -245,7 +245,7 @@ public class UIOptionManager : MonoBehaviour
     SingletonGeneric<GooglePlayGameManager>.Instance.SaveLoadHandler.RemoveAll(true);
     saveLoadScreen.SetActive(true);
 
-    SingletonGeneric<GooglePlayGameManager>.Instance.SaveLoadHandler.AddListener((b) =>
+    SingletonGeneric<GooglePlayGameManager>.Instance.SaveLoadHandler.AddListener((isSuccess) =>
     {
       saveLoadScreen.SetActive(false);
 
@@ -258,7 +258,7 @@ public class UIOptionManager : MonoBehaviour
       SingletonGeneric<GooglePlayGameManager>.Instance.SaveLoadHandler.RemoveAll(true);
 
       // A successful load resets the game so the loaded data takes effect.
-      if (b)
+      if (isSuccess)
         SingletonGeneric<GameManager>.Instance.ResetGame();
       else
         SingletonGeneric<UIManager>.Instance.ShowPopup(Assets.SimpleLocalization.LocalizationManager.Localize("Pop_LoadFail"));
@@ -294,9 +294,9 @@ public class UIOptionManager : MonoBehaviour
     // Keeps the blocking screen up for one second before the upload starts.
     yield return Timing.WaitForSeconds(1f);
 
-    SingletonGeneric<GooglePlayGameManager>.Instance.SaveLoadHandler.AddListener((b) =>
+    SingletonGeneric<GooglePlayGameManager>.Instance.SaveLoadHandler.AddListener((isSuccess) =>
     {
-      if (b)
+      if (isSuccess)
       {
         SingletonGeneric<UIManager>.Instance.ShowPopup(Assets.SimpleLocalization.LocalizationManager.Localize("Pop_Save"));
         // Saves the local time of the last successful upload, which CheckSaveDataTime shows later.
