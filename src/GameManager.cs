@@ -230,7 +230,7 @@ public sealed class GameManager : SingletonGeneric<GameManager>
     bool isOnMenu = false;
     bool isOpenUIAnim = false;
 
-    bool isExiPopup = false;
+    bool isExitPopup = false;
 
     [Space]
     public GameObject resourceFactoryBaseModel;
@@ -1441,7 +1441,7 @@ public sealed class GameManager : SingletonGeneric<GameManager>
         missionMainObj.SetActive(false);
     }
 
-    void MissiknCakeEdit()
+    void MissionCakeEdit()
     {
         SingletonGeneric<CakeEdit>.Instance.IsEditMode = true;
     }
@@ -1634,11 +1634,11 @@ public sealed class GameManager : SingletonGeneric<GameManager>
 
         SingletonGeneric<FirebaseManager>.Instance.EnableIndicator(true);
 
-        SingletonGeneric<GameDataBase>.Instance.GetDB("Message/List/", (dbName) =>
+        SingletonGeneric<GameDataBase>.Instance.GetDB("Message/List/", (messageJson) =>
         {
-            if (dbName != "")
+            if (messageJson != "")
             {
-                SingletonGeneric<UnityMainThreadDispatcher>.Instance.Enqueue(() => MessageView(dbName));
+                SingletonGeneric<UnityMainThreadDispatcher>.Instance.Enqueue(() => MessageView(messageJson));
             }
             else
             {
@@ -1669,9 +1669,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
 
         isMessageView = true;
 
-        SingletonGeneric<GameDataBase>.Instance.GetDB("Message/List/", (dbName) =>
+        SingletonGeneric<GameDataBase>.Instance.GetDB("Message/List/", (messageJson) =>
         {
-            if (dbName != "")
+            if (messageJson != "")
             {
                 SingletonGeneric<UnityMainThreadDispatcher>.Instance.Enqueue(() =>
                 {
@@ -1679,9 +1679,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
                     {
                         SingletonGeneric<UnityMainThreadDispatcher>.Instance.Enqueue(() =>
                         {
-                            DateTime calc = time;
+                            DateTime serverTime = time;
 
-                            SimpleJSON.JSONNode node = SimpleJSON.JSONNode.Parse(dbName);
+                            SimpleJSON.JSONNode node = SimpleJSON.JSONNode.Parse(messageJson);
 
                             rewardInfo info = default(rewardInfo);
 
@@ -1694,9 +1694,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
                                 // MessageEndTime is parsed with DateTime.Parse and compared with
                                 // server time, not device time. A negative span means the message
                                 // has expired.
-                                DateTime currentTime = DateTime.Parse(node[i]["MessageEndTime"].Value);
+                                DateTime endTime = DateTime.Parse(node[i]["MessageEndTime"].Value);
 
-                                TimeSpan calcSpan = currentTime.Subtract(calc);
+                                TimeSpan calcSpan = endTime.Subtract(serverTime);
 
                                 // A message the player already has only gets its localized titles
                                 // refreshed. Its rewards are not added again, even after it
@@ -1756,7 +1756,7 @@ public sealed class GameManager : SingletonGeneric<GameManager>
     /// releases IsOnMenu and the indicator. An error inside the enqueued callback is not caught
     /// here.
     /// </summary>
-    void MessageView(string db)
+    void MessageView(string messageJson)
     {
         // A refresh already parsing the mail fills the list, so the panel opens at once.
         if (isMessageView)
@@ -1774,9 +1774,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
             {
                 SingletonGeneric<UnityMainThreadDispatcher>.Instance.Enqueue(() =>
                 {
-                    DateTime calc = time;
+                    DateTime serverTime = time;
 
-                    SimpleJSON.JSONNode node = SimpleJSON.JSONNode.Parse(db);
+                    SimpleJSON.JSONNode node = SimpleJSON.JSONNode.Parse(messageJson);
 
                     rewardInfo info = default(rewardInfo);
 
@@ -1786,9 +1786,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
                         Dictionary<string, string> msgList = new Dictionary<string, string>();
                         string uid = node[i]["UID"].Value;
 
-                        DateTime currentTime = DateTime.Parse(node[i]["MessageEndTime"].Value);
+                        DateTime endTime = DateTime.Parse(node[i]["MessageEndTime"].Value);
 
-                        TimeSpan calcSpan = currentTime.Subtract(calc);
+                        TimeSpan calcSpan = endTime.Subtract(serverTime);
 
                         if (SingletonGeneric<PlayerDataManager>.Instance.PlayerContainMessageCheck(uid))
                         {
@@ -2089,17 +2089,17 @@ public sealed class GameManager : SingletonGeneric<GameManager>
     /// </summary>
     public float BuffPercent(SkillOption buffName)
     {
-        float inithealth = 0;
+        float totalBuff = 0;
 
         if (buffList.ContainsKey((int)buffName))
         {
             foreach (KeyValuePair<string, PlayerBuff> node in buffList[(int)buffName])
             {
-                inithealth += node.Value.BuffState;
+                totalBuff += node.Value.BuffState;
             }
         }
 
-        return inithealth;
+        return totalBuff;
     }
 
     /// <summary>
@@ -2109,7 +2109,7 @@ public sealed class GameManager : SingletonGeneric<GameManager>
     {
         if (mainCakeLevelUp.listenerCount != 0)
         {
-            mainCakeLevelUp.Dispatch((int)SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeLevel());
+            mainCakeLevelUp.Dispatch(SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeLevel());
         }
 
         if (heartGenChangeEvent.listenerCount != 0)
@@ -2157,7 +2157,7 @@ public sealed class GameManager : SingletonGeneric<GameManager>
             return;
         }
 
-        isExiPopup = false;
+        isExitPopup = false;
 
         SingletonGeneric<PopUpUIManager>.Instance.twoSelectPopUpUI.callBack = null;
     }
@@ -2176,11 +2176,11 @@ public sealed class GameManager : SingletonGeneric<GameManager>
         yield return Timing.WaitForOneFrame;
 
         //fill Skill in DB
-        foreach (KeyValuePair<int, Dictionary<string, SkillDataBase>> iter in SingletonGeneric<GameDataBase>.Instance.Data.SkillDicDB)
+        foreach (KeyValuePair<int, Dictionary<string, SkillDataBase>> skillGroup in SingletonGeneric<GameDataBase>.Instance.Data.SkillDicDB)
         {
-            foreach (KeyValuePair<string, SkillDataBase> iter2 in iter.Value)
+            foreach (KeyValuePair<string, SkillDataBase> skill in skillGroup.Value)
             {
-                if (iter2.Value.UseType == 0)
+                if (skill.Value.UseType == 0)
                 {
                     ActiveSkillButton button = LeanPool.Spawn(activeSkillPrefab).GetComponent<ActiveSkillButton>();
 
@@ -2191,9 +2191,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
                     button.transform.localScale = Vector3.one;
                     button.transform.localPosition = Vector3.zero;
 
-                    button.SkillType = (SkillOption)SingletonGeneric<GameDataBase>.Instance.Data.SkillOptionDicDB[iter2.Value.SkillType].Type;
-                    button.SkillUID = iter2.Value.UID;
-                    button.SkillCategory = iter2.Value.Category;
+                    button.SkillType = (SkillOption)SingletonGeneric<GameDataBase>.Instance.Data.SkillOptionDicDB[skill.Value.SkillType].Type;
+                    button.SkillUID = skill.Value.UID;
+                    button.SkillCategory = skill.Value.Category;
                     button.RefreshSkill();
 
                     skillList.Add(button);
@@ -2292,9 +2292,7 @@ public sealed class GameManager : SingletonGeneric<GameManager>
     /// </summary>
     public IEnumerator<float> CandleUpdater(bool levelCheck = false)
     {
-        int i;
-
-        for (i = 0; i < factoryList.Count; i++)
+        for (int i = 0; i < factoryList.Count; i++)
         {
             if (levelCheck)
             {
