@@ -121,7 +121,7 @@ public sealed class CakeEdit : SingletonGeneric<CakeEdit>
     /// Holds up to five box-cast hits for ObstacleCheck. Hits beyond five are dropped by
     /// BoxCastNonAlloc.
     /// </summary>
-    private RaycastHit[] _obj = new RaycastHit[5];
+    private RaycastHit[] obstacleHits = new RaycastHit[5];
 
     [Space]
     public float offsetY = 10f;
@@ -134,7 +134,7 @@ public sealed class CakeEdit : SingletonGeneric<CakeEdit>
     private bool isClick = false;
 
     private RaycastHit[] hitCheck = new RaycastHit[1];
-    private int obstacleRay;
+    private int obstacleHitCount;
     private bool _isMove = true;
     private RaycastHit obstacleHit;
 
@@ -551,10 +551,10 @@ public sealed class CakeEdit : SingletonGeneric<CakeEdit>
             CameraHandler.Instance.CameraViewCallback(CurrentSelectObj.transform.position, 0.35f, resetPos:false,
                 callback: () => { isControlMove = true; });
 
-            var prevObj = CurrentSelectObj.transform.position;
+            var prevPos = CurrentSelectObj.transform.position;
             var prevRot = CurrentSelectObj.transform.rotation;
 
-            this.prevPos = prevObj;
+            this.prevPos = prevPos;
             this.prevRot = prevRot;
             SingletonGeneric<UIManager>.Instance.UISetAnimation(animName, false);
             ObstacleCheck();
@@ -576,12 +576,12 @@ public sealed class CakeEdit : SingletonGeneric<CakeEdit>
         boxSize.x = scale.x / 2f;
         boxSize.y = scale.y / 2f;
         boxSize.z = scale.z / 2f;
-        obstacleRay = Physics.BoxCastNonAlloc(CurrentSelectObj.col.gameObject.transform.position, boxSize, Vector3.down, _obj,
+        obstacleHitCount = Physics.BoxCastNonAlloc(CurrentSelectObj.col.gameObject.transform.position, boxSize, Vector3.down, obstacleHits,
         CurrentSelectObj.transform.rotation, float.MaxValue, editObjectMask);
         _isMove = false;
-        for ( int i = 0; i < obstacleRay; i++ )
+        for ( int i = 0; i < obstacleHitCount; i++ )
         {
-            if ( _obj[i].transform.transform != CurrentSelectObj.col.transform )
+            if ( obstacleHits[i].transform.transform != CurrentSelectObj.col.transform )
             {
                 _isMove = false;
                 return;
@@ -654,10 +654,10 @@ public sealed class CakeEdit : SingletonGeneric<CakeEdit>
                     {
                         selectDelay = 0f;
                         targetBuild = null;
-                        if (Physics.Raycast (GameManager.Instance.mainCamera.ScreenPointToRay (Input.mousePosition), out var h, float.MaxValue, editfactoryMask))
+                        if (Physics.Raycast (GameManager.Instance.mainCamera.ScreenPointToRay (Input.mousePosition), out var hit, float.MaxValue, editfactoryMask))
                         {
-                            if (h.collider.CompareTag(GameManager.Instance.gemTag)
-                                || h.collider.CompareTag(GameManager.Instance.heartTag))
+                            if (hit.collider.CompareTag(GameManager.Instance.gemTag)
+                                || hit.collider.CompareTag(GameManager.Instance.heartTag))
                             {
                                 // The item tutorial popup is shown once per install, on the first
                                 // tap on a gem or heart.

@@ -136,8 +136,7 @@ public class CameraHandler : SingletonGeneric<CameraHandler>
         if (GameManager.Instance.CurrentMissionCake != null)
         {
             LookAtrotateMode = false;
-            Transform tempTarget = GameManager.Instance.CurrentMissionCake.cakeModel.model.transform.GetChild(0).transform;
-            lookAtTarget = tempTarget;
+            lookAtTarget = GameManager.Instance.CurrentMissionCake.cakeModel.model.transform.GetChild(0).transform;
             // Restores the world rotation saved in EnableLookAt.
             GameManager.Instance.CurrentMissionCake.cakeModel.model.transform.rotation = Quaternion.Euler(prevTargetRot);
             TargetRotInit();
@@ -157,7 +156,7 @@ public class CameraHandler : SingletonGeneric<CameraHandler>
         return Timing.RunCoroutine(CameraViewEffect(pos, time, resetPos, zoom, delay, callback), this.gameObject, "View");
     }
 
-    public IEnumerator<float> CameraViewEffect(Vector3 _obj, float time, bool resetPos
+    public IEnumerator<float> CameraViewEffect(Vector3 pos, float time, bool resetPos
         , float zoom, float delay, Action callback = null)
     {
         // Orbit mode has to end first, otherwise cameraUpdate keeps running lookRot and the move
@@ -167,14 +166,14 @@ public class CameraHandler : SingletonGeneric<CameraHandler>
         float timeCheck = 0f;
         targetMove = true;
         isOnZoom = false;
-        float _before_zoom = TargetZoom;
-        Vector3 _before_pos = movePos.position;
+        float beforeZoom = TargetZoom;
+        Vector3 beforePos = movePos.position;
         // Backs off along the view direction so the spot sits in front of the camera: 10 units
         // normally and 20 for a mission cake, where the height is also kept.
-        Vector3 targetPos = _obj + (movePos.transform.forward * -10f);
+        Vector3 targetPos = pos + (movePos.transform.forward * -10f);
         if (CakeEdit.Instance.CurrentMode == EditMode.MissionCake)
         {
-            targetPos = _obj + (movePos.transform.forward * -20f);
+            targetPos = pos + (movePos.transform.forward * -20f);
             targetPos.x = targetPos.x + missionCakeXOffset ;
             targetPos.y = transform.position.y;
         }
@@ -203,8 +202,8 @@ public class CameraHandler : SingletonGeneric<CameraHandler>
         // through the regular loop.
         if (resetPos)
         {
-            movePos.position = _before_pos;
-            TargetZoom = _before_zoom;
+            movePos.position = beforePos;
+            TargetZoom = beforeZoom;
         }
 
         isOnZoom = true;
@@ -497,11 +496,9 @@ public class CameraHandler : SingletonGeneric<CameraHandler>
                         isDoZoom = true;
                         var firstTouchZero = Input.GetTouch(0);
                         var firstTouchOne = Input.GetTouch(1);
-                        // Despite the names, this is touch 0's previous position and the next line
-                        // is touch 1's; only the distance between them is used.
-                        var firstTouchOnePreviousPos = firstTouchZero.position - firstTouchZero.deltaPosition;
-                        var firstTouchZeroPreviousPos = firstTouchOne.position - firstTouchOne.deltaPosition;
-                        var preTouchDeltaMag = (firstTouchOnePreviousPos - firstTouchZeroPreviousPos).magnitude;
+                        var firstTouchZeroPreviousPos = firstTouchZero.position - firstTouchZero.deltaPosition;
+                        var firstTouchOnePreviousPos = firstTouchOne.position - firstTouchOne.deltaPosition;
+                        var preTouchDeltaMag = (firstTouchZeroPreviousPos - firstTouchOnePreviousPos).magnitude;
                         var touchDeltaMag = (firstTouchZero.position - firstTouchOne.position).magnitude;
                         var deltaMagnitudeDiff = preTouchDeltaMag - touchDeltaMag;
                         ZoomCamera(deltaMagnitudeDiff);
