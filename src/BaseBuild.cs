@@ -35,19 +35,19 @@ public class SetFlyObject : MonoBehaviour
 
         while(true)
         {
-            BaseBuild parents = transform.GetComponentInParent<BaseBuild>();
+            BaseBuild parentBuild = transform.GetComponentInParent<BaseBuild>();
 
-            if (parents != null)
+            if (parentBuild != null)
             {
-                NavMeshObstacle navObstacle = parents.GetComponentInChildren<NavMeshObstacle>();
+                NavMeshObstacle navObstacle = parentBuild.GetComponentInChildren<NavMeshObstacle>();
 
                 if (navObstacle != null)
                 {
                     navObstacle.enabled = false;
-                    parents.col.gameObject.layer = layerNum;
+                    parentBuild.col.gameObject.layer = layerNum;
                     // Throws if the collider object has no NavMeshObstacle of its own, even though
                     // one was found in the children.
-                    parents.col.GetComponent<NavMeshObstacle>().enabled = false;
+                    parentBuild.col.GetComponent<NavMeshObstacle>().enabled = false;
 
                     yield break ;
                 }
@@ -344,43 +344,43 @@ public class BaseBuild : MonoBehaviour
 
     public virtual void SkinCheck()
     {
-        int uid = 0;
+        int skinUID = 0;
 
         if (GameManager.Instance.CurrentMissionCake != null)
         {
-            uid = PlayerDataManager.Instance.PlayerGetMissionSkinUID(GameManager.Instance.CurrentMissionCake.uid,this.Uid, this.Id);
+            skinUID = PlayerDataManager.Instance.PlayerGetMissionSkinUID(GameManager.Instance.CurrentMissionCake.uid,this.Uid, this.Id);
         }
         else
         {
-            uid = PlayerDataManager.Instance.PlayerBuildGetSkinUID(PlayerDataManager.Instance.GetMainCakeUID,Uid, Id);
+            skinUID = PlayerDataManager.Instance.PlayerBuildGetSkinUID(PlayerDataManager.Instance.GetMainCakeUID,Uid, Id);
         }
         
         // A skin UID of 0 means no saved skin, so the model is left unchanged.
-        if (uid != 0)
+        if (skinUID != 0)
         {                                         
-            SetChangeSkin(uid, true);
+            SetChangeSkin(skinUID, true);
         }
     }
 
 
     public void ResetSkin()
     {
-        int uid = 0; 
+        int skinUID = 0; 
 
         //초기화 값을 가져와서 리셋 시킨다.
         if (GameManager.Instance.CurrentMissionCake != null)
         {
-            uid = PlayerDataManager.Instance.PlayerBuildGetSkinUIDMini(GameManager.Instance.CurrentMissionCake.uid, this.Uid, this.Id);
+            skinUID = PlayerDataManager.Instance.PlayerBuildGetSkinUIDMini(GameManager.Instance.CurrentMissionCake.uid, this.Uid, this.Id);
         }
         else{
-            uid = PlayerDataManager.Instance.PlayerBuildGetSkinUID(PlayerDataManager.Instance.GetMainCakeUID,Uid, Id);
+            skinUID = PlayerDataManager.Instance.PlayerBuildGetSkinUID(PlayerDataManager.Instance.GetMainCakeUID,Uid, Id);
         }
         
 
         CakeEdit.Instance.CurrentSelectObj = null;
 
         //같으면 스킨 취소도 못하게 한다.
-        if (GameManager.Instance.skinUI.CurrentSelectItemUID == uid)
+        if (GameManager.Instance.skinUI.CurrentSelectItemUID == skinUID)
         {
             return;
         }
@@ -391,9 +391,9 @@ public class BaseBuild : MonoBehaviour
         }
 
 
-        if (uid != 0)
+        if (skinUID != 0)
         {
-            SetChangeSkin(uid,false);
+            SetChangeSkin(skinUID,false);
         }
         else
         {
@@ -425,13 +425,13 @@ public class BaseBuild : MonoBehaviour
         // Only create types 0, 2, 3 and 4 load a new model; any other type goes on to use the
         // model that was just destroyed.
         if(CreateType == 0)
-            modelObject = GameObject.Instantiate(ResourceLoadManager.Load<GameObject>(SingletonGeneric<GameDataBase>.Instance.housePath + SingletonGeneric<GameDataBase>.Instance.Data.HouseDicDB[uid].ModelObj)) as GameObject;
+            modelObject = GameObject.Instantiate(ResourceLoadManager.Load<GameObject>(SingletonGeneric<GameDataBase>.Instance.housePath + SingletonGeneric<GameDataBase>.Instance.Data.HouseDicDB[uid].ModelObj));
         else if(CreateType == 2)
-            modelObject = Instantiate(ResourceLoadManager.Load<GameObject>(SingletonGeneric<GameDataBase>.Instance.housePath + SingletonGeneric<GameDataBase>.Instance.Data.FlowerDicDB[uid].ModelObj)) as GameObject;
+            modelObject = Instantiate(ResourceLoadManager.Load<GameObject>(SingletonGeneric<GameDataBase>.Instance.housePath + SingletonGeneric<GameDataBase>.Instance.Data.FlowerDicDB[uid].ModelObj));
         else if(CreateType == 4)
-            modelObject = GameObject.Instantiate(ResourceLoadManager.Load<GameObject>(SingletonGeneric<GameDataBase>.Instance.housePath + SingletonGeneric<GameDataBase>.Instance.Data.FurnitureDicDB[uid].ModelObj)) as GameObject;
+            modelObject = GameObject.Instantiate(ResourceLoadManager.Load<GameObject>(SingletonGeneric<GameDataBase>.Instance.housePath + SingletonGeneric<GameDataBase>.Instance.Data.FurnitureDicDB[uid].ModelObj));
         else if(CreateType == 3)
-        modelObject = GameObject.Instantiate(ResourceLoadManager.Load<GameObject>(SingletonGeneric<GameDataBase>.Instance.housePath + SingletonGeneric<GameDataBase>.Instance.Data.LightDecoDicDB[uid].ModelObj)) as GameObject;
+        modelObject = GameObject.Instantiate(ResourceLoadManager.Load<GameObject>(SingletonGeneric<GameDataBase>.Instance.housePath + SingletonGeneric<GameDataBase>.Instance.Data.LightDecoDicDB[uid].ModelObj));
         
         // The scale is saved before reparenting so the new model keeps the prefab's own local
         // scale.

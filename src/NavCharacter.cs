@@ -236,9 +236,9 @@ public class NavCharacter : MonoBehaviour
                 targetPos= charCol.transform;
             }
             SingletonGeneric<CameraHandler>.Instance.CameraViewCallback(targetPos.position, 0.3f, false, 5f, 0, () => {
-                GameObject effectgObj = LeanPool.Spawn(SingletonGeneric<GameManager>.Instance.genEffect);
-                effectgObj.transform.SetParent(targetPos);
-                effectgObj.transform.localPosition = Vector3.zero;
+                GameObject effectObj = LeanPool.Spawn(SingletonGeneric<GameManager>.Instance.genEffect);
+                effectObj.transform.SetParent(targetPos);
+                effectObj.transform.localPosition = Vector3.zero;
 
                 gameObject.SetActive(true);
                 SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.CakeLevelUP, true, 1);

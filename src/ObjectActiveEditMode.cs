@@ -11,17 +11,17 @@ public class ObjectActiveEditMode : MonoBehaviour
 
     private void OnEnable()
     {
-        if ((UnityEngine.Object)SingletonGeneric<CakeEdit>.Instance != (UnityEngine.Object)null)
+        if (SingletonGeneric<CakeEdit>.Instance != null)
         {
-            SingletonGeneric<CakeEdit>.Instance.ResetNavLink.AddListener(new Action(EndEdit), false);
+            SingletonGeneric<CakeEdit>.Instance.ResetNavLink.AddListener(EndEdit, false);
         }
     }
 
     private void OnDisable()
     {
-        if ((UnityEngine.Object)SingletonGeneric<CakeEdit>.Instance != (UnityEngine.Object)null)
+        if (SingletonGeneric<CakeEdit>.Instance != null)
         {
-            SingletonGeneric<CakeEdit>.Instance.ResetNavLink.RemoveListener(new Action(EndEdit));
+            SingletonGeneric<CakeEdit>.Instance.ResetNavLink.RemoveListener(EndEdit);
         }
     }
 

@@ -38,11 +38,11 @@ public class RegionItemAnim : RegionItemBase
         }
         // Plays from the start on layer 0, so repeated unlocks restart the clip.
         anim.Play(animName,0,0f);
-        foreach (var VARIABLE in unlockActiveObj)
+        foreach (var obj in unlockActiveObj)
         {
-            if (VARIABLE != null)
+            if (obj != null)
             {
-                VARIABLE.SetActive(true);
+                obj.SetActive(true);
             }
         }
     }
