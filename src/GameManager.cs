@@ -836,17 +836,17 @@ public sealed class GameManager : SingletonGeneric<GameManager>
 
         yield return 0;
 
-        UnityEngine.UI.Button heartGenButton = tutorialManager.tutoObj[0].GetComponentInChildren<UnityEngine.UI.Button>();
+        UnityEngine.UI.Button tutorialButton = tutorialManager.tutoObj[0].GetComponentInChildren<UnityEngine.UI.Button>();
 
         // The listener removes itself, so a second press cannot push tutorialProcess again.
-        heartGenButton.onClick.AddListener(() =>
+        tutorialButton.onClick.AddListener(() =>
         {
             SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE);
 
             tutorialManager.tutoObj[0].SetActive(false);
             isNextStep = true;
             tutorialProcess = 5;
-            heartGenButton.onClick.RemoveAllListeners();
+            tutorialButton.onClick.RemoveAllListeners();
         });
 
         while (true)
@@ -854,13 +854,13 @@ public sealed class GameManager : SingletonGeneric<GameManager>
             if (isNextStep && tutorialProcess == 5)
             {
                 // The next highlighted button is only looked up and wired after the base menu
-                // finishes opening. heartGenButton is reassigned inside the callback, so the loop
+                // finishes opening. tutorialButton is reassigned inside the callback, so the loop
                 // that follows relies on that callback having run.
                 SingletonGeneric<UIManager>.Instance.UISetAnimationCallback("OpenBaseMenu", false, () =>
                 {
-                    heartGenButton = tutorialManager.tutoObj[1].GetComponentInChildren<UnityEngine.UI.Button>();
+                    tutorialButton = tutorialManager.tutoObj[1].GetComponentInChildren<UnityEngine.UI.Button>();
                     tutorialManager.tutoObj[1].SetActive(true);
-                    heartGenButton.onClick.AddListener(() =>
+                    tutorialButton.onClick.AddListener(() =>
                     {
                         isNextStep = true;
 
@@ -893,16 +893,16 @@ public sealed class GameManager : SingletonGeneric<GameManager>
         tutorialManager.charImage.sprite = tutorialManager.charSprite[3];
 
         // The tutoObj[1] listener is removed here, not in its own callback.
-        heartGenButton.onClick.RemoveAllListeners();
-        heartGenButton = tutorialManager.tutoObj[2].GetComponentInChildren<UnityEngine.UI.Button>();
+        tutorialButton.onClick.RemoveAllListeners();
+        tutorialButton = tutorialManager.tutoObj[2].GetComponentInChildren<UnityEngine.UI.Button>();
 
         tutorialManager.tutoObj[2].SetActive(true);
 
-        heartGenButton.onClick.AddListener(() =>
+        tutorialButton.onClick.AddListener(() =>
         {
             isNextStep = true;
             tutorialProcess = 7;
-            heartGenButton.onClick.RemoveAllListeners();
+            tutorialButton.onClick.RemoveAllListeners();
         });
 
         // The camera is unlocked before the factory step so the player can follow the view move to
@@ -917,13 +917,13 @@ public sealed class GameManager : SingletonGeneric<GameManager>
         {
             if (isNextStep && tutorialProcess == 7)
             {
-                heartGenButton.onClick.RemoveAllListeners();
+                tutorialButton.onClick.RemoveAllListeners();
 
-                heartGenButton = tutorialManager.tutoObj[2].GetComponentInChildren<UnityEngine.UI.Button>();
+                tutorialButton = tutorialManager.tutoObj[2].GetComponentInChildren<UnityEngine.UI.Button>();
 
                 // This replaces the one-shot listener with a permanent one, so every later press
                 // levels up factoryList[0] while tutoObj[2] is shown.
-                heartGenButton.onClick.AddListener(() =>
+                tutorialButton.onClick.AddListener(() =>
                 {
                     factoryList[0].buildUI.LevelUpClick();
                 });
@@ -988,10 +988,10 @@ public sealed class GameManager : SingletonGeneric<GameManager>
                     tutorialManager.charImage.sprite = tutorialManager.charSprite[9];
                     tutorialProcess = 9;
 
-                    heartGenButton.onClick.RemoveAllListeners();
-                    heartGenButton = tutorialManager.tutoObj[2].GetComponentInChildren<UnityEngine.UI.Button>();
+                    tutorialButton.onClick.RemoveAllListeners();
+                    tutorialButton = tutorialManager.tutoObj[2].GetComponentInChildren<UnityEngine.UI.Button>();
 
-                    heartGenButton.onClick.AddListener(() =>
+                    tutorialButton.onClick.AddListener(() =>
                     {
                         factoryList[0].buildUI.LevelUpClick();
                     });
@@ -1047,24 +1047,24 @@ public sealed class GameManager : SingletonGeneric<GameManager>
 
         isNextStep = false;
 
-        heartGenButton.onClick.RemoveAllListeners();
-        heartGenButton = tutorialManager.tutoObj[4].GetComponentInChildren<UnityEngine.UI.Button>();
+        tutorialButton.onClick.RemoveAllListeners();
+        tutorialButton = tutorialManager.tutoObj[4].GetComponentInChildren<UnityEngine.UI.Button>();
 
         // Nested listeners: pressing tutoObj[4] shows tutoObj[5] and wires its button. Pressing
         // that one levels up the main cake and closes all menus. isNextStep is set only when the
         // close animation finishes.
-        heartGenButton.onClick.AddListener(() =>
+        tutorialButton.onClick.AddListener(() =>
         {
             tutorialManager.tutoObj[4].SetActive(false);
             tutorialManager.tutoObj[5].SetActive(true);
             tutorialManager.SetMessageBoxText(Assets.SimpleLocalization.LocalizationManager.Localize("Tutorial_09"));
             tutorialManager.charImage.sprite = tutorialManager.charSprite[9];
 
-            heartGenButton = tutorialManager.tutoObj[5].GetComponentInChildren<UnityEngine.UI.Button>();
+            tutorialButton = tutorialManager.tutoObj[5].GetComponentInChildren<UnityEngine.UI.Button>();
 
-            heartGenButton.onClick.AddListener(() =>
+            tutorialButton.onClick.AddListener(() =>
             {
-                heartGenButton.onClick.RemoveAllListeners();
+                tutorialButton.onClick.RemoveAllListeners();
                 tutorialManager.tutoObj[5].SetActive(false);
 
                 tutorialManager.SetMessageBoxText(Assets.SimpleLocalization.LocalizationManager.Localize("Tutorial_10"));
@@ -1952,11 +1952,11 @@ public sealed class GameManager : SingletonGeneric<GameManager>
 
                     string tenLikeTime = buildGenTime.ToString();
 
-                    string oldMoney = StringMath.Dev(amount, tenLikeTime);
+                    string perSecondMoney = StringMath.Dev(amount, tenLikeTime);
 
-                    oldMoney = StringMath.MulNumString(oldMoney, 10, false);
+                    perSecondMoney = StringMath.MulNumString(perSecondMoney, 10, false);
 
-                    money = StringMath.AddNumString(money, oldMoney.ToString());
+                    money = StringMath.AddNumString(money, perSecondMoney.ToString());
                 }
                 else
                 {
@@ -1966,9 +1966,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
 
                     string buildTimeStr = buildGenTime.ToString();
 
-                    string oldMoney = StringMath.Dev(amount, buildTimeStr);
+                    string perSecondMoney = StringMath.Dev(amount, buildTimeStr);
 
-                    money = StringMath.AddNumString(money, oldMoney.ToString());
+                    money = StringMath.AddNumString(money, perSecondMoney.ToString());
                 }
             }
             yield return 0;
