@@ -230,7 +230,7 @@ public sealed class GameManager : SingletonGeneric<GameManager>
     bool isOnMenu = false;
     bool isOpenUIAnim = false;
 
-    bool isExiPopup = false;
+    bool isExitPopup = false;
 
     [Space]
     public GameObject resourceFactoryBaseModel;
@@ -836,17 +836,17 @@ public sealed class GameManager : SingletonGeneric<GameManager>
 
         yield return 0;
 
-        UnityEngine.UI.Button heartGenButton = tutorialManager.tutoObj[0].GetComponentInChildren<UnityEngine.UI.Button>();
+        UnityEngine.UI.Button tutorialButton = tutorialManager.tutoObj[0].GetComponentInChildren<UnityEngine.UI.Button>();
 
         // The listener removes itself, so a second press cannot push tutorialProcess again.
-        heartGenButton.onClick.AddListener(() =>
+        tutorialButton.onClick.AddListener(() =>
         {
             SingletonGeneric<GlobalAudioManager>.Instance.PlaySE(SingletonGeneric<CommonAudioClip>.Instance.EFFECT_BUTTON_COMPLETE);
 
             tutorialManager.tutoObj[0].SetActive(false);
             isNextStep = true;
             tutorialProcess = 5;
-            heartGenButton.onClick.RemoveAllListeners();
+            tutorialButton.onClick.RemoveAllListeners();
         });
 
         while (true)
@@ -854,13 +854,13 @@ public sealed class GameManager : SingletonGeneric<GameManager>
             if (isNextStep && tutorialProcess == 5)
             {
                 // The next highlighted button is only looked up and wired after the base menu
-                // finishes opening. heartGenButton is reassigned inside the callback, so the loop
+                // finishes opening. tutorialButton is reassigned inside the callback, so the loop
                 // that follows relies on that callback having run.
                 SingletonGeneric<UIManager>.Instance.UISetAnimationCallback("OpenBaseMenu", false, () =>
                 {
-                    heartGenButton = tutorialManager.tutoObj[1].GetComponentInChildren<UnityEngine.UI.Button>();
+                    tutorialButton = tutorialManager.tutoObj[1].GetComponentInChildren<UnityEngine.UI.Button>();
                     tutorialManager.tutoObj[1].SetActive(true);
-                    heartGenButton.onClick.AddListener(() =>
+                    tutorialButton.onClick.AddListener(() =>
                     {
                         isNextStep = true;
 
@@ -893,16 +893,16 @@ public sealed class GameManager : SingletonGeneric<GameManager>
         tutorialManager.charImage.sprite = tutorialManager.charSprite[3];
 
         // The tutoObj[1] listener is removed here, not in its own callback.
-        heartGenButton.onClick.RemoveAllListeners();
-        heartGenButton = tutorialManager.tutoObj[2].GetComponentInChildren<UnityEngine.UI.Button>();
+        tutorialButton.onClick.RemoveAllListeners();
+        tutorialButton = tutorialManager.tutoObj[2].GetComponentInChildren<UnityEngine.UI.Button>();
 
         tutorialManager.tutoObj[2].SetActive(true);
 
-        heartGenButton.onClick.AddListener(() =>
+        tutorialButton.onClick.AddListener(() =>
         {
             isNextStep = true;
             tutorialProcess = 7;
-            heartGenButton.onClick.RemoveAllListeners();
+            tutorialButton.onClick.RemoveAllListeners();
         });
 
         // The camera is unlocked before the factory step so the player can follow the view move to
@@ -917,13 +917,13 @@ public sealed class GameManager : SingletonGeneric<GameManager>
         {
             if (isNextStep && tutorialProcess == 7)
             {
-                heartGenButton.onClick.RemoveAllListeners();
+                tutorialButton.onClick.RemoveAllListeners();
 
-                heartGenButton = tutorialManager.tutoObj[2].GetComponentInChildren<UnityEngine.UI.Button>();
+                tutorialButton = tutorialManager.tutoObj[2].GetComponentInChildren<UnityEngine.UI.Button>();
 
                 // This replaces the one-shot listener with a permanent one, so every later press
                 // levels up factoryList[0] while tutoObj[2] is shown.
-                heartGenButton.onClick.AddListener(() =>
+                tutorialButton.onClick.AddListener(() =>
                 {
                     factoryList[0].buildUI.LevelUpClick();
                 });
@@ -988,10 +988,10 @@ public sealed class GameManager : SingletonGeneric<GameManager>
                     tutorialManager.charImage.sprite = tutorialManager.charSprite[9];
                     tutorialProcess = 9;
 
-                    heartGenButton.onClick.RemoveAllListeners();
-                    heartGenButton = tutorialManager.tutoObj[2].GetComponentInChildren<UnityEngine.UI.Button>();
+                    tutorialButton.onClick.RemoveAllListeners();
+                    tutorialButton = tutorialManager.tutoObj[2].GetComponentInChildren<UnityEngine.UI.Button>();
 
-                    heartGenButton.onClick.AddListener(() =>
+                    tutorialButton.onClick.AddListener(() =>
                     {
                         factoryList[0].buildUI.LevelUpClick();
                     });
@@ -1047,24 +1047,24 @@ public sealed class GameManager : SingletonGeneric<GameManager>
 
         isNextStep = false;
 
-        heartGenButton.onClick.RemoveAllListeners();
-        heartGenButton = tutorialManager.tutoObj[4].GetComponentInChildren<UnityEngine.UI.Button>();
+        tutorialButton.onClick.RemoveAllListeners();
+        tutorialButton = tutorialManager.tutoObj[4].GetComponentInChildren<UnityEngine.UI.Button>();
 
         // Nested listeners: pressing tutoObj[4] shows tutoObj[5] and wires its button. Pressing
         // that one levels up the main cake and closes all menus. isNextStep is set only when the
         // close animation finishes.
-        heartGenButton.onClick.AddListener(() =>
+        tutorialButton.onClick.AddListener(() =>
         {
             tutorialManager.tutoObj[4].SetActive(false);
             tutorialManager.tutoObj[5].SetActive(true);
             tutorialManager.SetMessageBoxText(Assets.SimpleLocalization.LocalizationManager.Localize("Tutorial_09"));
             tutorialManager.charImage.sprite = tutorialManager.charSprite[9];
 
-            heartGenButton = tutorialManager.tutoObj[5].GetComponentInChildren<UnityEngine.UI.Button>();
+            tutorialButton = tutorialManager.tutoObj[5].GetComponentInChildren<UnityEngine.UI.Button>();
 
-            heartGenButton.onClick.AddListener(() =>
+            tutorialButton.onClick.AddListener(() =>
             {
-                heartGenButton.onClick.RemoveAllListeners();
+                tutorialButton.onClick.RemoveAllListeners();
                 tutorialManager.tutoObj[5].SetActive(false);
 
                 tutorialManager.SetMessageBoxText(Assets.SimpleLocalization.LocalizationManager.Localize("Tutorial_10"));
@@ -1441,7 +1441,7 @@ public sealed class GameManager : SingletonGeneric<GameManager>
         missionMainObj.SetActive(false);
     }
 
-    void MissiknCakeEdit()
+    void MissionCakeEdit()
     {
         SingletonGeneric<CakeEdit>.Instance.IsEditMode = true;
     }
@@ -1634,11 +1634,11 @@ public sealed class GameManager : SingletonGeneric<GameManager>
 
         SingletonGeneric<FirebaseManager>.Instance.EnableIndicator(true);
 
-        SingletonGeneric<GameDataBase>.Instance.GetDB("Message/List/", (dbName) =>
+        SingletonGeneric<GameDataBase>.Instance.GetDB("Message/List/", (messageJson) =>
         {
-            if (dbName != "")
+            if (messageJson != "")
             {
-                SingletonGeneric<UnityMainThreadDispatcher>.Instance.Enqueue(() => MessageView(dbName));
+                SingletonGeneric<UnityMainThreadDispatcher>.Instance.Enqueue(() => MessageView(messageJson));
             }
             else
             {
@@ -1669,9 +1669,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
 
         isMessageView = true;
 
-        SingletonGeneric<GameDataBase>.Instance.GetDB("Message/List/", (dbName) =>
+        SingletonGeneric<GameDataBase>.Instance.GetDB("Message/List/", (messageJson) =>
         {
-            if (dbName != "")
+            if (messageJson != "")
             {
                 SingletonGeneric<UnityMainThreadDispatcher>.Instance.Enqueue(() =>
                 {
@@ -1679,9 +1679,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
                     {
                         SingletonGeneric<UnityMainThreadDispatcher>.Instance.Enqueue(() =>
                         {
-                            DateTime calc = time;
+                            DateTime serverTime = time;
 
-                            SimpleJSON.JSONNode node = SimpleJSON.JSONNode.Parse(dbName);
+                            SimpleJSON.JSONNode node = SimpleJSON.JSONNode.Parse(messageJson);
 
                             rewardInfo info = default(rewardInfo);
 
@@ -1694,9 +1694,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
                                 // MessageEndTime is parsed with DateTime.Parse and compared with
                                 // server time, not device time. A negative span means the message
                                 // has expired.
-                                DateTime currentTime = DateTime.Parse(node[i]["MessageEndTime"].Value);
+                                DateTime endTime = DateTime.Parse(node[i]["MessageEndTime"].Value);
 
-                                TimeSpan calcSpan = currentTime.Subtract(calc);
+                                TimeSpan calcSpan = endTime.Subtract(serverTime);
 
                                 // A message the player already has only gets its localized titles
                                 // refreshed. Its rewards are not added again, even after it
@@ -1756,7 +1756,7 @@ public sealed class GameManager : SingletonGeneric<GameManager>
     /// releases IsOnMenu and the indicator. An error inside the enqueued callback is not caught
     /// here.
     /// </summary>
-    void MessageView(string db)
+    void MessageView(string messageJson)
     {
         // A refresh already parsing the mail fills the list, so the panel opens at once.
         if (isMessageView)
@@ -1774,9 +1774,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
             {
                 SingletonGeneric<UnityMainThreadDispatcher>.Instance.Enqueue(() =>
                 {
-                    DateTime calc = time;
+                    DateTime serverTime = time;
 
-                    SimpleJSON.JSONNode node = SimpleJSON.JSONNode.Parse(db);
+                    SimpleJSON.JSONNode node = SimpleJSON.JSONNode.Parse(messageJson);
 
                     rewardInfo info = default(rewardInfo);
 
@@ -1786,9 +1786,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
                         Dictionary<string, string> msgList = new Dictionary<string, string>();
                         string uid = node[i]["UID"].Value;
 
-                        DateTime currentTime = DateTime.Parse(node[i]["MessageEndTime"].Value);
+                        DateTime endTime = DateTime.Parse(node[i]["MessageEndTime"].Value);
 
-                        TimeSpan calcSpan = currentTime.Subtract(calc);
+                        TimeSpan calcSpan = endTime.Subtract(serverTime);
 
                         if (SingletonGeneric<PlayerDataManager>.Instance.PlayerContainMessageCheck(uid))
                         {
@@ -1952,11 +1952,11 @@ public sealed class GameManager : SingletonGeneric<GameManager>
 
                     string tenLikeTime = buildGenTime.ToString();
 
-                    string oldMoney = StringMath.Dev(amount, tenLikeTime);
+                    string perSecondMoney = StringMath.Dev(amount, tenLikeTime);
 
-                    oldMoney = StringMath.MulNumString(oldMoney, 10, false);
+                    perSecondMoney = StringMath.MulNumString(perSecondMoney, 10, false);
 
-                    money = StringMath.AddNumString(money, oldMoney.ToString());
+                    money = StringMath.AddNumString(money, perSecondMoney.ToString());
                 }
                 else
                 {
@@ -1966,9 +1966,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
 
                     string buildTimeStr = buildGenTime.ToString();
 
-                    string oldMoney = StringMath.Dev(amount, buildTimeStr);
+                    string perSecondMoney = StringMath.Dev(amount, buildTimeStr);
 
-                    money = StringMath.AddNumString(money, oldMoney.ToString());
+                    money = StringMath.AddNumString(money, perSecondMoney.ToString());
                 }
             }
             yield return 0;
@@ -2089,17 +2089,17 @@ public sealed class GameManager : SingletonGeneric<GameManager>
     /// </summary>
     public float BuffPercent(SkillOption buffName)
     {
-        float inithealth = 0;
+        float totalBuff = 0;
 
         if (buffList.ContainsKey((int)buffName))
         {
             foreach (KeyValuePair<string, PlayerBuff> node in buffList[(int)buffName])
             {
-                inithealth += node.Value.BuffState;
+                totalBuff += node.Value.BuffState;
             }
         }
 
-        return inithealth;
+        return totalBuff;
     }
 
     /// <summary>
@@ -2109,7 +2109,7 @@ public sealed class GameManager : SingletonGeneric<GameManager>
     {
         if (mainCakeLevelUp.listenerCount != 0)
         {
-            mainCakeLevelUp.Dispatch((int)SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeLevel());
+            mainCakeLevelUp.Dispatch(SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeLevel());
         }
 
         if (heartGenChangeEvent.listenerCount != 0)
@@ -2157,7 +2157,7 @@ public sealed class GameManager : SingletonGeneric<GameManager>
             return;
         }
 
-        isExiPopup = false;
+        isExitPopup = false;
 
         SingletonGeneric<PopUpUIManager>.Instance.twoSelectPopUpUI.callBack = null;
     }
@@ -2176,11 +2176,11 @@ public sealed class GameManager : SingletonGeneric<GameManager>
         yield return Timing.WaitForOneFrame;
 
         //fill Skill in DB
-        foreach (KeyValuePair<int, Dictionary<string, SkillDataBase>> iter in SingletonGeneric<GameDataBase>.Instance.Data.SkillDicDB)
+        foreach (KeyValuePair<int, Dictionary<string, SkillDataBase>> skillGroup in SingletonGeneric<GameDataBase>.Instance.Data.SkillDicDB)
         {
-            foreach (KeyValuePair<string, SkillDataBase> iter2 in iter.Value)
+            foreach (KeyValuePair<string, SkillDataBase> skill in skillGroup.Value)
             {
-                if (iter2.Value.UseType == 0)
+                if (skill.Value.UseType == 0)
                 {
                     ActiveSkillButton button = LeanPool.Spawn(activeSkillPrefab).GetComponent<ActiveSkillButton>();
 
@@ -2191,9 +2191,9 @@ public sealed class GameManager : SingletonGeneric<GameManager>
                     button.transform.localScale = Vector3.one;
                     button.transform.localPosition = Vector3.zero;
 
-                    button.SkillType = (SkillOption)SingletonGeneric<GameDataBase>.Instance.Data.SkillOptionDicDB[iter2.Value.SkillType].Type;
-                    button.SkillUID = iter2.Value.UID;
-                    button.SkillCategory = iter2.Value.Category;
+                    button.SkillType = (SkillOption)SingletonGeneric<GameDataBase>.Instance.Data.SkillOptionDicDB[skill.Value.SkillType].Type;
+                    button.SkillUID = skill.Value.UID;
+                    button.SkillCategory = skill.Value.Category;
                     button.RefreshSkill();
 
                     skillList.Add(button);
@@ -2292,9 +2292,7 @@ public sealed class GameManager : SingletonGeneric<GameManager>
     /// </summary>
     public IEnumerator<float> CandleUpdater(bool levelCheck = false)
     {
-        int i;
-
-        for (i = 0; i < factoryList.Count; i++)
+        for (int i = 0; i < factoryList.Count; i++)
         {
             if (levelCheck)
             {
