@@ -30,16 +30,16 @@ public class FloatingTextManager : SingletonGeneric<FloatingTextManager> {
         // Zero or negative delay spawns now; otherwise a coroutine waits first.
         if (delay <= 0)
         {
-            var obj = LeanPool.Spawn(SingletonGeneric<UIManager>.Instance.floatingItem).GetComponent<GenItemPopUp>();
-            obj.SetText("+ " + SingletonGeneric<GameManager>.Instance.MoneyUnit(text));
-            obj.SetImage(image);
-            obj.transform.SetParent(canvas.transform, false);
-            obj.InitPos(pos.position, offset);
-            obj.transform.rotation = Quaternion.identity;
-            obj.offsetPos = offset;
-            obj.followTargetPos = pos;
-            obj.isFollowTarget = true;
-            obj.Desapwn();
+            var popUp = LeanPool.Spawn(SingletonGeneric<UIManager>.Instance.floatingItem).GetComponent<GenItemPopUp>();
+            popUp.SetText("+ " + SingletonGeneric<GameManager>.Instance.MoneyUnit(text));
+            popUp.SetImage(image);
+            popUp.transform.SetParent(canvas.transform, false);
+            popUp.InitPos(pos.position, offset);
+            popUp.transform.rotation = Quaternion.identity;
+            popUp.offsetPos = offset;
+            popUp.followTargetPos = pos;
+            popUp.isFollowTarget = true;
+            popUp.Desapwn();
         }
         else
         {
@@ -55,16 +55,16 @@ public class FloatingTextManager : SingletonGeneric<FloatingTextManager> {
         if (pos == null)
             yield break;
 
-        var obj = LeanPool.Spawn(SingletonGeneric<UIManager>.Instance.floatingItem).GetComponent<GenItemPopUp>();
-        obj.SetText("+ " + SingletonGeneric<GameManager>.Instance.MoneyUnit(text));
-        obj.SetImage(image);
-        obj.transform.SetParent(canvas.transform, false);
-        obj.InitPos(pos.position, offset);
-        obj.transform.rotation = Quaternion.identity;
-        obj.offsetPos = offset;
-        obj.followTargetPos = pos;
-        obj.isFollowTarget = true;
-        obj.Desapwn();
+        var popUp = LeanPool.Spawn(SingletonGeneric<UIManager>.Instance.floatingItem).GetComponent<GenItemPopUp>();
+        popUp.SetText("+ " + SingletonGeneric<GameManager>.Instance.MoneyUnit(text));
+        popUp.SetImage(image);
+        popUp.transform.SetParent(canvas.transform, false);
+        popUp.InitPos(pos.position, offset);
+        popUp.transform.rotation = Quaternion.identity;
+        popUp.offsetPos = offset;
+        popUp.followTargetPos = pos;
+        popUp.isFollowTarget = true;
+        popUp.Desapwn();
         yield return 0;
     }
 }

@@ -54,9 +54,9 @@ public class ScreenshotObject : MonoBehaviour {
                 // Clears the list only after loading, so the list is replaced with whatever the
                 // folder holds, even when that is nothing.
                 iter.model.Clear();
-                foreach (GameObject iter2 in tempArr)
+                foreach (GameObject prefab in tempArr)
                 {
-                    iter.model.Add(iter2);
+                    iter.model.Add(prefab);
                 }
             }
         }
