@@ -55,11 +55,11 @@ public sealed class AssetBundleManager : SingletonGeneric<AssetBundleManager>
    
     // Loads synchronously from StreamingAssets; a missing file gives null and nothing is cached,
     // so the next call tries the file again.
-    AssetBundle loadAsset = LoadAssetBundleNonAsync(bundleName);
+    AssetBundle bundle = LoadAssetBundleNonAsync(bundleName);
 
-    if(loadAsset != null)
+    if(bundle != null)
     {
-      AddBundle(bundleName, loadAsset);
+      AddBundle(bundleName, bundle);
       return bundleData[bundleName].GetAsset(AssetName);
     }
 
@@ -69,13 +69,13 @@ public sealed class AssetBundleManager : SingletonGeneric<AssetBundleManager>
   /// <summary>
   /// The caller must check the name first, because Dictionary.Add throws on a duplicate key.
   /// </summary>
-  private void AddBundle(string bundleName,AssetBundle loadAsset)
+  private void AddBundle(string bundleName,AssetBundle bundle)
   {
-    bundleData.Add(bundleName, new BundleNode(loadAsset));
+    bundleData.Add(bundleName, new BundleNode(bundle));
 
     // Asks every bundle for an asset named "AssetBundleManifest"; in an ordinary content bundle
     // this simply yields null.
-    AssetBundleManifest manifest = loadAsset.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
+    AssetBundleManifest manifest = bundle.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
     bundleData[bundleName].manifest = manifest;
   }
 
@@ -84,11 +84,11 @@ public sealed class AssetBundleManager : SingletonGeneric<AssetBundleManager>
     if (bundleData.ContainsKey(bundleName))
       return bundleData[bundleName].GetAssetGameObject(AssetName);   
 
-    AssetBundle loadAsset = LoadAssetBundleNonAsync(bundleName);
+    AssetBundle bundle = LoadAssetBundleNonAsync(bundleName);
 
-    if(loadAsset != null)
+    if(bundle != null)
     {
-      AddBundle(bundleName, loadAsset);
+      AddBundle(bundleName, bundle);
       return bundleData[bundleName].GetAssetGameObject(AssetName);
     }
 
@@ -100,11 +100,11 @@ public sealed class AssetBundleManager : SingletonGeneric<AssetBundleManager>
     if (bundleData.ContainsKey(bundleName))
       return bundleData[bundleName].GetAssetSprite(AssetName);
 
-    AssetBundle loadAsset = LoadAssetBundleNonAsync(bundleName);
+    AssetBundle bundle = LoadAssetBundleNonAsync(bundleName);
 
-    if (loadAsset != null)
+    if (bundle != null)
     {
-      AddBundle(bundleName, loadAsset);
+      AddBundle(bundleName, bundle);
       return bundleData[bundleName].GetAssetSprite(AssetName);
     }
 
