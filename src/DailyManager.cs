@@ -95,11 +95,11 @@ public sealed class DailyManager : MonoBehaviour
             foreach (var item in rewardInfo.RewardList)
             {
                 // Type 6 is hearts and type 7 gems; other types keep the previous entry's sprite.
-                if (item.reward_Type == 6)
+                if (item.reward_Type == MissionRewardType.Type_Heart)
                 {
                     itemSprite = SingletonGeneric<GameManager>.Instance.heartImage;
                 }
-                else if (item.reward_Type == 7)
+                else if (item.reward_Type == MissionRewardType.Type_Gem)
                 {
                     itemSprite = SingletonGeneric<GameManager>.Instance.gemImage;
                 }
@@ -136,11 +136,11 @@ public sealed class DailyManager : MonoBehaviour
         SingletonGeneric<FirebaseManager>.Instance.GetServerTime(time =>
         {
             // Only the first reward entry is paid: hearts or gems.
-            if (rewardItem.RewardList[0].reward_Type == 6) //heart
+            if (rewardItem.RewardList[0].reward_Type == MissionRewardType.Type_Heart) //heart
             {
                 SingletonGeneric<PlayerDataManager>.Instance.PlayerAddMoney(rewardItem.RewardList[0].reward_Amount.ToString());
             }
-            else if (rewardItem.RewardList[0].reward_Type == 7)
+            else if (rewardItem.RewardList[0].reward_Type == MissionRewardType.Type_Gem)
             {
                 SingletonGeneric<PlayerDataManager>.Instance.PlayerAddGem(int.Parse(rewardItem.RewardList[0].reward_Amount));
             }

@@ -697,7 +697,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
                     if (i >= loadProcess - 1)
                         break;
 
-                    if (item.Value[i].RewardList[0].reward_Type == 8)
+                    if (item.Value[i].RewardList[0].reward_Type == MissionRewardType.Type_Buff)
                     {
                         nodeObj.AchiveBuff(item.Value[i].RewardList[0], i.ToString());
                     }
@@ -781,7 +781,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
                 if (loadCakeMission[baseNodeData.Uid]["IsClear"].AsInt == 1)
                 {
                     PlayerClearMission(baseNodeData.Uid);
-                    if (item.Value.RewardList[0].reward_Type == 8)
+                    if (item.Value.RewardList[0].reward_Type == MissionRewardType.Type_Buff)
                     {
                         PlayerBuff buffData = new PlayerBuff();
                         buffData.BuffState = int.Parse(item.Value.RewardList[0].reward_Amount);
@@ -850,9 +850,9 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         // ignored.
         foreach (var reward in GameDataBase.Instance.Data.MissionCakeDB[uid].RewardList)
         {
-            if (reward.reward_Type == 6)
+            if (reward.reward_Type == MissionRewardType.Type_Heart)
                 PlayerAddMoney(reward.reward_Amount);
-            else if (reward.reward_Type == 7)
+            else if (reward.reward_Type == MissionRewardType.Type_Gem)
                 PlayerAddGem(int.Parse(reward.reward_Amount));
         }
     }
