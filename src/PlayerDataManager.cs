@@ -142,7 +142,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
     private bool isStartHeartBuff = false;
     private const int startMissionTime = 86400;
     private const int startQuestTime = 7200;
-    private const int visibleQuestNum = 10;
+    private const int moneyDigitMargin = 10;
 
     private ES3File savefile;
     private ES3Settings settings;
@@ -949,10 +949,10 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
             // If MessageGetTime does not parse, TryParse fails and that unreceived message is
             // dropped from memory. The save that follows then removes it from the file as well.
             DateTime time = DateTime.Now;
-            var reveived = Data[i]["IsReceive"].AsInt;
+            var received = Data[i]["IsReceive"].AsInt;
 
             var id = Data[i]["ID"].Value;
-            if (reveived == 1)
+            if (received == 1)
             {
                 MissionAchBase message = new MissionAchBase();
                 message.ID = id;
@@ -1073,23 +1073,23 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 
         CurrentUserData.PlayerSkinAmount = Savefile.Load<int>(CommonSaveString.BuildSkinAmount, 0);
 
-        int loadIndexCount = 0;
-        int loadIndexCount2 = 0;
+        int categoryIndex = 0;
+        int uidIndex = 0;
         // Skin data is a two-level object, category → uid. Values are read by position while keys
         // are read by name, relying on Keys and numeric indexing walking the same order.
         foreach (var category in skinData.Keys)
         {
 
-            foreach (var uid in skinData[loadIndexCount].Keys)
+            foreach (var uid in skinData[categoryIndex].Keys)
             {
-                int loadSkinAmount = skinData[loadIndexCount][loadIndexCount2]["StorageCount"].AsInt;
-                int loadSkinUseCount = skinData[loadIndexCount][loadIndexCount2]["UseCount"].AsInt;
+                int loadSkinAmount = skinData[categoryIndex][uidIndex]["StorageCount"].AsInt;
+                int loadSkinUseCount = skinData[categoryIndex][uidIndex]["UseCount"].AsInt;
                 PlayerLoadSkinData(category, uid, loadSkinAmount, loadSkinUseCount);
-                loadIndexCount2++;
+                uidIndex++;
             }
 
-            loadIndexCount++;
-            loadIndexCount2 = 0;
+            categoryIndex++;
+            uidIndex = 0;
         }
 
         var loadBuildData = JSON.Parse(Savefile.Load<string>(CommonSaveString.BuildList));
@@ -1164,13 +1164,13 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
             PlayerAddCharacter(charData[i]["UID"].AsInt, charData[i]["ID"].AsInt, charData[i]["Active"].AsInt);
         }
 
-        var MainCakeData = JSON.Parse(Savefile.Load<string>(CommonSaveString.PlayerMainCakeList));
+        var mainCakeList = JSON.Parse(Savefile.Load<string>(CommonSaveString.PlayerMainCakeList));
 
-        for (int i = 0; i < MainCakeData.Count; i++)
+        for (int i = 0; i < mainCakeList.Count; i++)
         {
             CakeMainData mainDB = new CakeMainData();
-            mainDB.Uid = MainCakeData[i]["Uid"].Value;
-            mainDB.IsCheck = MainCakeData[i]["IsCheck"].AsInt;
+            mainDB.Uid = mainCakeList[i]["Uid"].Value;
+            mainDB.IsCheck = mainCakeList[i]["IsCheck"].AsInt;
             // Saved main-cake flags override the defaults that may already be present, and unknown
             // uids are added.
             if (CurrentUserData.playerMainCakeData.ContainsKey(mainDB.Uid))
@@ -1533,13 +1533,13 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 
         // The model's authored scale, rotation and position are kept through reparenting.
         // SetParent would otherwise keep world values and change the local ones.
-        var originalScal = buildObject.transform.localScale;
+        var originalScale = buildObject.transform.localScale;
         var originalRot = buildObject.transform.localRotation;
         var originalLoc = buildObject.transform.localPosition;
 
         buildObject.transform.SetParent(parent.modelParents);
         buildObject.transform.localPosition = originalLoc;
-        buildObject.transform.localScale = originalScal;
+        buildObject.transform.localScale = originalScale;
         buildObject.transform.localRotation = originalRot;
 
         if (CakeEdit.Instance.CameraEditPos != null)
@@ -1930,12 +1930,10 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
     /// </summary>
     public void PlayerSetBuildData(string mainCakeUID, int uid, int id, BaseBuild build, int level, int createType)
     {
-        BuildData playerData = new BuildData();
-
         var info = new PlayerFactoryInfo();
         info.HeartGenLevel = level;
 
-        playerData = info;
+        BuildData playerData = info;
 
         playerData.UID = uid;
         playerData.Id = id;
@@ -1955,9 +1953,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
     /// </summary>
     public void PlayerSetBuildData(string mainCakeUID, int uid, int id, BaseBuild build, int createType, int level, BuildObject posData, int skinUID = 0)
     {
-        BuildData playerData = new BuildData();
-        var info = new PlayerFactoryInfo();
-        playerData = info;
+        BuildData playerData = new PlayerFactoryInfo();
 
         playerData.UID = uid;
         playerData.Id = id;
@@ -2780,8 +2776,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
     {
         if (CurrentUserData.PlayerCakeLevel > 1)
         {
-            var result = CurrentUserData.PlayerCakeLevel * 1.5f;
-            return result;
+            return CurrentUserData.PlayerCakeLevel * 1.5f;
         }
 
         return 0;
@@ -2803,9 +2798,9 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 
         int offset = 0;
 
-        foreach (var str in money)
+        foreach (var digit in money)
         {
-            if (str != '0')
+            if (digit != '0')
             {
                 break;
             }
@@ -2836,7 +2831,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         // Money is held as a digit string. An addition is dropped when the balance has more than
         // 10 digits beyond the amount, since it could not change the shown value. For example, a
         // 25-digit balance ignores a 14-digit addition.
-        if (CurrentUserData.PlayerMoney.Length > money.Length + visibleQuestNum)
+        if (CurrentUserData.PlayerMoney.Length > money.Length + moneyDigitMargin)
             return;
 
         CurrentUserData.PlayerMoney = StringMath.AddNumString(CurrentUserData.PlayerMoney, money);
@@ -2856,7 +2851,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
     public void PlayerDecreaseMoney(string money)
     {
         // Subtractions are dropped under the same rule, with a wider margin of 15 digits.
-        if (CurrentUserData.PlayerMoney.Length > money.Length + visibleQuestNum + 5)
+        if (CurrentUserData.PlayerMoney.Length > money.Length + moneyDigitMargin + 5)
             return;
 
         CurrentUserData.PlayerMoney = StringMath.SubNumString(CurrentUserData.PlayerMoney, money);
@@ -3104,14 +3099,14 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
     /// <summary>
     /// Skill type 0 pays an instant money bonus of all heart output times effect. Type 1 is a timed
     /// generation buff with a particle swap. Type 2 is a timed speed buff that also auto-collects
-    /// items. When isLooad is true (replay after loading), the animation and payout are skipped but
+    /// items. When isLoad is true (replay after loading), the animation and payout are skipped but
     /// buffs and timers are restored.
     /// </summary>
-    public void ActiveSkill(string skillUID, int skillType, int effect, bool isLooad, ActiveSkillButton skillData, int subCoolTime)
+    public void ActiveSkill(string skillUID, int skillType, int effect, bool isLoad, ActiveSkillButton skillData, int subCoolTime)
     {
         if (skillType == 0)
         {
-            if (!isLooad)
+            if (!isLoad)
             {
                 UseSkillEvent = true;
                 Timing.RunCoroutine(GetHeartSkillEffect());
@@ -3126,7 +3121,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         }
         else if (skillType == 1)
         {
-            if (!isLooad)
+            if (!isLoad)
             {
                 UseSkillEvent = true;
                 var time = System.TimeSpan.FromSeconds(subCoolTime);
@@ -3134,7 +3129,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
 
                 Timing.RunCoroutine(GenIncreaseHeartEffect());
             }
-            else if (isLooad)
+            else if (isLoad)
             {
                 GameManager.Instance.snowParticle.Stop();
                 var snowEmission = GameManager.Instance.snowParticle.emission;
@@ -3167,7 +3162,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         }
         else if (skillType == 2)
         {
-            if (!isLooad)
+            if (!isLoad)
             {
                 UseSkillEvent = true;
                 var time = System.TimeSpan.FromSeconds(subCoolTime);
@@ -3198,7 +3193,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
             heartSpeedBuffEvent.Dispatch(IsStartHeartBuff);
         }
 
-        if (!isLooad)
+        if (!isLoad)
         {
             SkillUseEvent.Dispatch(skillUID);
         }
