@@ -208,7 +208,7 @@ public sealed class DataClass
 public sealed class GameDataBase : SingletonGeneric<GameDataBase>
 {
     [HideInInspector]
-    public bool loadDateState;
+    public bool loadDataState;
     [HideInInspector]
     public int localDatabaseVersion;
     [HideInInspector]
@@ -249,7 +249,7 @@ public sealed class GameDataBase : SingletonGeneric<GameDataBase>
     public readonly string petIconPath = "PetIcon/";
     public readonly string itemiconPath = "Icon/";
     public readonly string iconPath = "ItemIcons/";
-    public readonly string factroyiconPath = "BuildIcons/";
+    public readonly string factoryiconPath = "BuildIcons/";
     public readonly string skilliconPath = "skill/";
     public readonly string missionBgPath = "Mission/Bg/";
     public readonly string missionObjPath = "Mission/Model/";
@@ -283,20 +283,19 @@ public sealed class GameDataBase : SingletonGeneric<GameDataBase>
 
     private string GetDBString(string name)
     {
-        var db = ES3.Load<string>(name, "db/db.bytes", ResourceSetting);
-        return db;
+        return ES3.Load<string>(name, "db/db.bytes", ResourceSetting);
     }
 
     /// <summary>
     /// Coroutine that repeats LoadData once per frame until it succeeds, and only then sets
-    /// loadDateState to true. If a file is permanently missing or corrupt, this loop never ends and
+    /// loadDataState to true. If a file is permanently missing or corrupt, this loop never ends and
     /// logs an error every frame.
     /// </summary>
     public IEnumerator<float> GenerateByteData()
     {
         yield return Timing.WaitForOneFrame;
 
-        loadDateState = false;
+        loadDataState = false;
 
         while (true)
         {
@@ -304,12 +303,12 @@ public sealed class GameDataBase : SingletonGeneric<GameDataBase>
 
             if (LoadData())
             {
-                loadDateState = true;
+                loadDataState = true;
                 break;
             }
             else
             {
-                loadDateState = false;
+                loadDataState = false;
             }
         }
 
@@ -341,12 +340,12 @@ public sealed class GameDataBase : SingletonGeneric<GameDataBase>
             // Each mission cake's layout lives in its own file named after CakeModel. This loop
             // has to run after MissionCakeDB is assigned, and one missing layout file fails the
             // whole load.
-            foreach (KeyValuePair<string, MissionCakeNode> data in Data.MissionCakeDB)
+            foreach (KeyValuePair<string, MissionCakeNode> missionCake in Data.MissionCakeDB)
             {
                 Dictionary<int, List<BuildData>> tempBuildData
-                = MessagePackSerializer.Deserialize<Dictionary<int, List<BuildData>>>(ES3.LoadRawBytes("db/" + data.Value.CakeModel + ".bytes", ResourceSetting));
+                = MessagePackSerializer.Deserialize<Dictionary<int, List<BuildData>>>(ES3.LoadRawBytes("db/" + missionCake.Value.CakeModel + ".bytes", ResourceSetting));
 
-                data.Value.BuildData = tempBuildData;
+                missionCake.Value.BuildData = tempBuildData;
             }
 
             Data.MainCakeLevelDB = MessagePackSerializer.Deserialize<List<MainCakeLevelData>>(ES3.LoadRawBytes("db/00018.bytes", ResourceSetting));
@@ -357,12 +356,12 @@ public sealed class GameDataBase : SingletonGeneric<GameDataBase>
 
             // Main cake layouts are read from "db/SaveLevel_" plus UID, for example UID 3 reads
             // db/SaveLevel_3.bytes. CakeBuildAdd later appends to these dictionaries at run time.
-            foreach (KeyValuePair<string, MainCakeData> data in Data.MainCakeDB)
+            foreach (KeyValuePair<string, MainCakeData> mainCake in Data.MainCakeDB)
             {
                 Dictionary<int, List<BuildData>> tempBuildData
-                = MessagePackSerializer.Deserialize<Dictionary<int, List<BuildData>>>(ES3.LoadRawBytes("db/SaveLevel_" + data.Value.UID + ".bytes", ResourceSetting));
+                = MessagePackSerializer.Deserialize<Dictionary<int, List<BuildData>>>(ES3.LoadRawBytes("db/SaveLevel_" + mainCake.Value.UID + ".bytes", ResourceSetting));
 
-                data.Value.BuildData = tempBuildData;
+                mainCake.Value.BuildData = tempBuildData;
             }
 
             // Taken after MainCakeDB is filled. The order follows the dictionary's enumeration
@@ -543,7 +542,7 @@ public sealed class GameDataBase : SingletonGeneric<GameDataBase>
     /// Main cake names use "MissionName_*" keys instead of the short language codes used by the
     /// other tables.
     /// </summary>
-    public string GetMainakeName(string uid)
+    public string GetMainCakeName(string uid)
     {
         if (LocalizationManager.Language == GameLanguageList.English)
         {
@@ -758,8 +757,7 @@ public sealed class GameDataBase : SingletonGeneric<GameDataBase>
 
     public Sprite GetResourceFactoryIcon(int uid, int id = 0)
     {
-        Sprite tempSprite = null;
-        return tempSprite;
+        return null;
     }
     #endregion
     #region =========== BUILD VOLUM ===========

@@ -168,7 +168,7 @@ public sealed class InitGameScene : SingletonGeneric<InitGameScene>
 
 
         // 게임 DB 로딩
-        if (SingletonGeneric<GameDataBase>.Instance.loadDateState == false)
+        if (SingletonGeneric<GameDataBase>.Instance.loadDataState == false)
         {
             // Generation starts only when not already loaded, so a reset does not rebuild the data
             // twice.
@@ -177,7 +177,7 @@ public sealed class InitGameScene : SingletonGeneric<InitGameScene>
 
         while (true)
         {
-            if (!SingletonGeneric<GameDataBase>.Instance.loadDateState)
+            if (!SingletonGeneric<GameDataBase>.Instance.loadDataState)
             {
                 yield return null;
             }

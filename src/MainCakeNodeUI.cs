@@ -151,7 +151,7 @@ public class MainCakeNodeUI : FancyScrollViewCell<MainCakeUIData>
     {
         if (titleText.text != null)
         {
-            titleText.text = SingletonGeneric<GameDataBase>.Instance.GetMainakeName(uid);
+            titleText.text = SingletonGeneric<GameDataBase>.Instance.GetMainCakeName(uid);
         }
     }
 

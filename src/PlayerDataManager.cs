@@ -1488,7 +1488,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         build.Id = PlayerGetBuildCount(currentUserData.CurrentCakeUID, UID);
         build.BuildName = modelName;
         build.modelObject = modelObject;
-        build.IconImage = ResourceLoadManager.Load<Sprite>(GameDataBase.Instance.factroyiconPath + info.IconImage);
+        build.IconImage = ResourceLoadManager.Load<Sprite>(GameDataBase.Instance.factoryiconPath + info.IconImage);
         prefab.gameObject.name = build.BuildName + build.Id;
 
         if (type == 1)

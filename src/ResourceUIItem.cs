@@ -124,7 +124,7 @@ public class ResourceUIItem : MonoBehaviour
       // shown and nothing is bought.
       if (SingletonGeneric<GameDataBase>.Instance.Data.ResourceFactoryDicDB[resourceBuildData.Uid][0].CakeUID != SingletonGeneric<PlayerDataManager>.Instance.GetMainCakeUID)
       {
-        SingletonGeneric<UIManager>.Instance.ShowPopup(Assets.SimpleLocalization.LocalizationManager.Localize("Candle_Title", SingletonGeneric<GameDataBase>.Instance.GetMainakeName(SingletonGeneric<GameDataBase>.Instance.Data.ResourceFactoryDicDB[resourceBuildData.Uid][0].CakeUID)));
+        SingletonGeneric<UIManager>.Instance.ShowPopup(Assets.SimpleLocalization.LocalizationManager.Localize("Candle_Title", SingletonGeneric<GameDataBase>.Instance.GetMainCakeName(SingletonGeneric<GameDataBase>.Instance.Data.ResourceFactoryDicDB[resourceBuildData.Uid][0].CakeUID)));
         return;
       }
     }
@@ -158,7 +158,7 @@ public class ResourceUIItem : MonoBehaviour
     yield return Timing.WaitForOneFrame;
 
     produceMulText.text = string.Format("{0}x Bonus", SingletonGeneric<GameDataBase>.Instance.Data.ResourceFactoryDicDB[resourceBuildData.Uid][resourceBuildData.Id].ProMul);
-    icon.sprite = ResourceLoadManager.Load<Sprite>(SingletonGeneric<GameDataBase>.Instance.factroyiconPath + SingletonGeneric<GameDataBase>.Instance.Data.ResourceFactoryDicDB[resourceBuildData.Uid][resourceBuildData.Id].IconImage);
+    icon.sprite = ResourceLoadManager.Load<Sprite>(SingletonGeneric<GameDataBase>.Instance.factoryiconPath + SingletonGeneric<GameDataBase>.Instance.Data.ResourceFactoryDicDB[resourceBuildData.Uid][resourceBuildData.Id].IconImage);
     amountImageIcon.sprite = SingletonGeneric<GameManager>.Instance.heartImage;
 
     nameText.text = SingletonGeneric<GameDataBase>.Instance.GetResourceFactoryName(resourceBuildData.Uid);

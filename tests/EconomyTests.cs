@@ -267,7 +267,7 @@ public class EconomyTests
         string before = Player.PlayerGetMoney();
         fountain.levelUpButton.Click();
         Host.Frame();
-        Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize("Candle_Title", GameDataBase.Instance.GetMainakeName("MM2")), Notice());
+        Assert.Equal(Assets.SimpleLocalization.LocalizationManager.Localize("Candle_Title", GameDataBase.Instance.GetMainCakeName("MM2")), Notice());
         Assert.Equal(0, (int)fountain.resourceBuildData.HeartGenLevel);
         Assert.True(StringMath.isBiggerHigh(Player.PlayerGetMoney(), before));
     }

@@ -37,7 +37,7 @@ public class StartTests
         }, 60f);
 
         var data = GameDataBase.Instance.Data;
-        Assert.True(GameDataBase.Instance.loadDateState);
+        Assert.True(GameDataBase.Instance.loadDataState);
         Assert.Equal(new[] { "MM1", "MM2" }, data.MainCakeDB.Keys.OrderBy(k => k));
         Assert.Equal(5, data.ResourceFactoryDicDB.Count);
         Assert.Equal(12, data.MainCakeLevelDB.Count);
@@ -73,6 +73,6 @@ public class StartTests
         Host.Frame();
         Assert.Null(Host.Find<Toggle>("PolicyToggle"));
         Play.Until(() => GameManager.Instance != null && GameManager.Instance.IsGameStart, 60f);
-        Assert.True(GameDataBase.Instance.loadDateState);
+        Assert.True(GameDataBase.Instance.loadDataState);
     }
 }
