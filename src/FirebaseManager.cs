@@ -20,7 +20,7 @@ public sealed class FirebaseManager : SingletonGeneric<FirebaseManager>
     /// <summary>
     /// True only when Auth holds a non-null user that User has not recorded yet. Auth must be set.
     /// </summary>
-    bool SingedInFirebase
+    bool SignedInFirebase
     {
         get { return User != Auth.CurrentUser && Auth.CurrentUser != null; }
     }
@@ -252,11 +252,11 @@ public sealed class FirebaseManager : SingletonGeneric<FirebaseManager>
                 return;
             }
 
-            var date = callTask.Result.Data as IDictionary;
+            var result = callTask.Result.Data as IDictionary;
 
             // The result must be a map with "formattedDateAndTime", parsed with the current
             // culture.
-            DateTime convertTime = Convert.ToDateTime(date["formattedDateAndTime"].ToString());
+            DateTime convertTime = Convert.ToDateTime(result["formattedDateAndTime"].ToString());
 
             // The continuation runs off the main thread, so the callback is queued back onto it.
             UnityMainThreadDispatcher.Instance.Enqueue(() =>
@@ -340,8 +340,6 @@ public sealed class FirebaseManager : SingletonGeneric<FirebaseManager>
             if (task.IsCompleted && !task.IsCanceled && !task.IsFaulted)
             {
                 FirebaseUser newUser = task.Result;
-
-                bool isMailCheck = newUser.IsEmailVerified;
 
                 Debug.LogFormat("사용자가 성공적으로 로그인했습니다 : {0} ({1})", newUser.DisplayName, newUser.UserId);
 
@@ -559,7 +557,7 @@ public sealed class FirebaseManager : SingletonGeneric<FirebaseManager>
         });
     }
 
-    public void anoymousLogin(Action<bool> callback = null)
+    public void anonymousLogin(Action<bool> callback = null)
     {
         // Without a user, this signs in anonymously and creates a record. Otherwise it loads the
         // data for the existing user and reports success at once.

@@ -188,7 +188,7 @@ public sealed class GooglePlayGameManager : SingletonGeneric<GooglePlayGameManag
         // new sign-in attempt.
         if (isAuthenticated && isProcessing == false)
         {
-            Timing.RunCoroutine(LoadFromCloudRoutin());
+            Timing.RunCoroutine(LoadFromCloudRoutine());
         }
         else
         {
@@ -197,7 +197,7 @@ public sealed class GooglePlayGameManager : SingletonGeneric<GooglePlayGameManag
         }
     }
 
-    private IEnumerator<float> LoadFromCloudRoutin()
+    private IEnumerator<float> LoadFromCloudRoutine()
     {
         isProcessing = true;
         Debug.Log("Loading game progress from the cloud.");
