@@ -54,10 +54,8 @@ public sealed class DailyManager : MonoBehaviour
             DateTime prevTime = Convert.ToDateTime(dailyLoad["dayTime"].Value);
             
             // The server time arrives in a callback; the loop below waits for it before using dayNum.
-            SingletonGeneric<FirebaseManager>.Instance.GetServerTime(time =>
+            SingletonGeneric<FirebaseManager>.Instance.GetServerTime(dayTime =>
             {
-                DateTime dayTime = time;
-
                 // A new month starts rewards from day 0; otherwise progress continues from the
                 // saved day.
                 if (prevTime.Year != dayTime.Year || prevTime.Month != dayTime.Month)

@@ -82,7 +82,6 @@ public class MissionAchNode : MonoBehaviour
                 {
                     // Heart amounts drop their dots before being added here, but the message
                     // branch above passes them unchanged.
-                    int i = 0;
                     foreach (rewardInfo reward in targetMission.RewardList)
                     {
                         if (reward.reward_Type == MissionRewardType.Type_Heart)
@@ -101,7 +100,6 @@ public class MissionAchNode : MonoBehaviour
                             // each step of an achievement chain gives its own buff entry.
                             AchiveBuff(reward, targetMission.ID);
                         }
-                        i++;
                     }
 
                     // Mission and achievement entries move on to the next step or are marked

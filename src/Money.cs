@@ -190,9 +190,9 @@ public class Money
             return new string(_str).Insert(0, "1").ToCharArray();
         }
         char tmpChar = _str[_index];
-        ushort index = (ushort)(tmpChar+(char)1);
-        tmpChar = (char)index;
-        if (index > '9')
+        ushort next = (ushort)(tmpChar+1);
+        tmpChar = (char)next;
+        if (next > '9')
         {
             _str[_index] = '0';
             return AddNumPass(_str, --_index);
