@@ -189,9 +189,9 @@ public class Money
         {
             return new string(_str).Insert(0, "1").ToCharArray();
         }
-        char tmpChar = _str[_index];
-        ushort next = (ushort)(tmpChar+1);
-        tmpChar = (char)next;
+        char digit = _str[_index];
+        ushort next = (ushort)(digit+1);
+        digit = (char)next;
         if (next > '9')
         {
             _str[_index] = '0';
@@ -199,7 +199,7 @@ public class Money
         }
         else
         {
-            _str[_index] = tmpChar;
+            _str[_index] = digit;
             return _str;
         }
     }

@@ -538,7 +538,7 @@ public sealed class PlayerDataManager : SingletonGeneric<PlayerDataManager>
         return -1;
     }
 
-    public bool PlayerAddBuildMission(string missionUID, int uid, int type, BuildData buildData, BaseBuild obj, int id = 0, int isCheckData = 0)
+    public bool PlayerAddBuildMission(string missionUID, int uid, int type, BuildData buildData, BaseBuild build, int id = 0, int isCheckData = 0)
     {
         if (!PlayerBuildContainKeyMission(missionUID, uid))
         {
