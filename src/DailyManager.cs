@@ -54,10 +54,8 @@ public sealed class DailyManager : MonoBehaviour
             DateTime prevTime = Convert.ToDateTime(dailyLoad["dayTime"].Value);
             
             // The server time arrives in a callback; the loop below waits for it before using dayNum.
-            SingletonGeneric<FirebaseManager>.Instance.GetServerTime(time =>
+            SingletonGeneric<FirebaseManager>.Instance.GetServerTime(dayTime =>
             {
-                DateTime dayTime = time;
-
                 // A new month starts rewards from day 0; otherwise progress continues from the
                 // saved day.
                 if (prevTime.Year != dayTime.Year || prevTime.Month != dayTime.Month)
@@ -95,11 +93,11 @@ public sealed class DailyManager : MonoBehaviour
             foreach (var item in rewardInfo.RewardList)
             {
                 // Type 6 is hearts and type 7 gems; other types keep the previous entry's sprite.
-                if (item.reward_Type == 6)
+                if (item.reward_Type == MissionRewardType.Type_Heart)
                 {
                     itemSprite = SingletonGeneric<GameManager>.Instance.heartImage;
                 }
-                else if (item.reward_Type == 7)
+                else if (item.reward_Type == MissionRewardType.Type_Gem)
                 {
                     itemSprite = SingletonGeneric<GameManager>.Instance.gemImage;
                 }
@@ -136,11 +134,11 @@ public sealed class DailyManager : MonoBehaviour
         SingletonGeneric<FirebaseManager>.Instance.GetServerTime(time =>
         {
             // Only the first reward entry is paid: hearts or gems.
-            if (rewardItem.RewardList[0].reward_Type == 6) //heart
+            if (rewardItem.RewardList[0].reward_Type == MissionRewardType.Type_Heart) //heart
             {
                 SingletonGeneric<PlayerDataManager>.Instance.PlayerAddMoney(rewardItem.RewardList[0].reward_Amount.ToString());
             }
-            else if (rewardItem.RewardList[0].reward_Type == 7)
+            else if (rewardItem.RewardList[0].reward_Type == MissionRewardType.Type_Gem)
             {
                 SingletonGeneric<PlayerDataManager>.Instance.PlayerAddGem(int.Parse(rewardItem.RewardList[0].reward_Amount));
             }

@@ -189,17 +189,17 @@ public class Money
         {
             return new string(_str).Insert(0, "1").ToCharArray();
         }
-        char tmpChar = _str[_index];
-        ushort index = (ushort)(tmpChar+(char)1);
-        tmpChar = (char)index;
-        if (index > '9')
+        char digit = _str[_index];
+        ushort next = (ushort)(digit+1);
+        digit = (char)next;
+        if (next > '9')
         {
             _str[_index] = '0';
             return AddNumPass(_str, --_index);
         }
         else
         {
-            _str[_index] = tmpChar;
+            _str[_index] = digit;
             return _str;
         }
     }
