@@ -45,18 +45,18 @@ public class ScreenshotObject : MonoBehaviour {
     public bool loadResource = false;
 
     public void LoadResource() {
-        foreach (CategoryClass iter in categoryClasses) {
+        foreach (CategoryClass category in categoryClasses) {
             // An empty path leaves that category's list untouched; a null path fails this check
             // and is passed to LoadAll.
-            if (iter.modelPath != string.Empty)
+            if (category.modelPath != string.Empty)
             {
-                GameObject[] tempArr = Resources.LoadAll<GameObject>(iter.modelPath);
+                GameObject[] prefabs = Resources.LoadAll<GameObject>(category.modelPath);
                 // Clears the list only after loading, so the list is replaced with whatever the
                 // folder holds, even when that is nothing.
-                iter.model.Clear();
-                foreach (GameObject prefab in tempArr)
+                category.model.Clear();
+                foreach (GameObject prefab in prefabs)
                 {
-                    iter.model.Add(prefab);
+                    category.model.Add(prefab);
                 }
             }
         }
